@@ -1,0 +1,43 @@
+using System.Windows.Forms;
+using PrivaLia.AppClient.Controllers;
+using PrivaLia.AppUICommon.Actions.BinderActions;
+using PrivaLia.AppUICommon.Controllers;
+using PrivaLia.Utility;
+
+namespace PrivaLia.AppClient.Actions
+{
+    /// <summary>
+    /// Opens Binder in a New Window
+    /// </summary>
+    public class AppClientOpenBinderNewWindowAction : OpenBinderNewWindowAction
+    {
+        public AppClientBinderController Controller
+        {
+            get { return base.Controller as AppClientBinderController; }
+        }
+
+        public AppClientOpenBinderNewWindowAction(AppClientBinderController controller) : base(controller)
+        {
+        }
+
+        public override void DoAction()
+        {
+            // This is an exact match, so Control alone opens a new window. Control together with
+            // Shift fails this test and reaches the maximized branch.
+            if (Controller.Keys == Keys.Control)
+            {
+                Controller.LoadCurrentBinder(BinderManagementStatus.NewWindow);
+            }
+            else if ((Controller.Keys & (Keys.Shift | Keys.Control)) == (Keys.Shift | Keys.Control))
+            {
+                // Maximized Window
+                Controller.LoadCurrentBinder(BinderManagementStatus.Maximized);
+            }
+            else
+            {
+                // Normal Window
+                Controller.LoadCurrentBinder(BinderManagementStatus.Normal);
+            }
+        }
+    }
+}

@@ -334,7 +334,7 @@ namespace PrivaLia.AppClient
         {
             // Each new window gets its own manager, registered before the form is shown so lookups
             // already find it.
-            AppClientBinderTabbedManager binderTabbedManager = new AppClientBinderTabbedManager(rejectStringTabs: true);
+            AppClientBinderTabbedManager binderTabbedManager = new AppClientBinderTabbedManager(openInNewWindow: true);
             
             binderTabbedManagerList.Add(binderTabbedManager);
 

@@ -875,8 +875,8 @@ namespace PrivaLia.AppClient
 								CVEngine.Instance.CurrentUser.Name;
 							
 							CVEngine.Instance.SendServerNotification(Resource.String("Error.Email.Subject"),
-								Resource.String("Error.Email.Body", userName, DateTime.Now.ToString("F"), Environment.NewLine,
-									args.EventInfo.Message, Environment.NewLine, args.EventInfo.CallStack));
+								Resource.String("Error.Email.Body", new[] { userName, DateTime.Now.ToString("F"), Environment.NewLine,
+									args.EventInfo.Message, Environment.NewLine, args.EventInfo.CallStack }));
 							break;
 					}
 				}

@@ -1165,7 +1165,7 @@ namespace PrivaLia.AppClient.Controllers
 
             if (currentDesktopReportBinder != null)
             {
-                AppSpecification appSpec = currentDesktopReportBinder.ReportSpec.AppSpecification;
+                PrivaLia.AppSpec.AppSpecification appSpec = currentDesktopReportBinder.ReportSpec.AppSpecification;
 
                 DialogResult result = PrivaLia.WinFormCore.MessageBoxCV.Show(Resource.String("DeleteReport.Text", currentDesktopReportBinder.Name), MessageBoxIcon.Question, MessageBoxButtons.YesNo);
 

@@ -1049,7 +1049,7 @@ namespace PrivaLia.AppClient.Controllers
         /// <returns>The RecordID if found. Otherwise, -1</returns>
         public override long GetCurrentBinderID()
         {
-            Binder currentBinder = PrivaLiaAppClient.GetActiveBinder();
+            PrivaLia.AppUIWinForm.Binder currentBinder = PrivaLiaAppClient.GetActiveBinder();
             if (currentBinder != null)
             {
                 return currentBinder.RecordId;

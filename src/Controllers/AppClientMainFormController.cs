@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using PrivaLia.AppClient.UI;
 using PrivaLia.Utility;
 using PrivaLia.AppClient.Actions;
-using PrivaLia.AppClient.Actions.DataActions;
 using PrivaLia.AppClient.Actions.HelpActions;
 using PrivaLia.AppClient.Actions.ToolsActions;
 using PrivaLia.AppUICommon.Actions;
@@ -116,7 +115,7 @@ namespace PrivaLia.AppClient.Controllers
 			// Window states are saved while the form still exists; ExitThread then ends the
 			// message loop on the calling thread.
 			PrivaLiaAppClient.MainForm.PersistWindowStates();
-		  Application.ExitThread();
+		  System.Windows.Forms.Application.ExitThread();
 		}
 
 		public override void ToggleApplicationCatalog()

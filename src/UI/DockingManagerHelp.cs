@@ -5,7 +5,6 @@ using PrivaLia.AppEngine.Services;
 using PrivaLia.AppUICommon.Controllers;
 using PrivaLia.AppUICommon.Actions;
 using PrivaLia.WinFormCore;
-using PrivaLia.AppClient.Helpers;
 
 namespace PrivaLia.AppClient.UI
 {

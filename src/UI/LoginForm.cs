@@ -5,7 +5,6 @@ using System.Security.Principal;
 using System.Threading;
 using System.Windows.Forms;
 using PrivaLia.AppClient.Instrumentation;
-using PrivaLia.AppClient.UI.Instrumentation;
 using PrivaLia.AppEngine.Accounts;
 using PrivaLia.AppEngine.Runtime;
 using PrivaLia.AppEngine.Runtime.API;

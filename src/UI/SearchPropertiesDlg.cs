@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 
 using PrivaLia.WinFormCore;
-using PrivaLiaAppClient=PrivaLia.AppClient.UI.PrivaLiaAppClient;
+using PrivaLiaAppClient=PrivaLia.AppClient.PrivaLiaAppClient;
 using PrivaLia.AppUICommon;
 using PrivaLia.AppUICommon.Actions.NavigationActions;
 using PrivaLia.DB.Core;

@@ -1,7 +1,6 @@
 using PrivaLia.Utility;
 using PrivaLia.AppUICommon.Actions;
 using PrivaLia.AppUICommon.Controllers;
-using PrivaLia.AppClient.Configuration;
 using PrivaLia.AppClient.UI;
 using PrivaLia.AppClient.Controllers;
 

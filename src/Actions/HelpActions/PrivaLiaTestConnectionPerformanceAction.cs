@@ -3,7 +3,6 @@ using PrivaLia.AppUICommon.Controllers;
 using PrivaLia.Utility;
 using System.Windows.Forms;
 using PrivaLia.AppEngine.Domain;
-using PrivaLia.AppClient.Helpers;
 using PrivaLia.AppEngine;
 using Syncfusion.GridConverter;
 using PrivaLia.AppClient.UI;

@@ -33,7 +33,7 @@ using PrivaLia.AppEngine.Accounts;
 using PrivaLia.AppEngine.Runtime;
 using PrivaLia.Utility.EventArgs;
 using UISettings = PrivaLia.AppEngine.Accounts.UISettings;
-using AppClientMessages = PrivaLia.AppClient.Instrumentation.AppClientInstrumentor.AppClientMessages;
+using static PrivaLia.AppClient.Instrumentation.AppClientInstrumentor;
 namespace PrivaLia.AppClient.UI.AppClientCatalogUI {
     public class AppClientTreeView : ApplicationTreeView, IUITestable {
         #region GLOBAL INSTANCE FIELDS

@@ -3,7 +3,7 @@ using System.Text;
 using PrivaLia.AppUICommon;
 using PrivaLia.Utility;
 using PrivaLia.Utility.EventArgs;
-using PrivaLiaAppClient=PrivaLia.AppClient.UI.PrivaLiaAppClient;
+using PrivaLiaAppClient=PrivaLia.AppClient.PrivaLiaAppClient;
 
 
 namespace PrivaLia.AppClient.UI.Help

@@ -1,0 +1,8 @@
+using System;
+
+namespace PrivaLia.AppEngine.Accounts
+{
+	public class ActionUserSetting
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace PrivaLia.AppSpec.DB.Identifiers
+{
+	public class ListLiteralValueIdentifier : DataSourceIdentifier
+	{
+	}
+}

@@ -1,0 +1,9 @@
+using PrivaLia.AppSpec;
+using System;
+
+namespace PrivaLia.AppSpec.DB
+{
+	public class ViewSpec : AppObject
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace PrivaLia.AppSpec.Framework
+{
+	public class SheetNavigation
+	{
+	}
+}

@@ -1,0 +1,9 @@
+using PrivaLia.AppSpec;
+using System;
+
+namespace PrivaLia.AppSpec.Instrumentation
+{
+	public class LoggingSpec : AppObject
+	{
+	}
+}

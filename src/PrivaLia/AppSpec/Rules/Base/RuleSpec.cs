@@ -1,0 +1,8 @@
+using System;
+
+namespace PrivaLia.AppSpec.Rules.Base
+{
+	public class RuleSpec
+	{
+	}
+}

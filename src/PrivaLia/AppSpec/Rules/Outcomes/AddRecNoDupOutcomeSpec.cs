@@ -1,0 +1,9 @@
+using PrivaLia.AppSpec.Rules.Base;
+using System;
+
+namespace PrivaLia.AppSpec.Rules.Outcomes
+{
+	public class AddRecNoDupOutcomeSpec : RuleOutcomeSpec
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace PrivaLia.AppSpec.Settings
+{
+	public class TaskInfoSpec
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace PrivaLia.AppUICommon.Actions
+{
+	public class NavigationUIAction : BaseAction
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace PrivaLia.AppUICommon.Application.Binders
+{
+	public class DesktopReportBinder : CVBinder
+	{
+	}
+}

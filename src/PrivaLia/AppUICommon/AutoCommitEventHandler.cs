@@ -1,0 +1,7 @@
+using System;
+using PrivaLia.EventArguments;
+
+namespace PrivaLia.AppUICommon
+{
+	public delegate void AutoCommitEventHandler(object sender, CommitDataEventArgs e);
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace PrivaLia.AppUICommon.Controllers
+{
+	public class SchemaController : BaseController
+	{
+	}
+}

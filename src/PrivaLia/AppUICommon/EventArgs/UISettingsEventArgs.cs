@@ -1,0 +1,8 @@
+using System;
+
+namespace PrivaLia.AppUICommon.EventArgs
+{
+	public class UISettingsEventArgs : System.EventArgs
+	{
+	}
+}

@@ -1,0 +1,9 @@
+using PrivaLia.AppUICommon.Controllers;
+using System;
+
+namespace PrivaLia.AppUICommon.Mapping
+{
+	public class MappingController : BaseController
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace PrivaLia.AppUICommon.Mapping
+{
+	public class MappingSession
+	{
+	}
+}

@@ -1,0 +1,6 @@
+using System;
+
+namespace PrivaLia.AppUICommon
+{
+	public delegate void UIActivityCompletedHandler(object sender, System.EventArgs e);
+}

@@ -1,0 +1,9 @@
+using Syncfusion.Windows.Forms.Tools;
+using System;
+
+namespace PrivaLia.AppUIWinForm
+{
+	public class AppCatalogBinderItem : GroupViewItem
+	{
+	}
+}

@@ -1,0 +1,9 @@
+using PrivaLia.Application.Reports;
+using System;
+
+namespace PrivaLia.AppUIWinForm
+{
+	public class AppReportsManager : CVReportsManager
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace PrivaLia.AppUIWinForm
+{
+	public class BinderPanel : System.Windows.Forms.Form
+	{
+	}
+}

@@ -1,0 +1,9 @@
+using PrivaLia.Application;
+using System;
+
+namespace PrivaLia.AppUIWinForm
+{
+	public class CVCatalogGroup : CVApplicationItem
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace PrivaLia.AppUIWinForm.Instrumentation
+{
+	public static class AppUIWinFormInstrumentor
+	{
+	}
+}

@@ -1,0 +1,9 @@
+using PrivaLia.AppUIWinForm;
+using System;
+
+namespace PrivaLia.AppUIWinForm.Mapping
+{
+	public class MapSheet : Sheet
+	{
+	}
+}

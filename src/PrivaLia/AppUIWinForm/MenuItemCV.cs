@@ -1,0 +1,9 @@
+using Syncfusion.Windows.Forms.Tools.XPMenus;
+using System;
+
+namespace PrivaLia.AppUIWinForm
+{
+	public class MenuItemCV : BarItem
+	{
+	}
+}

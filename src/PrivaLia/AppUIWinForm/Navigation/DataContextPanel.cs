@@ -1,0 +1,8 @@
+using System;
+
+namespace PrivaLia.AppUIWinForm.Navigation
+{
+	public class DataContextPanel : System.Windows.Forms.UserControl
+	{
+	}
+}

@@ -1,0 +1,9 @@
+using PrivaLia.AppUIWinForm;
+using System;
+
+namespace PrivaLia.AppUIWinForm.Reports
+{
+	public class SSRSReportSheet : Sheet
+	{
+	}
+}

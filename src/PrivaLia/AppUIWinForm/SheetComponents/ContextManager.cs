@@ -1,0 +1,8 @@
+using System;
+
+namespace PrivaLia.AppUIWinForm.SheetComponents
+{
+	public class ContextManager
+	{
+	}
+}

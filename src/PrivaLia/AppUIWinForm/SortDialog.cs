@@ -1,0 +1,8 @@
+using System;
+
+namespace PrivaLia.AppUIWinForm
+{
+	public class SortDialog : System.Windows.Forms.Form
+	{
+	}
+}

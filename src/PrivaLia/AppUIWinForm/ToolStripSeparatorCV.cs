@@ -1,0 +1,8 @@
+using System;
+
+namespace PrivaLia.AppUIWinForm
+{
+	public class ToolStripSeparatorCV : System.Windows.Forms.ToolStripSeparator
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace PrivaLia.AppUIWinForm.TreeView
+{
+	public class AppReportNode : AppTreeNode
+	{
+	}
+}

@@ -1,0 +1,9 @@
+using PrivaLia.Application;
+using System;
+
+namespace PrivaLia.Application.Binders
+{
+	public class CVSheet : CVApplicationItem
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace PrivaLia.Application
+{
+	public class CVApplicationItem
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace PrivaLia.Application.Expressions.ExpressionManager
+{
+	public enum ExpressionCategory
+	{
+	}
+}

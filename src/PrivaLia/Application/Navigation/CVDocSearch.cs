@@ -1,0 +1,8 @@
+using System;
+
+namespace PrivaLia.Application.Navigation
+{
+	public class CVDocSearch : CVNavItem
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace PrivaLia.Config
+{
+	public static class RuntimeSettings
+	{
+	}
+}

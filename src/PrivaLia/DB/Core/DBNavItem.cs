@@ -1,0 +1,8 @@
+using System;
+
+namespace PrivaLia.DB.Core
+{
+	public class DBNavItem
+	{
+	}
+}

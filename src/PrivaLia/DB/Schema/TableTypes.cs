@@ -1,0 +1,8 @@
+using System;
+
+namespace PrivaLia.DB.Schema
+{
+	public enum TableTypes
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace PrivaLia.EventArguments
+{
+	public class CommitDataEventArgs : System.EventArgs
+	{
+	}
+}

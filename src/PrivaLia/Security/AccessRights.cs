@@ -1,0 +1,8 @@
+using System;
+
+namespace PrivaLia.Security
+{
+	public class AccessRights
+	{
+	}
+}

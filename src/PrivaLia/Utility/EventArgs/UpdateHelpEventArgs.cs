@@ -1,0 +1,8 @@
+using System;
+
+namespace PrivaLia.Utility.EventArgs
+{
+	public class UpdateHelpEventArgs : System.EventArgs
+	{
+	}
+}

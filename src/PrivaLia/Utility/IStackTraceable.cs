@@ -1,0 +1,8 @@
+using System;
+
+namespace PrivaLia.Utility
+{
+	public interface IStackTraceable
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace PrivaLia.Utility.Instrumentation
+{
+	public static class LoggingFactory
+	{
+	}
+}

@@ -1,0 +1,6 @@
+using System;
+
+namespace PrivaLia.Utility
+{
+	public delegate void TimerCallbackDelegate();
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace PrivaLia.Utility.Tracing
+{
+	public class TraceTriggerItem : TraceItem
+	{
+	}
+}

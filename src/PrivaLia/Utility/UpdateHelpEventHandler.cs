@@ -1,0 +1,7 @@
+using PrivaLia.Utility.EventArgs;
+using System;
+
+namespace PrivaLia.Utility
+{
+	public delegate void UpdateHelpEventHandler(object sender, UpdateHelpEventArgs e);
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace PrivaLia.WinFormCore
+{
+	public class HorizontalDlgControlPanel : System.Windows.Forms.UserControl
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace PrivaLia.WinFormCore
+{
+	public class MultiLineMessageBox : System.Windows.Forms.Form
+	{
+	}
+}

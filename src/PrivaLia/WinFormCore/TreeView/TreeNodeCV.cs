@@ -1,0 +1,8 @@
+using System;
+
+namespace PrivaLia.WinFormCore.TreeView
+{
+	public class TreeNodeCV : Syncfusion.Windows.Forms.Tools.TreeNodeAdv
+	{
+	}
+}

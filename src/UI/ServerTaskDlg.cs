@@ -1,0 +1,9 @@
+using System;
+using System.Windows.Forms;
+
+namespace PrivaLia.AppClient.UI
+{
+	public class ServerTaskDlg : Form
+	{
+	}
+}

@@ -1,0 +1,9 @@
+// Stand-in for Keyoti.RapidSpell.LanguageType, a third-party type that can't be had here: only the members the client and the framework call.
+using System;
+
+namespace Keyoti.RapidSpell
+{
+	public enum LanguageType
+	{
+	}
+}

@@ -1,0 +1,9 @@
+// Stand-in for Syncfusion.Windows.Forms.Tools.FlowLayoutMode, a third-party type that can't be had here: only the members the client and the framework call.
+using System;
+
+namespace Syncfusion.Windows.Forms.Tools
+{
+	public enum FlowLayoutMode
+	{
+	}
+}

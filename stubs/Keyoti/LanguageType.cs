@@ -3,7 +3,12 @@ using System;
 
 namespace Keyoti.RapidSpell
 {
+	/// <summary>
+	/// Languages of the dialog's texts and of the word parser.
+	/// </summary>
 	public enum LanguageType
 	{
+		/// <summary>English.</summary>
+		ENGLISH
 	}
 }

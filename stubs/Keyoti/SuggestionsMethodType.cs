@@ -3,7 +3,12 @@ using System;
 
 namespace Keyoti.RapidSpell
 {
+	/// <summary>
+	/// How suggestions are searched for.
+	/// </summary>
 	public enum SuggestionsMethodType
 	{
+		/// <summary>Near misses found by hashing (here: Hunspell's suggestion search).</summary>
+		HashingSuggestions
 	}
 }

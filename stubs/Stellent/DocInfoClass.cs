@@ -3,7 +3,19 @@ using System;
 
 namespace Stellent.IBPM.Interop.Common
 {
+	/// <summary>
+	/// What a viewer needs to open a document: the user's session token and the document's id.
+	/// </summary>
 	public class DocInfoClass
 	{
+		/// <summary>
+		/// The session the document is opened in.
+		/// </summary>
+		public UserToken UserToken { get; set; }
+
+		/// <summary>
+		/// The document to open.
+		/// </summary>
+		public DocumentIDClass DocumentID { get; set; }
 	}
 }

@@ -3,7 +3,14 @@ using System;
 
 namespace Stellent.IBPM.Interop.Common
 {
+	/// <summary>
+	/// Identifies a document in the imaging repository.
+	/// </summary>
 	public class DocumentIDClass
 	{
+		/// <summary>
+		/// The document's unique id in the repository.
+		/// </summary>
+		public string UniqueID { get; set; }
 	}
 }

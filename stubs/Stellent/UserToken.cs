@@ -3,6 +3,9 @@ using System;
 
 namespace Stellent.IBPM.Interop.Common
 {
+	/// <summary>
+	/// A user's session with the imaging server, handed to viewers; the client only passes it on.
+	/// </summary>
 	public class UserToken
 	{
 	}

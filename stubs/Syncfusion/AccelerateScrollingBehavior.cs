@@ -3,7 +3,14 @@ using System;
 
 namespace Syncfusion.Windows.Forms
 {
+	/// <summary>
+	/// Which scrolling a control speeds up when the user keeps scrolling in quick succession.
+	/// </summary>
 	public enum AccelerateScrollingBehavior
 	{
+		/// <summary>Vertical mouse-wheel scrolling is accelerated.</summary>
+		MouseWheel,
+		/// <summary>Vertical and horizontal (Shift + wheel) scrolling are accelerated.</summary>
+		VerticalAndHorizontal
 	}
 }

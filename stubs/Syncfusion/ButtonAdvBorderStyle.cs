@@ -3,7 +3,12 @@ using System;
 
 namespace Syncfusion.Windows.Forms
 {
+	/// <summary>
+	/// Border drawn around a ButtonAdv.
+	/// </summary>
 	public enum ButtonAdvBorderStyle
 	{
+		/// <summary>A single flat line.</summary>
+		Flat
 	}
 }

@@ -3,7 +3,12 @@ using System;
 
 namespace Syncfusion.Windows.Forms
 {
+	/// <summary>
+	/// The palette a ColorUIControl shows.
+	/// </summary>
 	public enum ColorUISelectedGroup
 	{
+		/// <summary>The standard (named web) colors.</summary>
+		StandardColors
 	}
 }

@@ -3,7 +3,12 @@ using System;
 
 namespace Syncfusion.Windows.Forms
 {
+	/// <summary>
+	/// Why a popup container was closed.
+	/// </summary>
 	public enum PopupCloseType
 	{
+		/// <summary>The user finished with the popup (for example picked a value).</summary>
+		Done
 	}
 }

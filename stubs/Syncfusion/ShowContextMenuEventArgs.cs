@@ -3,6 +3,9 @@ using System;
 
 namespace Syncfusion.Windows.Forms
 {
+	/// <summary>
+	/// Raised when a control is about to show its context menu; the handler shows it.
+	/// </summary>
 	public class ShowContextMenuEventArgs : System.EventArgs
 	{
 	}

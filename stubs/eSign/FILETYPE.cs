@@ -3,7 +3,12 @@ using System;
 
 namespace eSign
 {
+	/// <summary>
+	/// Image formats the signature pad encodes its capture in.
+	/// </summary>
 	public enum FILETYPE
 	{
+		/// <summary>JPEG.</summary>
+		JPG
 	}
 }

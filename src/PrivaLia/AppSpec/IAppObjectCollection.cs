@@ -1,8 +1,14 @@
 using System;
+using System.Collections;
 
 namespace PrivaLia.AppSpec
 {
-	public interface IAppObjectCollection
+	/// <summary>
+	/// A collection of application objects of one type.
+	/// </summary>
+	public interface IAppObjectCollection : IEnumerable
 	{
+		/// <summary>The number of objects.</summary>
+		int Count { get; }
 	}
 }

@@ -1,8 +1,40 @@
 using System;
+using System.Windows.Forms;
+using PrivaLia.AppUICommon.Controllers;
 
 namespace PrivaLia.AppUIWinForm
 {
-	public class AppToolStripExpressionButton : System.Windows.Forms.ToolStripButton
+	/// <summary>
+	/// Tool strip button from the application assembly that runs an application expression when clicked.
+	/// </summary>
+	public class AppToolStripExpressionButton : ToolStripButton
 	{
+		private DataController dataController;
+
+		/// <summary>
+		/// Gives the button the data controller that runs its expression.
+		/// </summary>
+		public void InitializeAction(DataController dataController)
+		{
+			if (dataController == null)
+			{
+				throw new ArgumentNullException("dataController");
+			}
+			this.dataController = dataController;
+		}
+
+		/// <summary>
+		/// Runs the button's expression.
+		/// </summary>
+		protected override void OnClick(System.EventArgs e)
+		{
+			base.OnClick(e);
+			if (dataController == null)
+			{
+				return;
+			}
+			// Running an application expression is the rules engine's work (later pass).
+			throw new NotImplementedException();
+		}
 	}
 }

@@ -1,8 +1,59 @@
 using System;
+using System.Windows.Forms;
+using PrivaLia.AppEngine.Accounts;
 
 namespace PrivaLia.AppUIWinForm
 {
-	public class TaskNotesPanel : System.Windows.Forms.UserControl
+	/// <summary>
+	/// Docked panel showing the notes of one of the user's recent tasks.
+	/// </summary>
+	public class TaskNotesPanel : UserControl
 	{
+		private readonly RecentTaskNumbers recentTaskNumbers;
+		private readonly ComboBox taskBox;
+		private readonly TextBox notesBox;
+
+		/// <summary>
+		/// Creates the panel over the user's recent tasks.
+		/// </summary>
+		public TaskNotesPanel(RecentTaskNumbers recentTaskNumbers)
+		{
+			if (recentTaskNumbers == null)
+			{
+				throw new ArgumentNullException("recentTaskNumbers");
+			}
+			this.recentTaskNumbers = recentTaskNumbers;
+			taskBox = new ComboBox { Dock = DockStyle.Top, DropDownStyle = ComboBoxStyle.DropDownList };
+			notesBox = new TextBox { Dock = DockStyle.Fill, Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Vertical };
+			Controls.Add(notesBox);
+			Controls.Add(taskBox);
+			taskBox.DropDown += (sender, e) => FillTasks();
+			taskBox.SelectionChangeCommitted += OnTaskSelected;
+			FillTasks();
+		}
+
+		private void FillTasks()
+		{
+			object selected = taskBox.SelectedItem;
+			taskBox.Items.Clear();
+			foreach (string taskNumber in recentTaskNumbers.TaskNumbers)
+			{
+				taskBox.Items.Add(taskNumber);
+			}
+			if (selected != null && taskBox.Items.Contains(selected))
+			{
+				taskBox.SelectedItem = selected;
+			}
+		}
+
+		private void OnTaskSelected(object sender, System.EventArgs e)
+		{
+			notesBox.Clear();
+			if (taskBox.SelectedItem != null)
+			{
+				// A task's notes are kept in the server's repository (later pass).
+				throw new NotImplementedException();
+			}
+		}
 	}
 }

@@ -2,7 +2,16 @@ using System;
 
 namespace PrivaLia.Utility
 {
+	/// <summary>
+	/// The document repository the application works with.
+	/// </summary>
 	public enum DocumentManagementType
 	{
+		/// <summary>No document repository.</summary>
+		None,
+		/// <summary>Xerox DocuShare.</summary>
+		Docushare,
+		/// <summary>Laserfiche.</summary>
+		Laserfiche
 	}
 }

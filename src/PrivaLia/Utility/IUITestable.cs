@@ -2,6 +2,9 @@ using System;
 
 namespace PrivaLia.Utility
 {
+	/// <summary>
+	/// Marks a form or control that UI test scenarios drive.
+	/// </summary>
 	public interface IUITestable
 	{
 	}

@@ -1,8 +1,26 @@
 using System;
+using System.Windows.Forms;
+using Syncfusion.Windows.Forms.Tools;
 
 namespace PrivaLia.WinFormCore
 {
-	public class GroupViewItemListBox : System.Windows.Forms.ListBox
+	/// <summary>
+	/// The drop-down list of a combo box bar item whose entries are catalog GroupViewItems.
+	/// </summary>
+	public class GroupViewItemListBox : ListBox
 	{
+		/// <summary>
+		/// The image index of the selected entry, or -1 when nothing is selected or the entry is no GroupViewItem.
+		/// </summary>
+		public int GetSelectedImageIndex()
+		{
+			GroupViewItem item = SelectedItem as GroupViewItem;
+			if (SelectedIndex < 0 || item == null)
+			{
+				return -1;
+			}
+			// Needs GroupViewItem.ImageIndex from the Syncfusion stand-in, which the client itself never calls.
+			throw new NotImplementedException();
+		}
 	}
 }

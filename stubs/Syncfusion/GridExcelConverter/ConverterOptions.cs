@@ -3,7 +3,13 @@ using System;
 
 namespace Syncfusion.GridExcelConverter
 {
+	/// <summary>
+	/// What a grid export includes beyond the cells and the column headers.
+	/// </summary>
+	[Flags]
 	public enum ConverterOptions
 	{
+		/// <summary>Also export the row header column.</summary>
+		RowHeaders = 1
 	}
 }

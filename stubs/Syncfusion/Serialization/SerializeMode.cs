@@ -3,7 +3,12 @@ using System;
 
 namespace Syncfusion.Runtime.Serialization
 {
+	/// <summary>
+	/// Where and how an AppStateSerializer keeps its data.
+	/// </summary>
 	public enum SerializeMode
 	{
+		/// <summary>Binary (BinaryFormatter) data in a caller-supplied stream.</summary>
+		BinaryFmtStream
 	}
 }

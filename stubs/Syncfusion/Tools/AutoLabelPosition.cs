@@ -3,7 +3,12 @@ using System;
 
 namespace Syncfusion.Windows.Forms.Tools
 {
+	/// <summary>
+	/// Where an AutoLabel sits relative to its labeled control.
+	/// </summary>
 	public enum AutoLabelPosition
 	{
+		/// <summary>To the left of the control, vertically centered on it.</summary>
+		Left
 	}
 }

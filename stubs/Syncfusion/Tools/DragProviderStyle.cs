@@ -3,7 +3,12 @@ using System;
 
 namespace Syncfusion.Windows.Forms.Tools
 {
+	/// <summary>
+	/// How a docking manager draws the drag feedback.
+	/// </summary>
 	public enum DragProviderStyle
 	{
+		/// <summary>A translucent rectangle shows where the window will dock.</summary>
+		VS2005
 	}
 }

@@ -3,7 +3,14 @@ using System;
 
 namespace Syncfusion.Windows.Forms.Tools
 {
+	/// <summary>
+	/// Direction in which a FlowLayout places items.
+	/// </summary>
 	public enum FlowLayoutMode
 	{
+		/// <summary>Items are placed left to right in rows, wrapping to a new row when full.</summary>
+		Horizontal,
+		/// <summary>Items are placed top to bottom in columns, wrapping to a new column when full.</summary>
+		Vertical
 	}
 }

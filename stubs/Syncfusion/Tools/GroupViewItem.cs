@@ -3,6 +3,10 @@ using System;
 
 namespace Syncfusion.Windows.Forms.Tools
 {
+	/// <summary>
+	/// An item of a group view, also the data of a group-view drag ("GroupViewItemDataFormat").
+	/// The client only tests dragged data against this type.
+	/// </summary>
 	public class GroupViewItem
 	{
 	}

@@ -3,7 +3,14 @@ using System;
 
 namespace Syncfusion.Windows.Forms.Tools
 {
+	/// <summary>
+	/// Where a moved tree node goes relative to the target node.
+	/// </summary>
 	public enum NodePositions
 	{
+		/// <summary>Just before the target, as its sibling.</summary>
+		Before,
+		/// <summary>Just after the target, as its sibling.</summary>
+		After
 	}
 }

@@ -3,7 +3,12 @@ using System;
 
 namespace Syncfusion.Windows.Forms.Tools
 {
+	/// <summary>
+	/// How a ProgressBarAdv fills the part not yet done.
+	/// </summary>
 	public enum ProgressBarBackgroundStyles
 	{
+		/// <summary>A vertical gradient from BackGradientStartColor to BackGradientEndColor.</summary>
+		Gradient
 	}
 }

@@ -3,7 +3,12 @@ using System;
 
 namespace Syncfusion.Windows.Forms.Tools
 {
+	/// <summary>
+	/// How a ProgressBarAdv draws the part done.
+	/// </summary>
 	public enum ProgressBarStyles
 	{
+		/// <summary>A tube-like bar: a gradient from TubeStartColor to TubeEndColor, lit along its middle.</summary>
+		Tube
 	}
 }

@@ -3,7 +3,27 @@ using System;
 
 namespace Syncfusion.Windows.Forms.Tools
 {
-	public class TreeNodeAdvBeforeEditEventArgs : System.EventArgs
+	/// <summary>
+	/// A tree node about to be edited; set Cancel to keep the editor closed.
+	/// </summary>
+	public class TreeNodeAdvBeforeEditEventArgs : System.ComponentModel.CancelEventArgs
 	{
+		private readonly TreeNodeAdv node;
+
+		/// <summary>
+		/// Data for a node about to be edited.
+		/// </summary>
+		public TreeNodeAdvBeforeEditEventArgs(TreeNodeAdv node)
+		{
+			this.node = node;
+		}
+
+		/// <summary>
+		/// The node.
+		/// </summary>
+		public TreeNodeAdv Node
+		{
+			get { return node; }
+		}
 	}
 }

@@ -3,7 +3,12 @@ using System;
 
 namespace Syncfusion.Windows.Forms.Tools
 {
+	/// <summary>
+	/// Vertical alignment of an item within its row.
+	/// </summary>
 	public enum VertFlowAlign
 	{
+		/// <summary>Centered in the row.</summary>
+		Center
 	}
 }

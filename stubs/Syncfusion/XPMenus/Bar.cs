@@ -3,6 +3,9 @@ using System;
 
 namespace Syncfusion.Windows.Forms.Tools.XPMenus
 {
+	/// <summary>
+	/// A command bar. The client only names the type in a method signature it never calls.
+	/// </summary>
 	public class Bar
 	{
 	}

@@ -3,7 +3,12 @@ using System;
 
 namespace Syncfusion.Windows.Forms.Tools.XPMenus
 {
+	/// <summary>
+	/// Look of bar items.
+	/// </summary>
 	public enum PaintStyle
 	{
+		/// <summary>The Office 2003 professional look.</summary>
+		Professional2003
 	}
 }

@@ -3,7 +3,17 @@ using System;
 
 namespace Syncfusion.XlsIO
 {
-	public class ExcelWorkbookNotSavedException : System.Exception
+	/// <summary>
+	/// Thrown when a workbook that was never saved is closed while ExcelUtils.ThrowNotSavedOnDestroy is set.
+	/// </summary>
+	public class ExcelWorkbookNotSavedException : Exception
 	{
+		/// <summary>
+		/// An exception with message.
+		/// </summary>
+		public ExcelWorkbookNotSavedException(string message)
+			: base(message)
+		{
+		}
 	}
 }

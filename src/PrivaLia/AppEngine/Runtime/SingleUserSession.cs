@@ -2,6 +2,9 @@ using System;
 
 namespace PrivaLia.AppEngine.Runtime
 {
+	/// <summary>
+	/// The session kind of the desktop engine: one user per process.
+	/// </summary>
 	public class SingleUserSession
 	{
 	}

@@ -2,7 +2,19 @@ using System;
 
 namespace PrivaLia.AppSpec.Settings
 {
-	public class TaskInfoSpec
+	/// <summary>
+	/// A task the server runs (shown to users allowed to view it).
+	/// </summary>
+	[Serializable]
+	public class TaskInfoSpec : AppObject
 	{
+		/// <summary>An unnamed task.</summary>
+		public TaskInfoSpec()
+			: base(AppSpecCategory.TaskInfo)
+		{
+		}
+
+		/// <summary>What the task does.</summary>
+		public string Description { get; set; }
 	}
 }

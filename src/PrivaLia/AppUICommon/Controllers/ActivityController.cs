@@ -3,11 +3,14 @@ using System;
 
 namespace PrivaLia.AppUICommon.Controllers
 {
-	public class ActivityController : BaseController
+	/// <summary>
+	/// Controller of activities (dashboard tasks); the program asks the user for comments.
+	/// </summary>
+	public abstract class ActivityController : BaseController
 	{
-		public virtual string GetComments(PrivaLia.AppEngine.BusinessDomain.Activity activity, string newOutcome)
-		{
-			throw new NotImplementedException();
-		}
+		/// <summary>
+		/// The comments the user gives when the activity's outcome changes to newOutcome.
+		/// </summary>
+		public abstract string GetComments(PrivaLia.AppEngine.BusinessDomain.Activity activity, string newOutcome);
 	}
 }

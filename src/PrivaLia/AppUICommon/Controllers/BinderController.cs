@@ -1,182 +1,639 @@
 using PrivaLia.AppSpec.EventArguments;
+using PrivaLia.Application.Binders;
+using PrivaLia.Application.Navigation;
 using PrivaLia.Application.Reports;
 using PrivaLia.AppEngine.Rules;
+using PrivaLia.AppEngine.Runtime;
 using PrivaLia.AppSpec.Framework;
 using PrivaLia.AppUICommon;
+using PrivaLia.AppUICommon.Actions;
 using PrivaLia.AppUICommon.Actions.BinderActions;
+using PrivaLia.AppUICommon.Application.Binders;
 using PrivaLia.AppUIWinForm;
 using PrivaLia.DB.Core;
 using PrivaLia.Utility;
 using System;
+using System.Collections.Generic;
 
 namespace PrivaLia.AppUICommon.Controllers
 {
-	public class BinderController : BaseController
+	/// <summary>
+	/// Controller of the binders: the binder, sheet, bookmark and report the user works on, the
+	/// application catalog's items, and the binder, bookmark, report and print actions. Opening,
+	/// showing and closing binders is the program's: it implements the abstract members.
+	/// </summary>
+	public abstract class BinderController : BaseController
 	{
-		public virtual void HideCurrentBinder()
+		/// <summary>
+		/// Record id of the dashboard binder.
+		/// </summary>
+		public const long DashboardBinderId = -20;
+
+		/// <summary>
+		/// Record id of the user administration (system configuration) binder.
+		/// </summary>
+		public const long UserAdminBinderId = -2;
+
+		/// <summary>
+		/// Record id of the rules binder.
+		/// </summary>
+		public const long RulesBinderId = -3;
+
+		private readonly ApplicationItemCollection applicationItems = new ApplicationItemCollection();
+		private readonly DashboardBinder dashboardBinder = new DashboardBinder();
+		private readonly CVBinder userAdminBinder = new CVBinder(UserAdminBinderId, "User Administration", "UserAdministration");
+		private readonly CVBinder rulesBinder = new CVBinder(RulesBinderId, "Rules", "Rules");
+		private OpenBinderNewWindowAction openBinderNewWindowAction;
+		private BaseAction openBinderAction;
+		private BaseAction openBinderSpecificWindowAction;
+		private BaseAction openDashboardBinderAction;
+		private BaseAction openSysConfigBinderAction;
+		private BaseAction showBinderAction;
+		private BaseAction closeBinderAction;
+		private BaseAction closeAllAction;
+		private BaseAction closeAllButCurrentBinderAction;
+		private BaseAction createSnapshotAction;
+		private BaseAction loadSnapshotAction;
+		private BaseAction closeSnapshotAction;
+		private BaseAction deleteSnapshotAction;
+		private BaseAction deleteReportAction;
+		private BaseAction shareReportAction;
+		private BaseAction printAction;
+		private BaseAction printAllAction;
+		private BaseAction printBlankAction;
+		private BaseAction printBlankAllAction;
+		private BaseAction printPreviewAction;
+		private BaseAction printPreviewBlankAction;
+		private BaseAction printSetupAction;
+		private BaseAction pageSetupAction;
+		private BaseAction resetPageSettingsAction;
+
+		#region State
+
+		/// <summary>
+		/// The binder the user works on.
+		/// </summary>
+		public CVBinder CurrentBinder { get; set; }
+
+		/// <summary>
+		/// The sheet the user works on.
+		/// </summary>
+		public CVSheet CurrentSheet { get; set; }
+
+		/// <summary>
+		/// The bookmark (snapshot) the user works on.
+		/// </summary>
+		public CVSnapshot CurrentSnapshot { get; set; }
+
+		/// <summary>
+		/// The report of the active report sheet.
+		/// </summary>
+		public CVReport CurrentReport { get; set; }
+
+		/// <summary>
+		/// True while binders are being closed.
+		/// </summary>
+		public bool IsClosing { get; set; }
+
+		/// <summary>
+		/// Prints the active sheet.
+		/// </summary>
+		public AppPrintManager PrintManager { get; set; }
+
+		/// <summary>
+		/// The application catalog's catalog groups and binders.
+		/// </summary>
+		public ApplicationItemCollection ApplicationItems
 		{
+			get { return applicationItems; }
+		}
+
+		/// <summary>
+		/// The dashboard binder (record id -20).
+		/// </summary>
+		public DashboardBinder DashboardBinder
+		{
+			get { return dashboardBinder; }
+		}
+
+		/// <summary>
+		/// The user administration binder (record id -2) of the "Configuration" catalog.
+		/// </summary>
+		public CVBinder UserAdminBinder
+		{
+			get { return userAdminBinder; }
+		}
+
+		/// <summary>
+		/// The rules binder (record id -3) of the "Configuration" catalog.
+		/// </summary>
+		public CVBinder RulesBinder
+		{
+			get { return rulesBinder; }
+		}
+
+		/// <summary>
+		/// The catalog groups of the application catalog.
+		/// </summary>
+		public List<CVCatalogGroup> GetAllCatalogs()
+		{
+			return new List<CVCatalogGroup>(applicationItems.Catalogs);
+		}
+
+		#endregion
+
+		#region Actions
+
+		/// <summary>
+		/// Opens the current binder in a window of its own.
+		/// </summary>
+		public virtual OpenBinderNewWindowAction OpenBinderNewWindowAction
+		{
+			get { return openBinderNewWindowAction; }
+		}
+
+		/// <summary>
+		/// Opens the current binder in the main window (OpenBinder).
+		/// </summary>
+		public BaseAction OpenBinderAction
+		{
+			get { return openBinderAction; }
+		}
+
+		/// <summary>
+		/// Opens the current binder in the window it was dropped on (LoadInExisting).
+		/// </summary>
+		public BaseAction OpenBinderSpecificWindowAction
+		{
+			get { return openBinderSpecificWindowAction; }
+		}
+
+		/// <summary>
+		/// Opens the dashboard binder.
+		/// </summary>
+		public BaseAction OpenDashboardBinderAction
+		{
+			get { return openDashboardBinderAction; }
+		}
+
+		/// <summary>
+		/// Opens the user administration (system configuration) binder.
+		/// </summary>
+		public BaseAction OpenSysConfigBinderAction
+		{
+			get { return openSysConfigBinderAction; }
+		}
+
+		/// <summary>
+		/// Brings the current binder to the front.
+		/// </summary>
+		public BaseAction ShowBinderAction
+		{
+			get { return showBinderAction; }
+		}
+
+		/// <summary>
+		/// Closes the current binder.
+		/// </summary>
+		public BaseAction CloseBinderAction
+		{
+			get { return closeBinderAction; }
+		}
+
+		/// <summary>
+		/// Closes every binder.
+		/// </summary>
+		public BaseAction CloseAllAction
+		{
+			get { return closeAllAction; }
+		}
+
+		/// <summary>
+		/// Closes every binder but the current one.
+		/// </summary>
+		public BaseAction CloseAllButCurrentBinderAction
+		{
+			get { return closeAllButCurrentBinderAction; }
+		}
+
+		/// <summary>
+		/// Bookmarks the current sheet.
+		/// </summary>
+		public BaseAction CreateSnapshotAction
+		{
+			get { return createSnapshotAction; }
+		}
+
+		/// <summary>
+		/// Opens the current bookmark.
+		/// </summary>
+		public BaseAction LoadSnapshotAction
+		{
+			get { return loadSnapshotAction; }
+		}
+
+		/// <summary>
+		/// Closes the current bookmark.
+		/// </summary>
+		public BaseAction CloseSnapshotAction
+		{
+			get { return closeSnapshotAction; }
+		}
+
+		/// <summary>
+		/// Deletes the current bookmark.
+		/// </summary>
+		public BaseAction DeleteSnapshotAction
+		{
+			get { return deleteSnapshotAction; }
+		}
+
+		/// <summary>
+		/// Deletes the current desktop report from the repository.
+		/// </summary>
+		public BaseAction DeleteReportAction
+		{
+			get { return deleteReportAction; }
+		}
+
+		/// <summary>
+		/// Shares the current desktop report with other users.
+		/// </summary>
+		public BaseAction ShareReportAction
+		{
+			get { return shareReportAction; }
+		}
+
+		/// <summary>
+		/// Prints the active sheet.
+		/// </summary>
+		public BaseAction PrintAction
+		{
+			get { return printAction; }
+		}
+
+		/// <summary>
+		/// Prints every sheet of the current binder.
+		/// </summary>
+		public BaseAction PrintAllAction
+		{
+			get { return printAllAction; }
+		}
+
+		/// <summary>
+		/// Prints the active sheet without data.
+		/// </summary>
+		public BaseAction PrintBlankAction
+		{
+			get { return printBlankAction; }
+		}
+
+		/// <summary>
+		/// Prints every sheet of the current binder without data.
+		/// </summary>
+		public BaseAction PrintBlankAllAction
+		{
+			get { return printBlankAllAction; }
+		}
+
+		/// <summary>
+		/// Previews the print of the active sheet.
+		/// </summary>
+		public BaseAction PrintPreviewAction
+		{
+			get { return printPreviewAction; }
+		}
+
+		/// <summary>
+		/// Previews the print of the active sheet without data.
+		/// </summary>
+		public BaseAction PrintPreviewBlankAction
+		{
+			get { return printPreviewBlankAction; }
+		}
+
+		/// <summary>
+		/// Chooses the printer.
+		/// </summary>
+		public BaseAction PrintSetupAction
+		{
+			get { return printSetupAction; }
+		}
+
+		/// <summary>
+		/// Sets up the printed page.
+		/// </summary>
+		public BaseAction PageSetupAction
+		{
+			get { return pageSetupAction; }
+		}
+
+		/// <summary>
+		/// Resets the page settings.
+		/// </summary>
+		public BaseAction ResetPageSettingsAction
+		{
+			get { return resetPageSettingsAction; }
+		}
+
+		#endregion
+
+		/// <summary>
+		/// Creates the binder, bookmark, report and print actions.
+		/// </summary>
+		public override void InitializeActions()
+		{
+			base.InitializeActions();
+			openBinderNewWindowAction = new OpenBinderNewWindowAction(this);
+			openBinderAction = new ControllerAction(this, ActionNameCategory.OpenBinder, "Open",
+				() => LoadCurrentBinder(BinderManagementStatus.OpenBinder), () => CurrentBinder != null);
+			openBinderSpecificWindowAction = new ControllerAction(this, ActionNameCategory.OpenBinderSpecificWindow, "Open In This Window",
+				() => LoadCurrentBinder(BinderManagementStatus.LoadInExisting), () => CurrentBinder != null);
+			openDashboardBinderAction = new ControllerAction(this, ActionNameCategory.OpenDashboardBinder, "Dashboard",
+				OpenDashboardBinder, null, IsDashboardVisible);
+			openSysConfigBinderAction = new ControllerAction(this, ActionNameCategory.OpenSysConfigBinder, "System Configuration",
+				OpenSysConfigBinder, CanReadUserAdminBinder, null, CanReadUserAdminBinder);
+			showBinderAction = new ControllerAction(this, ActionNameCategory.ShowBinder, "Show",
+				ShowCurrentBinder, () => CurrentBinder != null);
+			closeBinderAction = new ControllerAction(this, ActionNameCategory.CloseBinder, "Close",
+				() => UnloadCurrentBinder(), IsCurrentBinderLoaded);
+			closeAllAction = new ControllerAction(this, ActionNameCategory.CloseAll, "Close All",
+				() => CloseAllBinders(), HasDisplayedBinders);
+			closeAllButCurrentBinderAction = new ControllerAction(this, ActionNameCategory.CloseAllButCurrentBinder, "Close All But Current",
+				() => CloseAllButCurrentBinder(), () => NumberLoadedBinders() > 1);
+			createSnapshotAction = new ControllerAction(this, ActionNameCategory.CreateSnapshot, "Bookmark",
+				() => CreateSnapshot(null), () => CurrentSheet != null);
+			loadSnapshotAction = new ControllerAction(this, ActionNameCategory.LoadSnapshot, "Open Bookmark",
+				LoadSnapshot, () => CurrentSnapshot != null);
+			closeSnapshotAction = new ControllerAction(this, ActionNameCategory.CloseSnapshot, "Close Bookmark",
+				CloseSnapshot, IsCurrentSnapshotLoaded);
+			deleteSnapshotAction = new ControllerAction(this, ActionNameCategory.DeleteSnapshot, "Delete Bookmark",
+				DeleteSnapshot, () => CurrentSnapshot != null);
+			deleteReportAction = new ControllerAction(this, ActionNameCategory.DeleteReport, "Delete Report",
+				DeleteCurrentDesktopReport, () => CurrentBinder is DesktopReportBinder);
+			shareReportAction = new ControllerAction(this, ActionNameCategory.ShareReport, "Share Report",
+				ShareCurrentDesktopReport, () => CurrentBinder is DesktopReportBinder);
+			printAction = new ControllerAction(this, ActionNameCategory.Print, "Print",
+				() => PrintManager.Print(), CanPrint);
+			printAllAction = new ControllerAction(this, ActionNameCategory.PrintAll, "Print All",
+				() => PrintManager.PrintAll(), CanPrint);
+			printBlankAction = new ControllerAction(this, ActionNameCategory.PrintBlank, "Print Blank",
+				NotYetPrinted, CanPrint);
+			printBlankAllAction = new ControllerAction(this, ActionNameCategory.PrintBlankAll, "Print Blank All",
+				NotYetPrinted, CanPrint);
+			printPreviewAction = new ControllerAction(this, ActionNameCategory.PrintPreview, "Print Preview",
+				NotYetPrinted, CanPrint);
+			printPreviewBlankAction = new ControllerAction(this, ActionNameCategory.PrintPreviewBlank, "Print Preview Blank",
+				NotYetPrinted, CanPrint);
+			printSetupAction = new ControllerAction(this, ActionNameCategory.PrintSetup, "Print Setup...",
+				() => PrintManager.PrintSetup(), () => PrintManager != null);
+			pageSetupAction = new ControllerAction(this, ActionNameCategory.PageSetup, "Page Setup...",
+				NotYetPrinted, CanPrint);
+			resetPageSettingsAction = new ControllerAction(this, ActionNameCategory.ResetPageSettings, "Reset Page Settings",
+				NotYetPrinted, CanPrint);
+
+			Actions.AddRange(new BaseAction[]
+			{
+				openBinderNewWindowAction, openBinderAction, openBinderSpecificWindowAction, openDashboardBinderAction,
+				openSysConfigBinderAction, showBinderAction, closeBinderAction, closeAllAction, closeAllButCurrentBinderAction,
+				createSnapshotAction, loadSnapshotAction, closeSnapshotAction, deleteSnapshotAction, deleteReportAction,
+				shareReportAction, printAction, printAllAction, printBlankAction, printBlankAllAction, printPreviewAction,
+				printPreviewBlankAction, printSetupAction, pageSetupAction, resetPageSettingsAction
+			});
+		}
+
+		/// <summary>
+		/// Opens the current binder the given way.
+		/// </summary>
+		public void LoadCurrentBinder(BinderManagementStatus status)
+		{
+			LoadCurrentBinder(status, null, null);
+		}
+
+		/// <summary>
+		/// Handles an expression's request to go to a sheet.
+		/// </summary>
+		public void OnLinkSheet(object sender, GoToSheetEventArgs e)
+		{
+			// Reading the request (binder, sheet, print option, context, rule trigger, modal) needs
+			// GoToSheetEventArgs members the program never calls; they come with the expression
+			// library (later pass). The request then goes to LinkSheet(...).
 			throw new NotImplementedException();
 		}
 
-		public virtual void ShowCurrentBinder()
+		/// <summary>
+		/// Handles an expression's request to close the current binder.
+		/// </summary>
+		public void OnCloseBinder(object sender, System.EventArgs e)
 		{
+			if (CurrentBinder != null)
+			{
+				UnloadCurrentBinder();
+			}
+		}
+
+		private void OpenDashboardBinder()
+		{
+			CurrentBinder = dashboardBinder;
+			LoadCurrentBinder(BinderManagementStatus.OpenBinder);
+		}
+
+		private void OpenSysConfigBinder()
+		{
+			CurrentBinder = userAdminBinder;
+			LoadCurrentBinder(BinderManagementStatus.OpenBinder);
+		}
+
+		private bool CanReadUserAdminBinder()
+		{
+			return CVEngine.Instance.CurrentUser.EffectiveObjectRights.GetRights(UserAdminBinderId).CanRead;
+		}
+
+		private bool CanPrint()
+		{
+			return PrintManager != null && CurrentSheet != null;
+		}
+
+		private void ShareCurrentDesktopReport()
+		{
+			// Sharing a report with other users goes through the server's report repository (later pass).
 			throw new NotImplementedException();
 		}
 
-		public virtual bool HasLoadedBinders()
+		private void NotYetPrinted()
 		{
+			// Print preview, blank printing and page setup need AppPrintManager members the program
+			// never calls (later pass).
 			throw new NotImplementedException();
 		}
 
-		public virtual bool HasDisplayedBinders()
-		{
-			throw new NotImplementedException();
-		}
+		#region Binders (the program's)
 
-		public virtual bool IsActiveSheetInBinder(object sheet)
-		{
-			throw new NotImplementedException();
-		}
+		/// <summary>
+		/// Hides the current binder.
+		/// </summary>
+		public abstract void HideCurrentBinder();
 
-		public virtual OpenBinderNewWindowAction OpenBinderNewWindowAction { get; }
+		/// <summary>
+		/// Brings the current binder to the front.
+		/// </summary>
+		public abstract void ShowCurrentBinder();
 
-		public virtual bool CurrentSheetIsReport()
-		{
-			throw new NotImplementedException();
-		}
+		/// <summary>
+		/// Whether any binder is loaded.
+		/// </summary>
+		public abstract bool HasLoadedBinders();
 
-		public virtual bool CurrentSheetIsMap()
-		{
-			throw new NotImplementedException();
-		}
+		/// <summary>
+		/// Whether any binder (or bookmark) is shown.
+		/// </summary>
+		public abstract bool HasDisplayedBinders();
 
-		public virtual bool IsCurrentBinderLoaded()
-		{
-			throw new NotImplementedException();
-		}
+		/// <summary>
+		/// Whether the sheet is the active sheet of a binder.
+		/// </summary>
+		public abstract bool IsActiveSheetInBinder(object sheet);
 
-		public virtual bool IsCurrentSnapshotLoaded()
-		{
-			throw new NotImplementedException();
-		}
+		/// <summary>
+		/// Whether the active sheet is a report.
+		/// </summary>
+		public abstract bool CurrentSheetIsReport();
 
-		public virtual bool IsDisplayedInView()
-		{
-			throw new NotImplementedException();
-		}
+		/// <summary>
+		/// Whether the active sheet is a map.
+		/// </summary>
+		public abstract bool CurrentSheetIsMap();
 
-		public virtual void InitUpdateHelpEventHandlers(UpdateHelpEventHandler updateHelpEventHandler)
-		{
-			throw new NotImplementedException();
-		}
+		/// <summary>
+		/// Whether the current binder is loaded.
+		/// </summary>
+		public abstract bool IsCurrentBinderLoaded();
 
-		public virtual CVReport ReloadReport(string reportClassName)
-		{
-			throw new NotImplementedException();
-		}
+		/// <summary>
+		/// Whether the current bookmark is open.
+		/// </summary>
+		public abstract bool IsCurrentSnapshotLoaded();
 
-		public virtual void InitApplicationItemList()
-		{
-			throw new NotImplementedException();
-		}
+		/// <summary>
+		/// Whether the current binder is shown.
+		/// </summary>
+		public abstract bool IsDisplayedInView();
 
-		public virtual UpdateHelpEventHandler UpdateHelpEventHandler { get; }
+		/// <summary>
+		/// The report of that class, read again from the application assembly.
+		/// </summary>
+		public abstract CVReport ReloadReport(string reportClassName);
 
-		public virtual void DeleteCurrentDesktopReport()
-		{
-			throw new NotImplementedException();
-		}
+		/// <summary>
+		/// Fills ApplicationItems with the catalog groups and binders the user may see.
+		/// </summary>
+		public abstract void InitApplicationItemList();
 
-		public virtual UIActivityCompletedHandler UIActivityCompletedHandler { get; }
+		/// <summary>
+		/// The handler that shows help.
+		/// </summary>
+		public abstract UpdateHelpEventHandler UpdateHelpEventHandler { get; }
 
-		public virtual void ExportReport(ReportExportType exportFormat)
-		{
-			throw new NotImplementedException();
-		}
+		/// <summary>
+		/// Deletes the current desktop report from the repository.
+		/// </summary>
+		public abstract void DeleteCurrentDesktopReport();
 
-		public virtual bool IsDashboardVisible()
-		{
-			throw new NotImplementedException();
-		}
+		/// <summary>
+		/// The handler told when a user activity has completed.
+		/// </summary>
+		public abstract UIActivityCompletedHandler UIActivityCompletedHandler { get; }
 
-		public virtual void AddSystemConfigBinder(CVCatalogGroup cvCatalogGroup)
-		{
-			throw new NotImplementedException();
-		}
+		/// <summary>
+		/// Exports the current report in the format.
+		/// </summary>
+		public abstract void ExportReport(ReportExportType exportFormat);
 
-		public virtual void AddRulesBinder(CVCatalogGroup cvCatalogGroup)
-		{
-			throw new NotImplementedException();
-		}
+		/// <summary>
+		/// Whether the dashboard is shown.
+		/// </summary>
+		public abstract bool IsDashboardVisible();
 
-		public virtual int NumberLoadedBinders()
-		{
-			throw new NotImplementedException();
-		}
+		/// <summary>
+		/// Adds the user administration binder to the catalog group.
+		/// </summary>
+		public abstract void AddSystemConfigBinder(CVCatalogGroup cvCatalogGroup);
 
-		public virtual void CreateSnapshot(string customSnapShotName)
-		{
-			throw new NotImplementedException();
-		}
+		/// <summary>
+		/// Adds the rules binder to the catalog group.
+		/// </summary>
+		public abstract void AddRulesBinder(CVCatalogGroup cvCatalogGroup);
 
-		public virtual void DeleteSnapshot()
-		{
-			throw new NotImplementedException();
-		}
+		/// <summary>
+		/// The number of loaded binders.
+		/// </summary>
+		public abstract int NumberLoadedBinders();
 
-		public virtual void LoadSnapshot()
-		{
-			throw new NotImplementedException();
-		}
+		/// <summary>
+		/// Bookmarks the current sheet (under the name, or one the user gives).
+		/// </summary>
+		public abstract void CreateSnapshot(string customSnapShotName);
 
-		public virtual void CloseSnapshot()
-		{
-			throw new NotImplementedException();
-		}
+		/// <summary>
+		/// Deletes the current bookmark.
+		/// </summary>
+		public abstract void DeleteSnapshot();
 
-		public virtual void CloseAllSnapshots()
-		{
-			throw new NotImplementedException();
-		}
+		/// <summary>
+		/// Opens the current bookmark.
+		/// </summary>
+		public abstract void LoadSnapshot();
 
-		public virtual void LoadCurrentBinder(BinderManagementStatus status, string selectedSheet, DataSetCV contextDS)
-		{
-			throw new NotImplementedException();
-		}
+		/// <summary>
+		/// Closes the current bookmark.
+		/// </summary>
+		public abstract void CloseSnapshot();
 
-		public virtual void LinkSheet(string binderName, string sheetName, RuleTrigger ruleTrigger, bool commitData)
-		{
-			throw new NotImplementedException();
-		}
+		/// <summary>
+		/// Closes every bookmark.
+		/// </summary>
+		public abstract void CloseAllSnapshots();
 
-		public virtual void LinkSheet(string binderName, string sheetName, GoToSheetEventArgs.PrintOption printOption, DataSetCV contextDS, RuleTrigger ruleTrigger, bool useModalWindow)
-		{
-			throw new NotImplementedException();
-		}
+		/// <summary>
+		/// Opens the current binder the given way, on the sheet and with the context given.
+		/// </summary>
+		public abstract void LoadCurrentBinder(BinderManagementStatus status, string selectedSheet, DataSetCV contextDS);
 
-		public virtual void LinkSheetByClassName(string binderName, string sheetName)
-		{
-			throw new NotImplementedException();
-		}
+		/// <summary>
+		/// Goes to the sheet of the binder.
+		/// </summary>
+		public abstract void LinkSheet(string binderName, string sheetName, RuleTrigger ruleTrigger, bool commitData);
 
-		public virtual void LinkSheet(SheetNavigation sheetNavigation)
-		{
-			throw new NotImplementedException();
-		}
+		/// <summary>
+		/// Goes to the sheet of the binder.
+		/// </summary>
+		public abstract void LinkSheet(string binderName, string sheetName, GoToSheetEventArgs.PrintOption printOption, DataSetCV contextDS, RuleTrigger ruleTrigger, bool useModalWindow);
 
-		public virtual bool UnloadCurrentBinder()
-		{
-			throw new NotImplementedException();
-		}
+		/// <summary>
+		/// Goes to the sheet of the binder, both given by class name.
+		/// </summary>
+		public abstract void LinkSheetByClassName(string binderName, string sheetName);
 
-		public virtual bool CloseAllBinders()
-		{
-			throw new NotImplementedException();
-		}
+		/// <summary>
+		/// Goes to the sheet of the binder.
+		/// </summary>
+		public abstract void LinkSheet(SheetNavigation sheetNavigation);
 
-		public virtual bool CloseAllButCurrentBinder()
-		{
-			throw new NotImplementedException();
-		}
+		/// <summary>
+		/// Closes the current binder; false when it stayed open.
+		/// </summary>
+		public abstract bool UnloadCurrentBinder();
+
+		/// <summary>
+		/// Closes every binder; false when one stayed open.
+		/// </summary>
+		public abstract bool CloseAllBinders();
+
+		/// <summary>
+		/// Closes every binder but the current one; false when one stayed open.
+		/// </summary>
+		public abstract bool CloseAllButCurrentBinder();
+
+		#endregion
 	}
 }

@@ -1,65 +1,196 @@
 using System;
+using PrivaLia.AppUICommon.Actions;
 
 namespace PrivaLia.AppUICommon.Controllers
 {
-	public class MainFormController : BaseController
+	/// <summary>
+	/// Controller of the main window: its panels, the workspace and leaving the program. The window
+	/// commands are virtual; the program overrides them for its main form.
+	/// </summary>
+	public abstract class MainFormController : BaseController
 	{
-		public virtual void ToggleMaximizedWorkspace()
+		private BaseAction exitAction;
+		private BaseAction toggleApplicationCatalogAction;
+		private BaseAction toggleHelpPanelAction;
+		private BaseAction toggleNavPanelAction;
+		private BaseAction togglePendingDataAction;
+		private BaseAction toggleMaximizeWorkspaceAction;
+		private BaseAction helpOtherNoneAction;
+		private BaseAction privaLiaWebSiteAction;
+		private BaseAction privaLiaSupportSiteAction;
+
+		#region Actions
+
+		/// <summary>
+		/// File > Exit: ExitApplication.
+		/// </summary>
+		public BaseAction ExitAction
 		{
-			throw new NotImplementedException();
+			get { return exitAction; }
 		}
 
-		public virtual bool IsWorkspaceMaximized()
+		/// <summary>
+		/// Shows or hides the application catalog; checked while it is visible.
+		/// </summary>
+		public BaseAction ToggleApplicationCatalogAction
 		{
-			throw new NotImplementedException();
+			get { return toggleApplicationCatalogAction; }
 		}
 
-		public virtual void ExitApplication()
+		/// <summary>
+		/// Shows or hides the help panel; checked while it is visible.
+		/// </summary>
+		public BaseAction ToggleHelpPanelAction
 		{
-			throw new NotImplementedException();
+			get { return toggleHelpPanelAction; }
 		}
 
-		public virtual void ToggleApplicationCatalog()
+		/// <summary>
+		/// Shows or hides the navigation panel; checked while it is visible.
+		/// </summary>
+		public BaseAction ToggleNavPanelAction
 		{
-			throw new NotImplementedException();
+			get { return toggleNavPanelAction; }
 		}
 
-		public virtual void ToggleNavigationPanel()
+		/// <summary>
+		/// Shows or hides the pending data tab; checked while it is visible.
+		/// </summary>
+		public BaseAction TogglePendingDataAction
 		{
-			throw new NotImplementedException();
+			get { return togglePendingDataAction; }
 		}
 
-		public virtual void ToggleHelpPanel()
+		/// <summary>
+		/// Maximizes or restores the workspace; checked while it is maximized.
+		/// </summary>
+		public BaseAction ToggleMaximizeWorkspaceAction
 		{
-			throw new NotImplementedException();
+			get { return toggleMaximizeWorkspaceAction; }
 		}
 
-		public virtual void ActivateHelpPanel()
+		/// <summary>
+		/// The "no further help" entry of the other-help menu: opens the help home page of that name.
+		/// </summary>
+		public BaseAction HelpOtherNoneAction
 		{
-			throw new NotImplementedException();
+			get { return helpOtherNoneAction; }
 		}
 
-		public virtual bool NavPanelVisible { get; }
-
-		public virtual bool HelpPanelVisible { get; }
-
-		public virtual bool ApplicationCatalogVisible { get; }
-
-		public virtual string ApplicationCatalogName { get; }
-
-		public virtual void TogglePendingData()
+		/// <summary>
+		/// Opens the PrivaLia web site page of the help.
+		/// </summary>
+		public BaseAction PrivaLiaWebSiteAction
 		{
-			throw new NotImplementedException();
+			get { return privaLiaWebSiteAction; }
 		}
 
-		public virtual void ShowDashboardManager()
+		/// <summary>
+		/// Opens the PrivaLia support site page of the help.
+		/// </summary>
+		public BaseAction PrivaLiaSupportSiteAction
 		{
-			throw new NotImplementedException();
+			get { return privaLiaSupportSiteAction; }
 		}
 
-		public virtual bool IsPendingDataTabVisible()
+		#endregion
+
+		/// <summary>
+		/// Creates the main window's actions.
+		/// </summary>
+		public override void InitializeActions()
 		{
-			throw new NotImplementedException();
+			base.InitializeActions();
+			exitAction = new ControllerAction(this, ActionNameCategory.Exit, "Exit", ExitApplication);
+			toggleApplicationCatalogAction = new ControllerAction(this, ActionNameCategory.ToggleApplicationCatalog, "Application Catalog",
+				ToggleApplicationCatalog, null, () => ApplicationCatalogVisible);
+			toggleHelpPanelAction = new ControllerAction(this, ActionNameCategory.ToggleHelpPanel, "Help Panel",
+				ToggleHelpPanel, null, () => HelpPanelVisible);
+			toggleNavPanelAction = new ControllerAction(this, ActionNameCategory.ToggleNavPanel, "Navigation Panel",
+				ToggleNavigationPanel, null, () => NavPanelVisible);
+			togglePendingDataAction = new ControllerAction(this, ActionNameCategory.TogglePendingData, "Pending Data",
+				TogglePendingData, null, IsPendingDataTabVisible);
+			toggleMaximizeWorkspaceAction = new ControllerAction(this, ActionNameCategory.ToggleMaximizeWorkspace, "Maximize Workspace",
+				ToggleMaximizedWorkspace, null, IsWorkspaceMaximized);
+			helpOtherNoneAction = new HelpPageAction(this, ActionNameCategory.HelpOtherNone, "None");
+			privaLiaWebSiteAction = new HelpPageAction(this, ActionNameCategory.PrivaLiaWebSite, "PrivaLia Web Site");
+			privaLiaSupportSiteAction = new HelpPageAction(this, ActionNameCategory.PrivaLiaSupportSite, "PrivaLia Support Site");
+
+			Actions.AddRange(new BaseAction[]
+			{
+				exitAction, toggleApplicationCatalogAction, toggleHelpPanelAction, toggleNavPanelAction, togglePendingDataAction,
+				toggleMaximizeWorkspaceAction, helpOtherNoneAction, privaLiaWebSiteAction, privaLiaSupportSiteAction
+			});
 		}
+
+		/// <summary>
+		/// Maximizes the workspace or restores it.
+		/// </summary>
+		public abstract void ToggleMaximizedWorkspace();
+
+		/// <summary>
+		/// Whether the workspace is maximized.
+		/// </summary>
+		public abstract bool IsWorkspaceMaximized();
+
+		/// <summary>
+		/// Leaves the program.
+		/// </summary>
+		public abstract void ExitApplication();
+
+		/// <summary>
+		/// Shows or hides the application catalog.
+		/// </summary>
+		public abstract void ToggleApplicationCatalog();
+
+		/// <summary>
+		/// Shows or hides the navigation panel.
+		/// </summary>
+		public abstract void ToggleNavigationPanel();
+
+		/// <summary>
+		/// Shows or hides the help panel.
+		/// </summary>
+		public abstract void ToggleHelpPanel();
+
+		/// <summary>
+		/// Shows the help panel and brings it to the front.
+		/// </summary>
+		public abstract void ActivateHelpPanel();
+
+		/// <summary>
+		/// Whether the navigation panel is visible.
+		/// </summary>
+		public abstract bool NavPanelVisible { get; }
+
+		/// <summary>
+		/// Whether the help panel is visible.
+		/// </summary>
+		public abstract bool HelpPanelVisible { get; }
+
+		/// <summary>
+		/// Whether the application catalog is visible.
+		/// </summary>
+		public abstract bool ApplicationCatalogVisible { get; }
+
+		/// <summary>
+		/// The title of the application catalog.
+		/// </summary>
+		public abstract string ApplicationCatalogName { get; }
+
+		/// <summary>
+		/// Shows or hides the pending data tab.
+		/// </summary>
+		public abstract void TogglePendingData();
+
+		/// <summary>
+		/// Opens the dashboard manager.
+		/// </summary>
+		public abstract void ShowDashboardManager();
+
+		/// <summary>
+		/// Whether the pending data tab is visible.
+		/// </summary>
+		public abstract bool IsPendingDataTabVisible();
 	}
 }

@@ -2,11 +2,14 @@ using System;
 
 namespace PrivaLia.AppUICommon.Controllers
 {
-	public class SecurityController : BaseController
+	/// <summary>
+	/// Controller of the security configuration (resource groups); the program shows its errors.
+	/// </summary>
+	public abstract class SecurityController : BaseController
 	{
-		protected virtual void OnError( string message )
-		{
-			throw new NotImplementedException();
-		}
+		/// <summary>
+		/// Shows an error of the security configuration to the user.
+		/// </summary>
+		protected abstract void OnError(string message);
 	}
 }

@@ -1,8 +1,107 @@
 using System;
+using PrivaLia.AppSpec.Reports;
+using PrivaLia.AppUICommon;
+using PrivaLia.AppUICommon.Actions;
+using PrivaLia.AppUICommon.Application.Binders;
+using Syncfusion.Windows.Forms.Tools;
 
 namespace PrivaLia.AppUIWinForm.TreeView
 {
-	public class AppReportNode : AppTreeNode
+	/// <summary>
+	/// Catalog node of a desktop report; its action opens the report's binder, and its text can be
+	/// edited to rename the report.
+	/// </summary>
+	public class AppReportNode : AppTreeNode, IActionable
 	{
+		private const string ReportImageKey = "Report";
+
+		private readonly ReportSpec reportSpec;
+		private readonly BaseAction action;
+		private readonly bool isNewReport;
+
+		/// <summary>
+		/// Creates the node of the report; isNewReport marks a report just created by the user.
+		/// </summary>
+		public AppReportNode(ReportSpec reportSpec, BaseAction action, bool isNewReport)
+			: base(CreateReportBinder(reportSpec), reportSpec.AppSpecification.ObjectName, ReportImageKey)
+		{
+			this.reportSpec = reportSpec;
+			this.action = action;
+			this.isNewReport = isNewReport;
+		}
+
+		/// <summary>
+		/// The report's specification.
+		/// </summary>
+		public ReportSpec ReportSpec
+		{
+			get { return reportSpec; }
+		}
+
+		/// <summary>
+		/// The action run when the node is opened.
+		/// </summary>
+		public BaseAction Action
+		{
+			get { return action; }
+		}
+
+		/// <summary>
+		/// Updates the action's state.
+		/// </summary>
+		public void DetermineState()
+		{
+			action.DetermineState();
+		}
+
+		/// <summary>
+		/// True when the name can be given to the report: not blank and not the name of another
+		/// report beside it.
+		/// </summary>
+		public bool ValidateReportName(string name)
+		{
+			if (string.IsNullOrEmpty(name) || name.Trim().Length == 0)
+			{
+				return false;
+			}
+			if (Parent != null)
+			{
+				foreach (TreeNodeAdv sibling in Parent.Nodes)
+				{
+					if (sibling != this && sibling is AppReportNode &&
+						string.Equals(sibling.Text, name.Trim(), StringComparison.OrdinalIgnoreCase))
+					{
+						return false;
+					}
+				}
+			}
+			return true;
+		}
+
+		/// <summary>
+		/// Renames the report in the application object repository; false when the rename failed.
+		/// </summary>
+		public bool ChangeReportName(string name)
+		{
+			if (!ValidateReportName(name))
+			{
+				return false;
+			}
+			if (!isNewReport && string.Equals(name.Trim(), reportSpec.AppSpecification.ObjectName, StringComparison.Ordinal))
+			{
+				return true;
+			}
+			// The rename of the report object is the server's work (later pass).
+			throw new NotImplementedException();
+		}
+
+		private static DesktopReportBinder CreateReportBinder(ReportSpec reportSpec)
+		{
+			if (reportSpec == null)
+			{
+				throw new ArgumentNullException("reportSpec");
+			}
+			return new DesktopReportBinder(reportSpec);
+		}
 	}
 }

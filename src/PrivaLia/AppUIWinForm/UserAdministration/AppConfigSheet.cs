@@ -1,9 +1,34 @@
-using PrivaLia.AppUIWinForm;
 using System;
+using PrivaLia.AppEngine.Accounts;
+using PrivaLia.AppUICommon.Application.Binders;
+using PrivaLia.AppUICommon.Controllers;
+using PrivaLia.AppUIWinForm;
 
 namespace PrivaLia.AppUIWinForm.UserAdministration
 {
+	/// <summary>
+	/// Sheet of the user administration binders: the application's configuration settings.
+	/// </summary>
 	public class AppConfigSheet : Sheet
 	{
+		/// <summary>
+		/// Creates the sheet.
+		/// </summary>
+		public AppConfigSheet(CVBinder cvBinder, BinderController binderController, RulesEngineController rulesEngineController)
+		{
+			Name = "Application";
+			RecordId = -5L;
+			InitializeBinderController(binderController);
+			InitializeRulesEngineController(rulesEngineController);
+		}
+
+		/// <summary>
+		/// Loads what the sheet edits the first time it is shown.
+		/// </summary>
+		public override void Initialize(bool loadInitialContext)
+		{
+			// The application's configuration settings are kept on the application server (later pass).
+			throw new NotImplementedException();
+		}
 	}
 }

@@ -1,9 +1,34 @@
-using PrivaLia.AppUIWinForm;
 using System;
+using PrivaLia.AppEngine.Accounts;
+using PrivaLia.AppUICommon.Application.Binders;
+using PrivaLia.AppUICommon.Controllers;
+using PrivaLia.AppUIWinForm;
 
 namespace PrivaLia.AppUIWinForm.UserAdministration
 {
+	/// <summary>
+	/// Sheet of the user administration binders: the attribute field groups.
+	/// </summary>
 	public class AttributeConfigSheet : Sheet
 	{
+		/// <summary>
+		/// Creates the sheet.
+		/// </summary>
+		public AttributeConfigSheet(SchemaController schemaController, BinderController binderController, DataController dataController)
+		{
+			Name = "Attributes";
+			RecordId = -8L;
+			InitializeBinderController(binderController);
+			InitializeDataController(dataController);
+		}
+
+		/// <summary>
+		/// Loads what the sheet edits the first time it is shown.
+		/// </summary>
+		public override void Initialize(bool loadInitialContext)
+		{
+			// The attribute field groups are kept on the application server (later pass).
+			throw new NotImplementedException();
+		}
 	}
 }

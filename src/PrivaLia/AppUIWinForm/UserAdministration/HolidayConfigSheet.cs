@@ -1,9 +1,34 @@
-using PrivaLia.AppUIWinForm;
 using System;
+using PrivaLia.AppEngine.Accounts;
+using PrivaLia.AppUICommon.Application.Binders;
+using PrivaLia.AppUICommon.Controllers;
+using PrivaLia.AppUIWinForm;
 
 namespace PrivaLia.AppUIWinForm.UserAdministration
 {
+	/// <summary>
+	/// Sheet of the user administration binders: the holiday calendars.
+	/// </summary>
 	public class HolidayConfigSheet : Sheet
 	{
+		/// <summary>
+		/// Creates the sheet.
+		/// </summary>
+		public HolidayConfigSheet(CVBinder cvBinder, BinderController binderController, RulesEngineController rulesEngineController)
+		{
+			Name = "Holidays";
+			RecordId = -7L;
+			InitializeBinderController(binderController);
+			InitializeRulesEngineController(rulesEngineController);
+		}
+
+		/// <summary>
+		/// Loads what the sheet edits the first time it is shown.
+		/// </summary>
+		public override void Initialize(bool loadInitialContext)
+		{
+			// The holiday calendars are kept on the application server (later pass).
+			throw new NotImplementedException();
+		}
 	}
 }

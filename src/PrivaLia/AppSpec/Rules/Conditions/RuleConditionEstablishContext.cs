@@ -1,9 +1,17 @@
-using PrivaLia.AppSpec.Rules.Base;
 using System;
 
 namespace PrivaLia.AppSpec.Rules.Conditions
 {
-	public class RuleConditionEstablishContext : RuleConditionSpec
+	/// <summary>
+	/// An expression condition whose context becomes the rule's context.
+	/// </summary>
+	[Serializable]
+	public class RuleConditionEstablishContext : RuleConditionExpression
 	{
+		/// <summary>Always true.</summary>
+		public override bool UseContextFromCondition
+		{
+			get { return true; }
+		}
 	}
 }

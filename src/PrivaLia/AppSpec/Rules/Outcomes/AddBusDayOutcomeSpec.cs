@@ -1,9 +1,20 @@
-using PrivaLia.AppSpec.Rules.Base;
 using System;
+using PrivaLia.AppSpec.Rules.Base;
+using PrivaLia.AppSpec.DB;
+using PrivaLia.AppSpec.DB.Identifiers;
 
 namespace PrivaLia.AppSpec.Rules.Outcomes
 {
+	/// <summary>
+	/// Adds business days to a date field.
+	/// </summary>
+	[Serializable]
 	public class AddBusDayOutcomeSpec : RuleOutcomeSpec
 	{
+		/// <summary>The field changed.</summary>
+		public TableFieldSpec TargetField { get; set; }
+
+		/// <summary>The value used.</summary>
+		public DataSourceIdentifier SourceDataIdentifier { get; set; }
 	}
 }

@@ -1,9 +1,48 @@
 using PrivaLia.AppUICommon.Actions;
+using PrivaLia.AppUICommon.Controllers;
 using System;
 
 namespace PrivaLia.AppUICommon.Actions.DataActions
 {
+	/// <summary>
+	/// Adds a record to a table (Alt+I on the focused table).
+	/// </summary>
 	public class AddRecordAction : BaseAction
 	{
+		private readonly string tableName;
+
+		/// <summary>
+		/// Creates the action for the table.
+		/// </summary>
+		public AddRecordAction(DataController controller, string tableName)
+			: base(controller)
+		{
+			this.tableName = tableName;
+			Text = "Add Record";
+		}
+
+		/// <summary>
+		/// The data controller.
+		/// </summary>
+		public new DataController Controller
+		{
+			get { return (DataController)base.Controller; }
+		}
+
+		/// <summary>
+		/// AddRecord.
+		/// </summary>
+		public override ActionNameCategory NameOfAction
+		{
+			get { return ActionNameCategory.AddRecord; }
+		}
+
+		/// <summary>
+		/// A new record is added in the table's data context (data engine, later pass).
+		/// </summary>
+		public override void DoAction()
+		{
+			throw new NotImplementedException();
+		}
 	}
 }

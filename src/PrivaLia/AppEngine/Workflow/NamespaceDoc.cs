@@ -1,0 +1,10 @@
+namespace PrivaLia.AppEngine.Workflow
+{
+	/// <summary>
+	/// Keeps the namespace PrivaLia.AppEngine.Workflow in the framework assembly: the client imports it, and none of
+	/// the members it uses live in it.
+	/// </summary>
+	internal static class NamespaceDoc
+	{
+	}
+}

@@ -1,0 +1,10 @@
+namespace PrivaLia.AppUICommon.Actions.BaseActions
+{
+	/// <summary>
+	/// Keeps the namespace PrivaLia.AppUICommon.Actions.BaseActions in the framework assembly: the client imports it, and none of
+	/// the members it uses live in it.
+	/// </summary>
+	internal static class NamespaceDoc
+	{
+	}
+}

@@ -1,0 +1,5 @@
+// HelpAction.cs (first commit) imports this namespace; it holds no types yet. Declaring it here lets
+// the framework compile that using.
+namespace PrivaLia.AppUICommon.PrivaLiaSkins
+{
+}

@@ -1,0 +1,10 @@
+namespace PrivaLia.Application.SchemaManagement
+{
+	/// <summary>
+	/// Keeps the namespace PrivaLia.Application.SchemaManagement in the framework assembly: the client imports it, and none of
+	/// the members it uses live in it.
+	/// </summary>
+	internal static class NamespaceDoc
+	{
+	}
+}

@@ -225,6 +225,8 @@ namespace PrivaLia.AppServer
 		{
 			if (value is DateTime)
 				return XmlConvert.ToString((DateTime)value, XmlDateTimeSerializationMode.RoundtripKind);
+			if (value is bool)
+				return (bool)value ? "true" : "false";
 			if (value is byte[])
 				return Convert.ToBase64String((byte[])value);
 			if (value is TimeSpan || value is Guid || value is Enum)

@@ -1,4 +1,5 @@
 using System;
+using System.Security.Cryptography;
 using System.Text;
 
 namespace PrivaLia.Utility
@@ -24,6 +25,30 @@ namespace PrivaLia.Utility
 			byte[] plain = CryptoUtil.DecryptTripleDES(Convert.FromBase64String(encrypted),
 				CryptoUtil.DeriveBytes(TransmissionKeyPhrase, 24), CryptoUtil.DeriveBytes(TransmissionIVPhrase, 8));
 			return Encoding.UTF8.GetString(plain);
+		}
+
+		/// <summary>
+		/// Encrypts a text for the desktop with the transmission key, as DecryptFromTransmissionDK
+		/// reads it (Triple DES, CBC, PKCS7, UTF-8 text, Base64). Null or empty text gives an empty string.
+		/// </summary>
+		public static string EncryptToTransmissionDK(string text)
+		{
+			if (string.IsNullOrEmpty(text))
+			{
+				return string.Empty;
+			}
+			using (TripleDES des = TripleDES.Create())
+			{
+				des.Key = CryptoUtil.DeriveBytes(TransmissionKeyPhrase, 24);
+				des.IV = CryptoUtil.DeriveBytes(TransmissionIVPhrase, 8);
+				des.Mode = CipherMode.CBC;
+				des.Padding = PaddingMode.PKCS7;
+				using (ICryptoTransform encryptor = des.CreateEncryptor())
+				{
+					byte[] plain = Encoding.UTF8.GetBytes(text);
+					return Convert.ToBase64String(encryptor.TransformFinalBlock(plain, 0, plain.Length));
+				}
+			}
 		}
 	}
 }

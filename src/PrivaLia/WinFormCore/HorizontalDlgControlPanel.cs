@@ -5,7 +5,7 @@ using System.Windows.Forms;
 namespace PrivaLia.WinFormCore
 {
 	/// <summary>
-	/// The button strip at the foot of the framework's dialogs: OK, Cancel, Apply and Help, plus a Refresh button
+	/// The button strip at the foot of the framework's dialogs: Help, Apply, OK and Cancel, plus a Refresh button
 	/// that starts hidden. Buttons line up from the right; a hidden button leaves no gap. The owning dialog wires the clicks.
 	/// </summary>
 	public class HorizontalDlgControlPanel : UserControl
@@ -37,11 +37,12 @@ namespace PrivaLia.WinFormCore
 			buttonFlow.WrapContents = false;
 			buttonFlow.BackColor = Color.Transparent;
 			buttonFlow.Padding = new Padding(0, 3, 0, 0);
-			// Right to left: the first added sits at the right edge, so the strip reads OK, Cancel, Apply, Help.
-			buttonFlow.Controls.Add(helpButton);
-			buttonFlow.Controls.Add(applyButton);
+			// Right to left: the first added sits at the right edge, so the strip reads Help, Apply, OK, Cancel and a
+			// narrow strip keeps OK and Cancel in view.
 			buttonFlow.Controls.Add(cancelButton);
 			buttonFlow.Controls.Add(okButton);
+			buttonFlow.Controls.Add(applyButton);
+			buttonFlow.Controls.Add(helpButton);
 			buttonFlow.Controls.Add(refreshButton);
 			Controls.Add(buttonFlow);
 			Name = "HorizontalDlgControlPanel";

@@ -42,7 +42,7 @@ namespace PrivaLia.AppEngine.Accounts
 		private bool singleCatalogGroupOpen;
 		private bool simplifiedCatalogMode;
 		private bool showBinderNamesInCatalog = true;
-		private bool showAllApplicationItems;
+		private bool showAllApplicationItems = true;
 		private bool showAppConfigCatalog = true;
 		private bool doubleClickApplicationItems;
 
@@ -288,7 +288,7 @@ namespace PrivaLia.AppEngine.Accounts
 		}
 
 		/// <summary>
-		/// Whether every sheet of a binder is shown, whatever the binder setting lists.
+		/// Whether the catalog shows every catalog group of the application, or only those kept in the user's settings.
 		/// </summary>
 		public bool ShowAllApplicationItems
 		{

@@ -4,6 +4,7 @@ using PrivaLia.Application.Navigation;
 using PrivaLia.AppEngine.BusinessDomain;
 using PrivaLia.AppEngine.Rules;
 using PrivaLia.AppEngine.Runtime;
+using PrivaLia.AppEngine.Runtime.Cache;
 using PrivaLia.AppSpec;
 using PrivaLia.AppUICommon.Actions;
 using PrivaLia.AppUICommon.EventArgs;
@@ -18,6 +19,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.ComponentModel;
+using System.Data;
 using System.Windows.Forms;
 using System;
 
@@ -30,6 +32,12 @@ namespace PrivaLia.AppUICommon.Controllers
 	/// </summary>
 	public abstract class DataController : BaseController
 	{
+		/// <summary>The file the data store is cached in, in the user's cache.</summary>
+		private const string FormsDataFileName = "FormsDS.xml";
+
+		/// <summary>The table of holidays the date calculations use, when the schema has one.</summary>
+		public const string HolidayTableName = "GNHoliday";
+
 		private readonly DataEngine dataEngine;
 		private readonly ContextEngine contextEngine;
 		private readonly BackgroundWorker searchBackgroundWorker = new BackgroundWorker();
@@ -382,40 +390,57 @@ namespace PrivaLia.AppUICommon.Controllers
 		}
 
 		/// <summary>
-		/// Keeps the data store in the user's cache, for the next session.
+		/// Keeps the data store in the user's cache, for the next session; without includePendingData the
+		/// changes not yet committed are left out.
 		/// </summary>
 		public void CacheData(bool includePendingData)
 		{
-			// The engine's cache (CacheManager) has no place for the data store yet: DataEngine needs a
-			// CacheFilePath from it (later pass).
-			throw new NotImplementedException();
+			if (string.IsNullOrEmpty(dataEngine.CacheFilePath) || CVEngine.Instance.Cache == null || CVEngine.Instance.Cache.IsReadOnly)
+			{
+				return;
+			}
+			if (!includePendingData && dataEngine.HasPendingData)
+			{
+				DataSetCV pending = dataEngine.GetPendingData();
+				dataEngine.RejectChanges();
+				dataEngine.CacheData();
+				FormsDS.Merge(pending);
+				return;
+			}
+			dataEngine.CacheData();
 		}
 
 		/// <summary>
-		/// Fills the data store from the copy kept in the user's cache.
+		/// Fills the data store from the copy kept in the user's cache; without one, the store gets the
+		/// schema's tables, empty.
 		/// </summary>
 		public void InitializeFormsDSFromCache()
 		{
-			// Same cache location as CacheData (later pass).
-			throw new NotImplementedException();
+			dataEngine.CacheFilePath = CVEngine.Instance.Cache.GetCacheItemPath(CacheItemType.FormsData, FormsDataFileName);
+			if (!dataEngine.LoadCachedData() && FormsDS.Tables.Count == 0)
+			{
+				FormsDS.Merge(SchemaManager.Schema.SchemaDataSet.Clone());
+			}
 		}
 
 		/// <summary>
-		/// Fetches the holiday tables used by the date calculations.
+		/// Fetches the holiday table used by the date calculations.
 		/// </summary>
 		public void FetchHolidayTableData()
 		{
-			// A fill from the server (data engine, later pass).
-			throw new NotImplementedException();
+			dataEngine.FillData(HolidayTableName, string.Empty);
 		}
 
 		/// <summary>
-		/// Prepares the holiday tables used by the date calculations.
+		/// Prepares the holiday table used by the date calculations: fetched once, when the schema has one.
 		/// </summary>
 		public void InitializeHolidayTables()
 		{
-			// The holiday tables are the data engine's (later pass).
-			throw new NotImplementedException();
+			DataTable holidays = FormsDS.Tables[HolidayTableName];
+			if (holidays != null && holidays.Rows.Count == 0)
+			{
+				FetchHolidayTableData();
+			}
 		}
 
 		/// <summary>

@@ -1,4 +1,6 @@
 using System;
+using PrivaLia.AppEngine.Runtime;
+using PrivaLia.DB.Schema;
 
 namespace PrivaLia.AppUICommon.Controllers
 {
@@ -8,12 +10,17 @@ namespace PrivaLia.AppUICommon.Controllers
 	public class SchemaController : BaseController
 	{
 		/// <summary>
-		/// Loads the attribute field groups of the schema from the server.
+		/// Loads from the server the attribute field groups of every table that has attribute fields.
 		/// </summary>
 		public void InitializeAttributeFieldGroups()
 		{
-			// The attribute field groups come from the server (later pass).
-			throw new NotImplementedException();
+			foreach (string tableName in SchemaManager.Schema.GetTableNames(TableTypes.Data))
+			{
+				if (SchemaManager.Schema.GetAttributeFieldNames(tableName, false).Count > 0)
+				{
+					CVEngine.Instance.AttributeFieldGroupList.GetAttributeFieldGroups(tableName);
+				}
+			}
 		}
 	}
 }

@@ -1,0 +1,213 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+
+namespace PrivaLia.AppClient.Tests.Support
+{
+	/// <summary>
+	/// Runs the desktop from its Main, the way a user starts it, in an AppDomain of its own so that
+	/// every session starts with fresh static state. Test code reaches into the session through
+	/// Ui(...): the delegate (which must not capture locals: pass values as the argument) runs on
+	/// the desktop's UI thread inside its domain.
+	/// </summary>
+	public sealed class Desktop : IDisposable
+	{
+		private readonly AppDomain domain;
+		private readonly Agent agent;
+
+		private Desktop(string[] args)
+		{
+			domain = AppDomain.CreateDomain("Desktop-" + Guid.NewGuid(), null, AppDomain.CurrentDomain.SetupInformation);
+			agent = (Agent)domain.CreateInstanceAndUnwrap(typeof(Agent).Assembly.FullName, typeof(Agent).FullName);
+			agent.Start(args);
+		}
+
+		/// <summary>Starts PrivaLia.AppClient.exe's Main with the given command line.</summary>
+		public static Desktop Start(params string[] args)
+		{
+			return new Desktop(args);
+		}
+
+		/// <summary>Removes what earlier runs left on this machine: the user config, the cache.</summary>
+		public static void ResetMachineState()
+		{
+			Agent.ResetMachineState();
+		}
+
+		/// <summary>True once Main has returned.</summary>
+		public bool Exited
+		{
+			get { return agent.Exited; }
+		}
+
+		/// <summary>Runs the function on the desktop's UI thread and returns its (serializable) result.</summary>
+		public T Ui<T>(Func<object, T> function, object argument = null)
+		{
+			return (T)agent.Ui(new Func<object, object>(new Caller<T>(function).Call), argument);
+		}
+
+		/// <summary>Runs the action on the desktop's UI thread.</summary>
+		public void Ui(Action<object> action, object argument = null)
+		{
+			agent.Ui(new Func<object, object>(new ActionCaller(action).Call), argument);
+		}
+
+		/// <summary>Waits until the condition, evaluated on the UI thread, holds.</summary>
+		public void WaitFor(Func<object, bool> condition, object argument = null, int timeoutMs = 30000)
+		{
+			DateTime end = DateTime.Now.AddMilliseconds(timeoutMs);
+			while (!Ui(condition, argument))
+			{
+				if (DateTime.Now > end)
+				{
+					throw new TimeoutException("The desktop did not reach the expected state.");
+				}
+				Thread.Sleep(200);
+			}
+		}
+
+		/// <summary>Waits for Main to return.</summary>
+		public void WaitForExit(int timeoutMs = 30000)
+		{
+			DateTime end = DateTime.Now.AddMilliseconds(timeoutMs);
+			while (!agent.Exited)
+			{
+				if (DateTime.Now > end)
+				{
+					throw new TimeoutException("The desktop did not exit.");
+				}
+				Thread.Sleep(200);
+			}
+		}
+
+		public void Dispose()
+		{
+			agent.Stop();
+			AppDomain.Unload(domain);
+		}
+
+		/// <summary>Wraps a delegate so that it crosses into the desktop's domain.</summary>
+		[Serializable]
+		private sealed class Caller<T>
+		{
+			private readonly Func<object, T> function;
+
+			public Caller(Func<object, T> function)
+			{
+				this.function = function;
+			}
+
+			public object Call(object argument)
+			{
+				return function(argument);
+			}
+		}
+
+		/// <summary>Wraps an action so that it crosses into the desktop's domain.</summary>
+		[Serializable]
+		private sealed class ActionCaller
+		{
+			private readonly Action<object> action;
+
+			public ActionCaller(Action<object> action)
+			{
+				this.action = action;
+			}
+
+			public object Call(object argument)
+			{
+				action(argument);
+				return null;
+			}
+		}
+
+		/// <summary>Lives in the desktop's domain and runs Main on an STA thread.</summary>
+		private sealed class Agent : MarshalByRefObject
+		{
+			private Thread thread;
+
+			public bool Exited
+			{
+				get { return thread != null && !thread.IsAlive; }
+			}
+
+			public static void ResetMachineState()
+			{
+				string configFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData),
+					Path.GetDirectoryName(typeof(PrivaLiaAppClient).Assembly.Location).TrimStart('/').ToLower());
+				if (Directory.Exists(configFolder))
+				{
+					Directory.Delete(configFolder, true);
+				}
+			}
+
+			public void Start(string[] args)
+			{
+				MethodInfo main = typeof(PrivaLiaAppClient).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static);
+				thread = new Thread(() => main.Invoke(null, new object[] { args })) { IsBackground = true };
+				thread.SetApartmentState(ApartmentState.STA);
+				thread.Start();
+			}
+
+			public object Ui(Func<object, object> function, object argument)
+			{
+				Form form = null;
+				DateTime end = DateTime.Now.AddSeconds(30);
+				while (form == null)
+				{
+					if (!thread.IsAlive)
+					{
+						throw new InvalidOperationException("The desktop has exited.");
+					}
+					try
+					{
+						foreach (Form open in System.Windows.Forms.Application.OpenForms)
+						{
+							if (open.IsHandleCreated)
+							{
+								form = open;
+								break;
+							}
+						}
+					}
+					catch (InvalidOperationException)
+					{
+						// The open forms changed while they were read: try again.
+					}
+					if (form == null)
+					{
+						if (DateTime.Now > end)
+						{
+							throw new TimeoutException("The desktop shows no form.");
+						}
+						Thread.Sleep(100);
+					}
+				}
+				return form.Invoke(function, argument);
+			}
+
+			public void Stop()
+			{
+				if (thread != null && thread.IsAlive)
+				{
+					try
+					{
+						Ui(a => { System.Windows.Forms.Application.Exit(); return null; }, null);
+					}
+					catch (Exception)
+					{
+						// It may have exited meanwhile.
+					}
+					thread.Join(10000);
+				}
+			}
+
+			public override object InitializeLifetimeService()
+			{
+				return null;
+			}
+		}
+	}
+}

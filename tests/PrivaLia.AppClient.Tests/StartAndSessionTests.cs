@@ -1,12 +1,11 @@
+using System.IO;
 using System.Windows.Forms;
 using PrivaLia.AppClient.Tests.Support;
 using PrivaLia.AppClient.UI;
-using PrivaLia.WinFormCore;
 using Xunit;
 
 namespace PrivaLia.AppClient.Tests
 {
-	[Collection("Desktop")]
 	public class StartAndSessionTests
 	{
 		[Fact]
@@ -16,11 +15,10 @@ namespace PrivaLia.AppClient.Tests
 			using (var server = AppServerProcess.Start())
 			using (var desktop = Desktop.Start("/host:127.0.0.1", "/port:" + server.Port, "/firstuse"))
 			{
-				desktop.WaitFor(a => Find.Form<LoginForm>() != null);
-				desktop.Ui(LogIn, new[] { "demo", "wrong" });
+				Session.LogIn(desktop, "demo", "wrong");
 				desktop.WaitFor(a => Find.Field<Label>(Find.Form<LoginForm>(), "progressLabel").Text == "Authentication Failed");
 
-				desktop.Ui(LogIn, new[] { "demo", "Demo2026!" });
+				Session.LogIn(desktop, "demo", "Demo2026!");
 				desktop.WaitFor(a => Find.Form<MainForm>() != null && Find.Form<MainForm>().Visible, timeoutMs: 60000);
 				Assert.Equal("DEMO - PrivaLia", desktop.Ui(a => Find.Form<MainForm>().Text));
 				Assert.Contains("Main/People", desktop.Ui(a => Catalog.Paths()));
@@ -30,46 +28,25 @@ namespace PrivaLia.AppClient.Tests
 		[Fact]
 		public void ExitSavesTheUserSettingsAndTheNextSessionGetsThem()
 		{
-			Desktop.ResetMachineState();
-			using (var server = AppServerProcess.Start())
+			using (var session = Session.Start())
 			{
-				using (var desktop = Desktop.Start("/host:127.0.0.1", "/port:" + server.Port, "/firstuse"))
+				session.Desktop.Ui(a =>
 				{
-					LogInAsDemo(desktop);
-					desktop.Ui(a =>
-					{
-						Find.Form<MainForm>().WindowState = FormWindowState.Normal;
-						Find.Form<MainForm>().Size = new System.Drawing.Size(900, 700);
-						PrivaLiaAppClient.AppClientMainFormController.ExitAction.Invoke();
-					});
-					desktop.WaitForExit();
-				}
-				string user = System.IO.File.ReadAllText(System.IO.Path.Combine(server.StoreFolder, "Users", "demo.xml"));
-				Assert.Contains("mainFormWidth=\"900\"", user);
+					Find.Form<MainForm>().WindowState = FormWindowState.Normal;
+					Find.Form<MainForm>().Size = new System.Drawing.Size(900, 700);
+					PrivaLiaAppClient.AppClientMainFormController.ExitAction.Invoke();
+				});
+				session.Desktop.WaitForExit();
+				Assert.Contains("mainFormWidth=\"900\"", File.ReadAllText(Path.Combine(session.Server.StoreFolder, "Users", "demo.xml")));
 
-				using (var desktop = Desktop.Start("/host:127.0.0.1", "/port:" + server.Port))
+				using (var desktop = Desktop.Start("/host:127.0.0.1", "/port:" + session.Server.Port))
 				{
-					LogInAsDemo(desktop);
+					Session.LogIn(desktop, "demo", "Demo2026!");
+					desktop.WaitFor(a => Find.Form<MainForm>() != null, timeoutMs: 60000);
 					// The form takes its size from these settings; Mono then scales it by the font (AutoScaleBaseSize).
 					Assert.Equal(900, desktop.Ui(a => PrivaLiaAppClient.UISettings.MainFormWidth));
 				}
 			}
-		}
-
-		private static void LogInAsDemo(Desktop desktop)
-		{
-			desktop.WaitFor(a => Find.Form<LoginForm>() != null);
-			desktop.Ui(LogIn, new[] { "demo", "Demo2026!" });
-			desktop.WaitFor(a => Find.Form<MainForm>() != null && Find.Form<MainForm>().Visible, timeoutMs: 60000);
-		}
-
-		private static void LogIn(object credentials)
-		{
-			string[] pair = (string[])credentials;
-			LoginForm form = Find.Form<LoginForm>();
-			Find.Field<TextBox>(form, "usernameEdit").Text = pair[0];
-			Find.Field<TextBox>(form, "passwordEdit").Text = pair[1];
-			Find.Field<HorizontalDlgControlPanel>(form, "horizontalDlgControlPanel").OKButton.PerformClick();
 		}
 	}
 }

@@ -30,7 +30,7 @@ namespace PrivaLia.AppClient.Tests.Support
 			return new Desktop(args);
 		}
 
-		/// <summary>Removes what earlier runs left on this machine: the user config, the cache.</summary>
+		/// <summary>Removes what earlier runs left on this machine: the user config and the users' caches.</summary>
 		public static void ResetMachineState()
 		{
 			Agent.ResetMachineState();
@@ -137,9 +137,13 @@ namespace PrivaLia.AppClient.Tests.Support
 			{
 				string configFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData),
 					Path.GetDirectoryName(typeof(PrivaLiaAppClient).Assembly.Location).TrimStart('/').ToLower());
-				if (Directory.Exists(configFolder))
+				string cacheFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "PrivaLia");
+				foreach (string folder in new[] { configFolder, cacheFolder })
 				{
-					Directory.Delete(configFolder, true);
+					if (Directory.Exists(folder))
+					{
+						Directory.Delete(folder, true);
+					}
 				}
 			}
 

@@ -310,11 +310,15 @@ namespace PrivaLia.AppUIWinForm
 			}
 			initialized = true;
 			AttachBindingHandlers(this);
-			if (loadInitialContext && HasTablesWithoutRows())
+			if (loadInitialContext && dataController != null && HasTablesWithoutRows())
 			{
-				// Fetching the records of the sheet's tables that are not loaded yet needs the
-				// server conversation (later pass).
-				throw new NotImplementedException();
+				foreach (string table in GetBoundTables())
+				{
+					if (FormsHasNoRows(table))
+					{
+						dataController.DataEngine.FillData(table, string.Empty);
+					}
+				}
 			}
 			RefreshBoundControls(this, null);
 		}
@@ -427,6 +431,12 @@ namespace PrivaLia.AppUIWinForm
 			List<string> tables = new List<string>();
 			CollectBoundTables(this, tables);
 			return tables;
+		}
+
+		private bool FormsHasNoRows(string table)
+		{
+			DataTable rows = dataController.FormsDS.Tables[table];
+			return rows == null || rows.Rows.Count == 0;
 		}
 
 		private bool HasTablesWithoutRows()

@@ -350,6 +350,11 @@ namespace PrivaLia.AppEngine.Runtime
 		internal abstract DBSchema GetSchema();
 
 		/// <summary>
+		/// The rows of the table that the SQL command (a whole SELECT or a WHERE condition) selects.
+		/// </summary>
+		internal abstract System.Data.DataSet FillData(string tableName, string sqlCommand);
+
+		/// <summary>
 		/// The rules, conditions and outcomes and when they changed.
 		/// </summary>
 		internal abstract void GetRules(out DateTime timeStamp, out List<RuleSpec> rules, out List<RuleConditionSpec> conditions, out List<RuleOutcomeSpec> outcomes);

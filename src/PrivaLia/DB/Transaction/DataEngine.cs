@@ -135,10 +135,23 @@ namespace PrivaLia.DB.Transaction
 			return true;
 		}
 
-		/// <summary>Fills the table's rows matching the SQL condition into FormsDS (in the background).</summary>
+		/// <summary>Fills the table's rows matching the SQL condition into FormsDS; rows already there are refreshed,
+		/// their pending changes kept.</summary>
 		public void FillData(string tableName, string whereClause)
 		{
-			throw new NotImplementedException();
+			ProgressChangedEventHandler progress = FillDataProgressChangedEvent;
+			if (progress != null)
+			{
+				progress(this, new ProgressChangedEventArgs(0, tableName));
+			}
+			DataSet rows = PrivaLia.AppEngine.Runtime.CVEngine.Instance.FillData(tableName, whereClause);
+			rows.AcceptChanges();
+			formsDS.Merge(rows, true, MissingSchemaAction.Ignore);
+			EventHandler complete = FillDataCompleteEvent;
+			if (complete != null)
+			{
+				complete(this, EventArgs.Empty);
+			}
 		}
 
 		/// <summary>Runs the search on the server and fills its results into FormsDS (in the background).</summary>

@@ -331,6 +331,11 @@ namespace PrivaLia.AppEngine.Runtime.Proxy
 			return Call(api => api.GetSchema(), true);
 		}
 
+		internal override System.Data.DataSet FillData(string tableName, string sqlCommand)
+		{
+			return Call(api => api.FillData(tableName, sqlCommand), true);
+		}
+
 		internal override void GetRules(out DateTime timeStamp, out List<RuleSpec> rules, out List<RuleConditionSpec> conditions, out List<RuleOutcomeSpec> outcomes)
 		{
 			IAppServerClientAPI api = PrepareCall(true);

@@ -149,6 +149,8 @@ namespace PrivaLia.AppClient
                 if (binderPanel != null)
                 {
                     binderPanel.Activate();
+                    // Its sheet becomes current again, as a click on its tab makes it.
+                    PrivaLiaAppClient.MainForm.SetCurrentSheet(binderPanel.CurrentSheet, ParentIsMainForm());
                 }
             }
             catch (Exception e)

@@ -45,8 +45,6 @@ namespace PrivaLia.AppClient
 		/// </summary>
 		private const long CheckMessagesTimerInterval = 180000; // 3 minutes
 		private System.Threading.Timer checkForUpdatesTimer;
-		private DateTime expressionDllModified = DateTime.MaxValue;
-		private DateTime applicationDllModified = DateTime.MaxValue;
 
 		private bool expressionUpdateAvailable;
 		private bool applicationUpdateAvailable;
@@ -95,8 +93,8 @@ namespace PrivaLia.AppClient
 			// from the engine so later checks compare against what is now loaded.
 			applicationUpdateAvailable = false;
 			expressionUpdateAvailable = false;
-			expressionDllModified = CVEngine.Instance.ExpressionLibraryDate;
-			applicationDllModified = CVEngine.Instance.ApplicationLibraryDate;
+			updateParameters.expressionDllModified = CVEngine.Instance.ExpressionLibraryDate;
+			updateParameters.applicationDllModified = CVEngine.Instance.ApplicationLibraryDate;
 		}
 
 		public void StartUpdateTimer()
@@ -145,7 +143,7 @@ namespace PrivaLia.AppClient
 				{
 					CVEngine.Instance.GetExpressionsAssembly(true);
 					expressionUpdateAvailable = false;
-					expressionDllModified = CVEngine.Instance.ExpressionLibraryDate;
+					updateParameters.expressionDllModified = CVEngine.Instance.ExpressionLibraryDate;
 				}
 
 				if (forceUpdate || applicationUpdateAvailable)
@@ -153,7 +151,7 @@ namespace PrivaLia.AppClient
 					CVEngine.Instance.GetApplicationAssembly(true);
 					PrivaLiaAppClient.UpdateHostsAndPortsConfig();
 					applicationUpdateAvailable = false;
-					applicationDllModified = CVEngine.Instance.ApplicationLibraryDate;
+					updateParameters.applicationDllModified = CVEngine.Instance.ApplicationLibraryDate;
 					// notify the UI so that the new assembly is loaded and used
 					PrivaLiaAppClient.AppClientMainFormController.UpdateClientAppComponents();
 				}
@@ -299,8 +297,7 @@ namespace PrivaLia.AppClient
 			}
 			else
 			{
-				// applicationDllModified in updateParameters is never set in this class. While it
-				// still holds MinValue, the engine's library dates are used.
+				// Until a library date is kept here, the engine's library dates are used.
 				if (updateParameters.applicationDllModified == DateTime.MinValue)
 				{
 					parameters.applicationDllModified = CVEngine.Instance.ApplicationLibraryDate;

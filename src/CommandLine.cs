@@ -426,13 +426,9 @@ namespace PrivaLia.AppClient
                         }
                         break;                        
                     case "runreport":
-                        if (flagValue == null)
-                        {
-                            break;
-                        }
                         // An unparseable value or "false" leaves RunReport unchanged; this flag
                         // can only set the bit, never clear it.
-                        if (!bool.TryParse(flagValue.ToLower(),
+                        if (!bool.TryParse((flagValue ?? "true").ToLower(),
                                           out bool runReport)) { break; }
                         if (runReport)
                         {

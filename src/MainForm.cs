@@ -684,6 +684,7 @@ namespace PrivaLia.AppClient
 			return new ToolStripItem[]{
 			this.toggleAppCatalogMenuItem					
 			,this.toggleNavPanelMenuItem
+			,this.navigationBarItem
 			,this.dashboardBinderBarItem
 			,this.toggleHelpPanelMenuItem
 			,this.toggleDiagnosticsPanelMenuItem
@@ -1355,6 +1356,7 @@ namespace PrivaLia.AppClient
 			}
 			PrivaLiaAppClient.UISettings.MainFormWindowState = this.WindowState;
 			this.SaveDockState();
+			PrivaLiaAppClient.UserPrefsController.SaveBinderLayoutSettings();
 		}
 
 		/// <summary>
@@ -1435,7 +1437,6 @@ namespace PrivaLia.AppClient
 			// 
 			// MainForm
 			// 
-			this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
 			this.Size = new System.Drawing.Size(PrivaLiaAppClient.UISettings.MainFormWidth, PrivaLiaAppClient.UISettings.MainFormHeight);
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
 			this.WindowState = PrivaLiaAppClient.UISettings.MainFormWindowState;
@@ -1477,8 +1478,13 @@ namespace PrivaLia.AppClient
         {
             if (disposing)
             {
-				// Binders are closed before the tabbed manager is detached and disposed.
+				// Binders are closed before the tabbed manager is detached and disposed; closing them
+				// at exit leaves the layout saved by PersistWindowStates as it was.
+				var binderLayout = PrivaLiaAppClient.UISettings.BinderLayoutSettings;
+				var bookmarkLayout = PrivaLiaAppClient.UISettings.BookmarkLayoutSettings;
 				this.AppClientBinderController.CloseAllBinders();
+				PrivaLiaAppClient.UISettings.BinderLayoutSettings = binderLayout;
+				PrivaLiaAppClient.UISettings.BookmarkLayoutSettings = bookmarkLayout;
 				if (this.binderTabbedManager != null)
 				{
 					this.binderTabbedManager.DetachFromMdiContainer(this, false);
@@ -1934,11 +1940,8 @@ namespace PrivaLia.AppClient
 				}
 			}
 			
-			// Enabled needs at least one entry, but Visible needs two or more. Each parent list
-			// always adds a pair of entries, so a single entry can only be a child-list action,
-			// and in that case the submenu stays hidden.
 			this.copyToListParentItem.Enabled = (this.copyToListParentItem.DropDownItems.Count > 0);
-			this.copyToListParentItem.Visible = (this.copyToListParentItem.DropDownItems.Count > 1);
+			this.copyToListParentItem.Visible = (this.copyToListParentItem.DropDownItems.Count > 0);
 
 			this.addRecordsParentItem.Enabled = (this.addRecordsParentItem.DropDownItems.Count > 0);
 			this.deleteRecordsParentItem.Enabled = (this.deleteRecordsParentItem.DropDownItems.Count > 0);
@@ -2100,7 +2103,7 @@ namespace PrivaLia.AppClient
 			// Copy Active Control Data
 			if ((ModifierKeys & Keys.Alt) == Keys.Alt)
 			{
-				if (e.Shift && e.KeyValue == 67)
+				if (e.Shift && (int)e.KeyCode == 67)
 				{
 					PrivaLiaAppClient.CopyContextToClipboard(string.Empty, string.Empty);
 				}
@@ -2112,11 +2115,11 @@ namespace PrivaLia.AppClient
 					// swallowed and nothing happens.
 					if (StringEval.HasValue(focusedTableName))
 					{
-						if (e.KeyValue == AddRecordKey)
+						if ((int)e.KeyCode == AddRecordKey)
 						{
 							action = new AddRecordAction(AppClientDataController, focusedTableName);
 						}
-						else if (e.KeyValue == DelRecordKey)
+						else if ((int)e.KeyCode == DelRecordKey)
 						{
 							action = new DeleteRecordAction(AppClientDataController, focusedTableName);
 						}

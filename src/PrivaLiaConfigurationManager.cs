@@ -152,7 +152,9 @@ namespace PrivaLia.AppClient
                     Initialize();
                 }
                 
-                configuration.Save(saveMode);
+                // Mono's Modified and Minimal modes write only what changed since the last save and
+                // drop every other setting from the file, so the whole configuration is written.
+                configuration.Save(ConfigurationSaveMode.Full);
             }
             catch (ConfigurationErrorsException ex)
             {

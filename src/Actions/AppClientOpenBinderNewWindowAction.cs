@@ -22,13 +22,16 @@ namespace PrivaLia.AppClient.Actions
 
         public override void DoAction()
         {
+            // A layout restore sets Keys for this call only; otherwise the keys held now decide.
+            Keys keys = Controller.Keys != Keys.None ? Controller.Keys : Control.ModifierKeys;
+            Controller.Keys = Keys.None;
             // This is an exact match, so Control alone opens a new window. Control together with
             // Shift fails this test and reaches the maximized branch.
-            if (Controller.Keys == Keys.Control)
+            if (keys == Keys.Control)
             {
                 Controller.LoadCurrentBinder(BinderManagementStatus.NewWindow);
             }
-            else if ((Controller.Keys & (Keys.Shift | Keys.Control)) == (Keys.Shift | Keys.Control))
+            else if ((keys & (Keys.Shift | Keys.Control)) == (Keys.Shift | Keys.Control))
             {
                 // Maximized Window
                 Controller.LoadCurrentBinder(BinderManagementStatus.Maximized);

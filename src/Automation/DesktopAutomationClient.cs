@@ -23,7 +23,7 @@ namespace PrivaLia.AppClient.Automation
                     FieldValue = fieldValue
                 };
 
-                using (var pipe = new NamedPipeClientStream("localhost", DesktopAutomationServer.GetPipeName(), PipeDirection.Out))
+                using (var pipe = new NamedPipeClientStream(".", DesktopAutomationServer.GetPipeName(), PipeDirection.Out))
                 {
                     pipe.Connect(0);
                     using (var stream = new StreamWriter(pipe))

@@ -186,14 +186,14 @@ namespace PrivaLia.AppClient.Controllers
         {
             using (SaveFileDialog exportDlg = new SaveFileDialog())
             {
-                exportDlg.DefaultExt = format.ToString().ToLower();
                 exportDlg.OverwritePrompt = true;
                 exportDlg.ValidateNames = true;
                 // The dialog's FilterIndex is 1-based, so the enum value plus one picks the
-                // matching filter entry. This assumes the ReportExport.Filter resource lists its
-                // formats in ReportExportType order, starting from value 0.
+                // matching filter entry: the ReportExport.Filter resource lists one filter per
+                // format in ReportExportType order; its first pattern gives the default extension.
                 exportDlg.FilterIndex = (int)format + 1;
                 exportDlg.Filter = Resource.String("ReportExport.Filter");
+                exportDlg.DefaultExt = exportDlg.Filter.Split('|')[(int)format * 2 + 1].Split(';')[0].TrimStart('*', '.');
                 exportDlg.Title = Resource.String("ReportExport.Title", format.ToString());
                 if (exportDlg.ShowDialog() == DialogResult.OK)
                 {
@@ -307,10 +307,9 @@ namespace PrivaLia.AppClient.Controllers
         private void UnloadDeleteSnapshot(BinderManagementStatus status)
         {
             string snapName = CurrentSnapshot.Name;
-            // The snapshot binder is removed together with the last remaining snapshot. The count
-            // is checked before Remove, so a count of 1 means the snapshot being closed is the
-            // last one.
-            if (snapshotList.Count <= 1)
+            // The snapshot binder is removed together with the last remaining snapshot, checked
+            // before Remove: a count of 1 holding the snapshot being closed.
+            if (snapshotList.Count <= 1 && snapshotList.Contains(snapName))
             {
                 UnloadSnapshotBinder();
             }
@@ -593,7 +592,7 @@ namespace PrivaLia.AppClient.Controllers
         {
             long lastActiveBinderId = 0;
             bool isBinderLoaded;
-            bool isFirstTabBinder;
+            bool isFirstTabBinder = true;
             foreach (BinderLayoutSetting setting in binderLayoutSettings)
             {
                 if (setting == null)
@@ -601,10 +600,6 @@ namespace PrivaLia.AppClient.Controllers
                 // Only a saved status of exactly OpenBinder reopens the binder in the main area.
                 // Every other status is restored as a separate window.
                 isBinderLoaded = (setting.Status == BinderManagementStatus.OpenBinder);
-                // This flag is reset on every pass through the loop, so the
-                // OpenBinderSpecificWindowAction branch below is never reached. Every
-                // non-OpenBinder setting takes the new-window path.
-                isFirstTabBinder = true;
                 PrivaLia.AppUICommon.Application.Binders.CVBinder binder;
 
                 // Record ids -20 and -3 are resolved to the dashboard binder and the rules binder,
@@ -715,10 +710,10 @@ namespace PrivaLia.AppClient.Controllers
                         if (ApplicationItemStatusEvent != null)
                         {
                             PrivaLiaAppClient.UserPrefsController.CreateSnapshot(snapshot);
-                            ApplicationItemStatusEvent(this, new ApplicationItemStatusEventArgs(BinderManagementStatus.CreateSnapshot, snapshot));
-                            // This runs after the event is raised, so handlers of CreateSnapshot
-                            // do not yet find this snapshot in snapshotList.
+                            // Added before the event is raised, so that the shown bookmark is the
+                            // current one.
                             snapshotList.Add(snapshotName, snapshot);
+                            ApplicationItemStatusEvent(this, new ApplicationItemStatusEventArgs(BinderManagementStatus.CreateSnapshot, snapshot));
                         }
                     }
                 }

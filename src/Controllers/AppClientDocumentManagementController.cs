@@ -261,7 +261,7 @@ namespace PrivaLia.AppClient.Controllers
 
                 // The report is launched only when SavePDF gave back a report path.
                 if (StringEval.HasValue(reportFilePath))
-                    LaunchReport(reportFilePath, reportFileExtension, mode);
+                    LaunchReport(reportFilePath, string.Empty, mode);
 
                 return documentFilePath;
             }

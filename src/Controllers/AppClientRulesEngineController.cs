@@ -340,7 +340,7 @@ namespace PrivaLia.AppClient.Controllers
 
 		public override bool AddCondition(RuleSpec ruleSpec, RuleConditionSpec conditionSpec)
 		{
-			if (!base.AddExistingCondition(ruleSpec, conditionSpec))
+			if (!base.AddCondition(ruleSpec, conditionSpec))
 			{
 				MessageBox.Show(Resource.String("UnableToAddExistingCondition.Text"));
 				return false;

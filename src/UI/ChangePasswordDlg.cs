@@ -60,9 +60,8 @@ namespace PrivaLia.AppClient.UI
 		/// <param name="e"></param>
 		private void OnOKButtonClick(object sender, EventArgs e)
 		{
-			// The label text is not cleared here, so text left from a previous click also counts
-			// as an error in the checks below.
 			passwordErrorLbl.Visible = false;
+			passwordErrorLbl.Text = string.Empty;
 
 			if (StringEval.HasValue(oldPasswordEdit.Text)&&
 				StringEval.HasValue(newPasswordEdit.Text) &&

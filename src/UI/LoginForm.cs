@@ -530,6 +530,12 @@ namespace PrivaLia.AppClient.UI
 					AppClientInstrumentor.AppClientMessages.Administrative(Resource.String("Login.Log.Success"));
 					if (cancel) return;
 
+					ReportProgress(15, Resource.String("Login.Message.CheckUpdates"));
+					bool desktopUpdate = false;
+					syncContext.Send(state => desktopUpdate = PrivaLiaAppClient.CheckForDesktopUpdate(), null);
+					AppClientInstrumentor.AppClientMessages.Administrative(Resource.String("Login.Log.Updates", desktopUpdate.ToString()));
+					if (desktopUpdate) return;
+
 					#region InitializeSettings
 
 					AppClientInstrumentor.AppClientMessages.Administrative(Resource.String("Login.Log.InitializingSettings"));

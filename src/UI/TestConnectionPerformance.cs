@@ -19,8 +19,8 @@ namespace PrivaLia.AppClient.UI
     public partial class TestConnectionPerformance : Form
     {
         /// <summary>
-        /// Shown in a result label when its test's worker finished with Cancel set, either by an
-        /// exception or, for test three, by finding no table to query.
+        /// Shown in a result label when its test's worker finished with Cancel set: by an exception, a
+        /// server not connected or, for test three, by finding no table to query.
         /// </summary>
         private readonly string FAIL_TEXT = "Fail";
 
@@ -109,9 +109,9 @@ namespace PrivaLia.AppClient.UI
                 //Set the call context in case a policy wants to use it
                 CVEngine.Instance.AppServerConnection.SetCallContext();
 
-                // When the server is not connected nothing is fetched and the test still reports
-                // success with a short time, not a failure.
-                if (CVEngine.Instance.AppServerConnection.CheckConnected())
+                // When the server is not connected nothing is fetched and the test reports a failure.
+                e.Cancel = !CVEngine.Instance.AppServerConnection.CheckConnected();
+                if (!e.Cancel)
                 {
                     //Get all of the view specifications
                     app.FindAll<ViewSpec>();
@@ -172,8 +172,9 @@ namespace PrivaLia.AppClient.UI
                 //Set the call context in case a policy wants to use it
                 CVEngine.Instance.AppServerConnection.SetCallContext();
 
-                // As in test one, a disconnected server is skipped and still reported as a time.
-                if (CVEngine.Instance.AppServerConnection.CheckConnected())
+                // As in test one, a disconnected server is skipped and reported as a failure.
+                e.Cancel = !CVEngine.Instance.AppServerConnection.CheckConnected();
+                if (!e.Cancel)
                 {
                     //Get the schema from the server
                     appServerProxy.GetSchema();
@@ -255,7 +256,8 @@ namespace PrivaLia.AppClient.UI
                 //Set the call context in case a policy wants to use it
                 CVEngine.Instance.AppServerConnection.SetCallContext();
 
-                if (CVEngine.Instance.AppServerConnection.CheckConnected())
+                e.Cancel = !CVEngine.Instance.AppServerConnection.CheckConnected();
+                if (!e.Cancel)
                 {
                     //Get one hundred records
                     String sqlCommand = String.Format("SELECT TOP 100 from {0}", tableName);

@@ -75,12 +75,12 @@ namespace PrivaLia.AppServer
 		/// Stores a new object (RecordId 0: a record id is assigned and the caller gets the right to
 		/// read and change it) or replaces the stored object with its record id. Names are unique per
 		/// category; an object checked out by another user, or a rule not checked out to the caller when
-		/// rules must be checked out, is refused.
+		/// rules must be checked out, is refused. Returns the object's record id.
 		/// </summary>
-		public void Save(AppObject appObject, AppSpecChangeInfo changeInfo)
+		public long Save(AppObject appObject, AppSpecChangeInfo changeInfo)
 		{
 			string name = appObject == null ? null : appObject.AppObjectName;
-			AppServerClientAPI.Call(store, "Save " + name + Comment(changeInfo), true, user =>
+			return AppServerClientAPI.Call(store, "Save " + name + Comment(changeInfo), true, user =>
 			{
 				if (string.IsNullOrEmpty(name))
 					throw new PrivaLiaException("An application object needs a name.");
@@ -114,6 +114,18 @@ namespace PrivaLia.AppServer
 				}
 				string oldFile = stored.Object == null ? null : Store.ObjectFile(stored.Object.AppSpecification.Category);
 				stored.Object = appObject;
+				// A shared report becomes readable for every user.
+				if (appObject is PrivaLia.AppSpec.Reports.ReportSpec && ((PrivaLia.AppSpec.Reports.ReportSpec)appObject).IsShared)
+				{
+					foreach (EffectiveUser other in store.Users)
+					{
+						if (!CanRead(other, appObject))
+						{
+							other.EffectiveObjectRights[spec.RecordId] = new AccessRights(true, false);
+							store.SaveUser(other);
+						}
+					}
+				}
 				store.SaveObjects(Store.ObjectFile(spec.Category));
 				if (oldFile != null && oldFile != Store.ObjectFile(spec.Category))
 					store.SaveObjects(oldFile);

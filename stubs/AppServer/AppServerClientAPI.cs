@@ -273,7 +273,43 @@ namespace PrivaLia.AppServer
 		/// </summary>
 		public DBNavItemCollection GetDBSearches()
 		{
-			return Call("GetDBSearches", true, user => store.Searches);
+			return Call("GetDBSearches", true, user => store.SearchesOf(user.Name));
+		}
+
+		/// <summary>
+		/// Stores the search in Searches.xml, replacing the one of that name; the caller becomes its owner.
+		/// </summary>
+		public void SaveSearch(DBSearch search)
+		{
+			Call("SaveSearch " + search.Name, true, user =>
+			{
+				DBNavItem stored = store.Searches[search.Name];
+				long id = 0;
+				foreach (DBNavItem item in store.Searches)
+					id = Math.Max(id, item.AppSpecId);
+				foreach (Store.StoredObject candidate in store.AppObjects)
+					id = Math.Max(id, candidate.Object.AppSpecification.RecordId);
+				search.AppSpecId = stored == null ? id + 1 : stored.AppSpecId;
+				search.Owner = user.Name;
+				search.IsActive = false;
+				store.Searches.Remove(stored);
+				store.Searches.Add(search);
+				store.SaveSearches();
+				return true;
+			});
+		}
+
+		/// <summary>
+		/// Removes the search from Searches.xml.
+		/// </summary>
+		public void DeleteSearch(string searchName)
+		{
+			Call("DeleteSearch " + searchName, true, user =>
+			{
+				store.Searches.Remove(store.Searches[searchName]);
+				store.SaveSearches();
+				return true;
+			});
 		}
 
 		/// <summary>
@@ -339,6 +375,19 @@ namespace PrivaLia.AppServer
 				SerializableFile file = new SerializableFile();
 				file.Load(path);
 				return file;
+			});
+		}
+
+		/// <summary>
+		/// Writes the file to Files/Documents/ under its own name and returns "Documents/NAME".
+		/// </summary>
+		public string UploadFile(SerializableFile file)
+		{
+			return Call("UploadFile " + file.FileName, true, user =>
+			{
+				string relativePath = "Documents/" + Path.GetFileName(file.FileName);
+				file.Save(store.FilePath(relativePath));
+				return relativePath;
 			});
 		}
 
@@ -411,7 +460,7 @@ namespace PrivaLia.AppServer
 				date = store.Stamp("Searches.xml");
 				if (date > p.searchesDate)
 				{
-					p.searches = store.Searches;
+					p.searches = store.SearchesOf(user.Name);
 					p.searchesDate = date;
 				}
 				date = store.Stamp("Rules.xml");

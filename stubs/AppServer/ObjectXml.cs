@@ -68,7 +68,7 @@ namespace PrivaLia.AppServer
 			{
 				Type itemType = ItemType(type);
 				foreach (object item in (IList)value)
-					AddMember(element, "item", item, itemType);
+					element.Add(ToElement("item", item, itemType));
 			}
 			else
 			{

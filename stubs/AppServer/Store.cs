@@ -165,6 +165,12 @@ namespace PrivaLia.AppServer
 
 		#region Users and sessions
 
+		/// <summary>Every stored user.</summary>
+		public IEnumerable<EffectiveUser> Users
+		{
+			get { return users.Values; }
+		}
+
 		/// <summary>The stored user, or null.</summary>
 		public EffectiveUser FindUser(string userName)
 		{
@@ -264,6 +270,25 @@ namespace PrivaLia.AppServer
 
 		#region Searches
 
+		/// <summary>The searches and lists the user may use: every one but the private searches of other users.</summary>
+		public DBNavItemCollection SearchesOf(string userName)
+		{
+			DBNavItemCollection visible = new DBNavItemCollection { TimeStamp = Searches.TimeStamp };
+			foreach (DBNavItem item in searches)
+			{
+				DBSearch search = item as DBSearch;
+				if (search == null || search.IsPublic || search.Owner == null || search.Owner == userName)
+					visible.Add(item);
+			}
+			return visible;
+		}
+
+		/// <summary>Writes the searches and lists back to Searches.xml.</summary>
+		public void SaveSearches()
+		{
+			ObjectXml.ToElement("Searches", searches, typeof(DBNavItemCollection)).Save(PathOf("Searches.xml"));
+		}
+
 		/// <summary>The searches and lists, stamped with the time Searches.xml changed.</summary>
 		public DBNavItemCollection Searches
 		{
@@ -348,10 +373,12 @@ namespace PrivaLia.AppServer
 
 		/// <summary>
 		/// The messages for the user (to="*" or the user's name) not seen yet, as one text; they are
-		/// marked seen by the user. Null when there are none.
+		/// marked seen by the user. Null when there are none. Messages.xml is read anew, so that a message
+		/// put in the store while the server runs is delivered.
 		/// </summary>
 		public string TakeMessages(string userName)
 		{
+			messages = XDocument.Load(PathOf("Messages.xml"));
 			StringBuilder text = new StringBuilder();
 			foreach (XElement message in messages.Root.Elements("Message"))
 			{

@@ -5,7 +5,7 @@ using PrivaLia.AppUICommon.Application.Binders;
 namespace PrivaLia.AppUICommon.Binders
 {
 	/// <summary>
-	/// The People binder: a person sheet and the common codes sheet.
+	/// The People binder: a person sheet, the common codes sheet and the persons report.
 	/// </summary>
 	public class Binder_People : CVBinder
 	{
@@ -16,6 +16,7 @@ namespace PrivaLia.AppUICommon.Binders
 			Description = "People and the common codes";
 			SheetList.Add(new CVSheet { RecordId = 3, Name = "Person", ObjectName = "Person", ClassName = "PrivaLia.AppClient.Sheet_Person" });
 			SheetList.Add(new CVSheet { RecordId = 4, Name = "Common Codes", ObjectName = "Common", ClassName = "PrivaLia.AppClient.Sheet_Common" });
+			SheetList.Add(new CVSheet { RecordId = 9, Name = "Persons", ObjectName = "Persons", ClassName = "PrivaLia.Reports.Report_Persons", IsReport = true });
 		}
 	}
 }

@@ -4,7 +4,7 @@ using PrivaLia.AppUIWinForm;
 namespace PrivaLia.AppUICommon.Catalogs
 {
 	/// <summary>
-	/// The application's catalog group: it lists the People binder.
+	/// The application's catalog group: it lists the People and Codes binders.
 	/// </summary>
 	public class Catalog_Main : CVCatalogGroup
 	{
@@ -15,6 +15,7 @@ namespace PrivaLia.AppUICommon.Catalogs
 			ObjectName = "Main";
 			ClassName = "Catalog_Main";
 			BinderList.Add("Binder_People");
+			BinderList.Add("Binder_Codes");
 		}
 	}
 }

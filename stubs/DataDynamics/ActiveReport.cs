@@ -2,10 +2,13 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Drawing;
+using System.Drawing.Printing;
 using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Text;
+using System.Windows.Forms;
 using ClosedXML.Excel;
 
 namespace DataDynamics.ActiveReports
@@ -13,7 +16,7 @@ namespace DataDynamics.ActiveReports
 	/// <summary>
 	/// A report over a data source. Run() lays the source's rows out as a table (one column per data column, the
 	/// data table's name as the title); the Output* methods write that table as PDF (PDFsharp), HTML, RTF, an Excel
-	/// workbook (ClosedXML) or tab-separated text.
+	/// workbook (ClosedXML) or tab-separated text; Print prints it.
 	/// </summary>
 	public class ActiveReport
 	{
@@ -98,6 +101,50 @@ namespace DataDynamics.ActiveReports
 		{
 			CheckCompleted(fileName);
 			ReportPdfWriter.Write(fileName, title, columnCaptions, GetTextRows());
+		}
+
+		/// <summary>
+		/// Prints the report (title, then a line per row, fields at tab stops) on the default printer, after the
+		/// print dialog when showPrintDialog; false when the dialog was cancelled.
+		/// </summary>
+		public bool Print(bool showPrintDialog)
+		{
+			CheckCompleted(title + " ");
+			using (PrintDocument document = new PrintDocument { DocumentName = title })
+			using (Font font = new Font(FontFamily.GenericMonospace, 9f))
+			using (StringFormat format = new StringFormat())
+			{
+				if (showPrintDialog)
+				{
+					using (PrintDialog dialog = new PrintDialog { Document = document, UseEXDialog = true })
+					{
+						if (dialog.ShowDialog() != DialogResult.OK)
+						{
+							return false;
+						}
+					}
+				}
+				format.SetTabStops(0f, new[] { 120f });
+				List<string> lines = new List<string> { title, string.Join("\t", columnCaptions) };
+				foreach (string[] row in GetTextRows())
+				{
+					lines.Add(string.Join("\t", row));
+				}
+				int next = 0;
+				document.PrintPage += (sender, e) =>
+				{
+					float y = e.MarginBounds.Top;
+					float height = font.GetHeight(e.Graphics);
+					while (next < lines.Count && y + height <= e.MarginBounds.Bottom)
+					{
+						e.Graphics.DrawString(lines[next++], font, Brushes.Black, e.MarginBounds.Left, y, format);
+						y += height;
+					}
+					e.HasMorePages = next < lines.Count;
+				};
+				document.Print();
+			}
+			return true;
 		}
 
 		/// <summary>

@@ -44,16 +44,21 @@ namespace PrivaLia.AppSpec
 			return provider.FindAll<T>();
 		}
 
-		/// <summary>Stores the object; a new one is announced with AppObjectCreatedEvent.</summary>
-		public void Save(AppObject appObject, AppSpecChangeInfo changeInfo)
+		/// <summary>Stores the object; a new one gets its record id and rights (as the server gave them) and is announced with AppObjectCreatedEvent.</summary>
+		public long Save(AppObject appObject, AppSpecChangeInfo changeInfo)
 		{
 			bool isNew = appObject.AppSpecification.RecordId == 0;
-			provider.Save(appObject, changeInfo);
+			long recordId = appObject.AppSpecification.RecordId = provider.Save(appObject, changeInfo);
+			if (isNew)
+			{
+				PrivaLia.AppEngine.Runtime.CVEngine.Instance.CurrentUser.EffectiveObjectRights[recordId] = new PrivaLia.Security.AccessRights(true, true);
+			}
 			EventHandler<AppObjectCreatedEventArgs> handler = AppObjectCreatedEvent;
 			if (isNew && handler != null)
 			{
 				handler(this, new AppObjectCreatedEventArgs(appObject));
 			}
+			return recordId;
 		}
 
 		/// <summary>Deletes the object and announces it with AppObjectDeletedEvent.</summary>

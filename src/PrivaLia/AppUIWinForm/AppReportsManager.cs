@@ -1,4 +1,6 @@
 using System;
+using System.Drawing.Printing;
+using System.IO;
 using PrivaLia.Application.Reports;
 
 namespace PrivaLia.AppUIWinForm
@@ -11,7 +13,8 @@ namespace PrivaLia.AppUIWinForm
 	{
 		/// <summary>
 		/// Runs the report of the class on the filter and prints it, showing the print dialog first
-		/// when asked.
+		/// when asked. Without a printer on this machine the report goes to a PDF file named after it
+		/// in the user's documents folder.
 		/// </summary>
 		public static void RunReportAndPrint(string reportClassName, string filter, bool showPrintDialog)
 		{
@@ -24,8 +27,15 @@ namespace PrivaLia.AppUIWinForm
 			{
 				throw new ArgumentException("No report of class " + reportClassName + ".", "reportClassName");
 			}
-			// Running the report on the filter's data and printing it is the report engine's work (later pass).
-			throw new NotImplementedException();
+			Run(report, filter);
+			if (PrinterSettings.InstalledPrinters.Count > 0)
+			{
+				report.Print(showPrintDialog);
+			}
+			else
+			{
+				report.OutputAsPDF(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), report.Name + ".pdf"));
+			}
 		}
 	}
 }

@@ -140,13 +140,20 @@ namespace PrivaLia.AppUIWinForm
 		}
 
 		/// <summary>
-		/// Removes the tab of the sheet with the display name, disposing the sheet.
+		/// Removes the tab of the sheet with the display name, disposing the sheet (a neighbouring tab
+		/// is selected in its place).
 		/// </summary>
 		public void CloseSheet(string name)
 		{
 			SheetTabPage page = FindPage(name, false);
 			if (page != null)
 			{
+				int index = tabControl.TabPages.IndexOf(page);
+				if (page == tabControl.SelectedTab && tabControl.TabPages.Count > 1)
+				{
+					// A neighbour is selected first: the tab control never keeps a removed selection.
+					tabControl.SelectedIndex = index > 0 ? index - 1 : 1;
+				}
 				tabControl.TabPages.Remove(page);
 				binder.Sheets.Remove(page.Sheet);
 				page.Dispose();
@@ -162,6 +169,26 @@ namespace PrivaLia.AppUIWinForm
 			if (control != null)
 			{
 				control.PerformLayout();
+			}
+		}
+
+		/// <summary>
+		/// Closing the window of a hidden binder (loaded, no longer displayed in view) raises no
+		/// closing notice and takes its sheets out of the window, so that they outlive it.
+		/// </summary>
+		protected override void OnFormClosing(FormClosingEventArgs e)
+		{
+			if (binder.DisplayedInView || binder.Sheets.Count == 0)
+			{
+				base.OnFormClosing(e);
+				return;
+			}
+			foreach (SheetBase sheet in binder.Sheets)
+			{
+				if (sheet.Parent != null)
+				{
+					sheet.Parent.Controls.Remove(sheet);
+				}
 			}
 		}
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using PrivaLia.AppEngine.Accounts;
+using PrivaLia.AppEngine.Runtime;
 using PrivaLia.Application;
 using PrivaLia.Utility;
 
@@ -56,11 +57,16 @@ namespace PrivaLia.AppUIWinForm
 		}
 
 		/// <summary>
-		/// The group's position in the catalog as the user last left it (-1: none recorded).
+		/// The group's position in the catalog as the user last left it (-1: none recorded); a group not
+		/// built from its setting finds it in the user's settings.
 		/// </summary>
 		internal int SavedIndex
 		{
-			get { return savedIndex; }
+			get
+			{
+				return savedIndex >= 0 ? savedIndex
+					: CVEngine.Instance.CurrentUser.UserSettings.UISettings.GetCatalogGroupSettingIndex(RecordId, catalogGroupType);
+			}
 		}
 
 		/// <summary>

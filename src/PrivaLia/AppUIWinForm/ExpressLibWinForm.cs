@@ -1,5 +1,6 @@
 using System;
 using PrivaLia.AppSpec.EventArguments;
+using PrivaLia.AppSpec.Framework;
 
 namespace PrivaLia.AppUIWinForm
 {
@@ -54,13 +55,11 @@ namespace PrivaLia.AppUIWinForm
 		/// </summary>
 		public void GoToSheet(string binderName, string sheetName, string tableName, string fieldName, string fieldValue)
 		{
-			if (GoToSheetEvent == null)
+			if (GoToSheetEvent != null)
 			{
-				return;
+				GoToSheetEvent(this, new GoToSheetEventArgs(new SheetNavigation { BinderName = binderName, SheetName = sheetName,
+					TableName = tableName, FieldName = fieldName, Value = fieldValue }));
 			}
-			// The request travels as GoToSheetEventArgs, built from these values (later pass: the
-			// expression library's event arguments).
-			throw new NotImplementedException();
 		}
 
 		/// <summary>

@@ -1,4 +1,6 @@
 using System;
+using System.Windows.Forms;
+using DataDynamics.ActiveReports;
 using PrivaLia.Application.Reports;
 
 namespace PrivaLia.AppUIWinForm
@@ -38,16 +40,25 @@ namespace PrivaLia.AppUIWinForm
 		}
 
 		/// <summary>
-		/// Runs the report and shows it the first time the sheet is shown.
+		/// Runs the report on the sheet's filter the first time the sheet is shown, and shows its
+		/// records under an Export menu of the formats the binder controller exports to.
 		/// </summary>
 		public override void Initialize(bool loadInitialContext)
 		{
-			if (report == null)
+			if (report == null || report.State != ActiveReport.ReportState.Inactive)
 			{
 				return;
 			}
-			// Running the report on the sheet's data and showing its pages is the report engine's work (later pass).
-			throw new NotImplementedException();
+			CVReportsManager.Run(report, Filter);
+			ToolStripDropDownButton export = new ToolStripDropDownButton("Export");
+			foreach (ReportExportType format in Enum.GetValues(typeof(ReportExportType)))
+			{
+				export.DropDownItems.Add(format.ToString(), null, (sender, e) => BinderController.ExportReport(format));
+			}
+			ToolStrip tools = new ToolStrip { Dock = DockStyle.Top };
+			tools.Items.Add(export);
+			Controls.Add(new DataGridView { Dock = DockStyle.Fill, ReadOnly = true, AllowUserToAddRows = false, DataSource = report.DataSource });
+			Controls.Add(tools);
 		}
 	}
 }

@@ -4,6 +4,9 @@ using System.Collections.Specialized;
 using System.Data;
 using System.Text;
 using System.Windows.Forms;
+using PrivaLia.AppEngine.Rules;
+using PrivaLia.AppEngine.Runtime;
+using PrivaLia.AppSpec.Rules.Base;
 using PrivaLia.AppUICommon;
 using PrivaLia.AppUICommon.Actions.DataActions;
 using PrivaLia.AppUICommon.Application.Binders;
@@ -299,7 +302,8 @@ namespace PrivaLia.AppUIWinForm
 		}
 
 		/// <summary>
-		/// Binds the controls to the sheet's context and shows its current records on the first
+		/// Binds the controls to the sheet's context (their help going to the binder controller's help
+		/// handler unless InitializeControls gave one) and shows its current records on the first
 		/// call; loadInitialContext also loads the records of tables that have none yet.
 		/// </summary>
 		public virtual void Initialize(bool loadInitialContext)
@@ -309,6 +313,10 @@ namespace PrivaLia.AppUIWinForm
 				return;
 			}
 			initialized = true;
+			if (updateHelpEventHandler == null && BinderController != null)
+			{
+				InitializeControls(BinderController.UpdateHelpEventHandler, uiActivityCompletedHandler);
+			}
 			AttachBindingHandlers(this);
 			if (loadInitialContext && dataController != null && HasTablesWithoutRows())
 			{
@@ -508,7 +516,12 @@ namespace PrivaLia.AppUIWinForm
 			Control control = (Control)sender;
 			IBindable bindable = control as IBindable;
 			string topic = bindable != null ? bindable.TableName + "." + bindable.FieldName : control.Name;
-			updateHelpEventHandler(control, new UpdateHelpEventArgs(UpdateHelpEventArgs.HelpType.ControlHelp, topic, control.Name));
+			updateHelpEventHandler(control, new UpdateHelpEventArgs(UpdateHelpEventArgs.HelpType.ControlHelp, topic, control.Name)
+			{
+				TableName = bindable != null ? bindable.TableName : null,
+				FieldName = bindable != null ? bindable.FieldName : null,
+				ProductType = control.GetType().Name
+			});
 		}
 
 		private void AttachBindingHandlers(Control parent)
@@ -551,6 +564,12 @@ namespace PrivaLia.AppUIWinForm
 				return;
 			}
 			sheetContext.DBSet(bindable.TableName, bindable.FieldName, value);
+			RuleTrigger trigger = new RuleTrigger(RuleType.OnEntry, sheetContext, bindable.TableName, bindable.FieldName);
+			if (CVEngine.Instance.RulesEngine != null && CVEngine.Instance.RulesEngine.InitializeRuleTrigger(trigger))
+			{
+				CVEngine.Instance.RulesEngine.Invoke(trigger);
+				RefreshBoundControls(this, null);
+			}
 			if (uiActivityCompletedHandler != null)
 			{
 				uiActivityCompletedHandler(this, System.EventArgs.Empty);

@@ -5,7 +5,7 @@ using PrivaLia.AppEngine.Accounts;
 namespace PrivaLia.AppUIWinForm
 {
 	/// <summary>
-	/// Docked panel showing the notes of one of the user's recent tasks.
+	/// Docked panel of the user's recent tasks: the one chosen becomes the task the user works under.
 	/// </summary>
 	public class TaskNotesPanel : UserControl
 	{
@@ -49,11 +49,8 @@ namespace PrivaLia.AppUIWinForm
 		private void OnTaskSelected(object sender, System.EventArgs e)
 		{
 			notesBox.Clear();
-			if (taskBox.SelectedItem != null)
-			{
-				// A task's notes are kept in the server's repository (later pass).
-				throw new NotImplementedException();
-			}
+			// The chosen task becomes the one the user's changes are recorded under.
+			recentTaskNumbers.CurrentTaskID = (string)taskBox.SelectedItem;
 		}
 	}
 }

@@ -48,10 +48,17 @@ namespace PrivaLia.DB
 			{
 				return;
 			}
-			if (fetchMissingRows && HasMissingRows(contextDS))
+			foreach (DataTable table in contextDS.Tables)
 			{
-				// Fetching the context's rows needs the server conversation (DataEngine.FillData).
-				throw new NotImplementedException();
+				DataTable formsTable = dataEngine.FormsDS.Tables[table.TableName];
+				foreach (DataRow row in table.Rows)
+				{
+					if (fetchMissingRows && formsTable != null && formsTable.PrimaryKey.Length == 1 && FindRow(formsTable, row) == null)
+					{
+						string key = formsTable.PrimaryKey[0].ColumnName;
+						dataEngine.FillData(table.TableName, key, row[key]);
+					}
+				}
 			}
 			MoveTo(contextDS);
 			EventHandler<ContextChangedEventArgs> handler = ContextChangedEvent;
@@ -69,6 +76,31 @@ namespace PrivaLia.DB
 		public DataSetCV UpdateRecordPosition(string tableName, string fieldName, string value, bool fetchIfMissing, bool notify)
 		{
 			DataSetCV formsDS = dataEngine.FormsDS;
+			DataRow match = FindRow(tableName, fieldName, value);
+			if (match == null && fetchIfMissing)
+			{
+				dataEngine.FillData(tableName, fieldName, value);
+				match = FindRow(tableName, fieldName, value);
+			}
+			if (match == null)
+			{
+				return null;
+			}
+			for (DataRow row = match; row != null; row = GetParentRow(row))
+			{
+				formsDS.SetPosition(row.Table.TableName, row.Table.Rows.IndexOf(row));
+			}
+			DataSetCV contextDS = formsDS.CreateContextDS();
+			if (notify)
+			{
+				NotifyContextChanged(contextDS, this, tableName, false, true);
+			}
+			return contextDS;
+		}
+
+		private DataRow FindRow(string tableName, string fieldName, string value)
+		{
+			DataSetCV formsDS = dataEngine.FormsDS;
 			DataRow match = null;
 			if (formsDS.Tables.Contains(tableName) && formsDS.Tables[tableName].Columns.Contains(fieldName))
 			{
@@ -82,25 +114,7 @@ namespace PrivaLia.DB
 					}
 				}
 			}
-			if (match == null)
-			{
-				if (fetchIfMissing)
-				{
-					// The row is not loaded: reading it needs the server conversation.
-					throw new NotImplementedException();
-				}
-				return null;
-			}
-			for (DataRow row = match; row != null; row = GetParentRow(row))
-			{
-				formsDS.SetPosition(row.Table.TableName, row.Table.Rows.IndexOf(row));
-			}
-			DataSetCV contextDS = formsDS.CreateContextDS();
-			if (notify)
-			{
-				NotifyContextChanged(contextDS, this, tableName, false, true);
-			}
-			return contextDS;
+			return match;
 		}
 
 		private static DataRow GetParentRow(DataRow row)
@@ -133,7 +147,7 @@ namespace PrivaLia.DB
 			}
 		}
 
-		private static DataRow FindRow(DataTable formsTable, DataRow contextRow)
+		internal static DataRow FindRow(DataTable formsTable, DataRow contextRow)
 		{
 			DataColumn[] primaryKey = formsTable.PrimaryKey;
 			if (primaryKey.Length == 0)
@@ -146,35 +160,6 @@ namespace PrivaLia.DB
 				key[i] = contextRow[primaryKey[i].ColumnName];
 			}
 			return formsTable.Rows.Find(key);
-		}
-
-		private bool HasMissingRows(DataSetCV contextDS)
-		{
-			DataSetCV formsDS = dataEngine.FormsDS;
-			foreach (DataTable table in contextDS.Tables)
-			{
-				if (table.Rows.Count == 0)
-				{
-					continue;
-				}
-				if (!formsDS.Tables.Contains(table.TableName))
-				{
-					return true;
-				}
-				DataTable formsTable = formsDS.Tables[table.TableName];
-				if (formsTable.PrimaryKey.Length == 0)
-				{
-					continue;
-				}
-				foreach (DataRow row in table.Rows)
-				{
-					if (FindRow(formsTable, row) == null)
-					{
-						return true;
-					}
-				}
-			}
-			return false;
 		}
 	}
 }

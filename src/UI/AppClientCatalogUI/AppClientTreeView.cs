@@ -188,6 +188,8 @@ namespace PrivaLia.AppClient.UI.AppClientCatalogUI {
             allReportsNode.Nodes.Add(sharedReportsNode);
 
             AppObjectRepository appObjectRepository = CVEngine.Instance.GetAppObjectProvider();
+            appObjectRepository.AppObjectCreatedEvent -= OnAppObjectCreated;
+            appObjectRepository.AppObjectDeletedEvent -= OnAppObjectDeleted;
             appObjectRepository.AppObjectCreatedEvent += OnAppObjectCreated;
             appObjectRepository.AppObjectDeletedEvent += OnAppObjectDeleted;
 
@@ -242,10 +244,9 @@ namespace PrivaLia.AppClient.UI.AppClientCatalogUI {
         }
  
         /// <summary>
-        /// The clear flag means a refresh. Existing children are dropped and reloaded, and
-        /// allNavigationNode is not added to the top level again. On first load it is added only if
-        /// searches or bookmarks gave it children. allNavigationNode itself is not cleared, so its
-        /// subgroups stay attached.
+        /// The clear flag means a refresh. Existing children are dropped and reloaded.
+        /// allNavigationNode is added to the top level once searches or bookmarks give it children.
+        /// allNavigationNode itself is not cleared, so its subgroups stay attached.
         /// </summary>
         private void LoadNavCatalogGroups(bool clear) {
             if(clear) {
@@ -255,13 +256,20 @@ namespace PrivaLia.AppClient.UI.AppClientCatalogUI {
             }
             LoadSearchItems();
             LoadSnapshotItems();
-            if(allNavigationNode.HasChildren && !clear) {
-                Nodes.Add(allNavigationNode);
-            }
+            AttachAllNavigation();
             allNavigationNode.SortChildren(UISettings.NavCatalogGroupSetting.SortStyle);
             allSearchesNode.SortChildren(UISettings.NavCatalogGroupSetting.SortStyle);
             allBookmarksNode.SortChildren(UISettings.NavCatalogGroupSetting.SortStyle);
             relatedNavigationNode.SortChildren(UISettings.RelatedNavCatalogGroupSetting.SortStyle);
+        }
+        private void AttachAllNavigation() {
+            if(allNavigationNode.HasChildren && allNavigationNode.TreeView == null) {
+                int index = 0;
+                while(index < Nodes.Count && new CatalogGroupNodeComparer().Compare(Nodes[index], allNavigationNode) <= 0) {
+                    index++;
+                }
+                Nodes.Insert(index, allNavigationNode);
+            }
         }
         private void LoadSearchItems() {
             foreach(DBNavItem navItem in PrivaLiaAppClient.AppClientDataController.DBNavItemCollection) {
@@ -665,7 +673,7 @@ namespace PrivaLia.AppClient.UI.AppClientCatalogUI {
                             PrivaLiaAppClient.AppClientBinderController.LoadSnapshotAction);
                         snapshotNode.SetNodeSize(PrivaLiaAppClient.UISettings.UseLargeAppCatalogIcons);
                         relatedNavigationNode.Nodes.Add(snapshotNode);
-                        sortedNodes.Add(snapshotNode);
+                        sortedNodes.Add(new AppSnapshotNode(snapshotSetting, PrivaLiaAppClient.AppClientBinderController.LoadSnapshotAction));
                     }
                 }
             }
@@ -673,6 +681,7 @@ namespace PrivaLia.AppClient.UI.AppClientCatalogUI {
             // bookmarks, ahead of the Related group.
             relatedNavigationNode.Nodes.Sort(new AppClientTreeNodeComparer(SortStyle.Custom));
             if(sortedNodes.Count >0) {
+                SetNodeSizes(sortedNodes);
                 allNavigationNode.Nodes.InsertRange(0, sortedNodes);
             }
         }
@@ -1122,8 +1131,8 @@ namespace PrivaLia.AppClient.UI.AppClientCatalogUI {
                 case BinderManagementStatus.BinderRemoved:
                     //we still likely have items. simply not binders open.
                     if(! PrivaLiaAppClient.AppClientBinderController.HasDisplayedBinders()) {
-                        if(Nodes.Contains(relatedNavigationNode)) {
-                            Nodes.Remove(relatedNavigationNode);
+                        if(allNavigationNode.Nodes.Contains(relatedNavigationNode)) {
+                            allNavigationNode.Nodes.Remove(relatedNavigationNode);
                         }
                     }
                     break;
@@ -1134,6 +1143,7 @@ namespace PrivaLia.AppClient.UI.AppClientCatalogUI {
                             allNavigationNode.Nodes.Add(allBookmarksNode);
                         }
                         allBookmarksNode.AddApplicationItemNode(cvSnapshot, PrivaLiaAppClient.AppClientBinderController.LoadSnapshotAction);
+                        AttachAllNavigation();
                     }
                     break;
                 case BinderManagementStatus.BookmarkRemoved:

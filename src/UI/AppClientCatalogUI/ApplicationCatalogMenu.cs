@@ -149,7 +149,7 @@ namespace PrivaLia.AppClient.UI.AppClientCatalogUI
 
             parentBarItem.Items.AddRange(new BarItem[] { openBinderItemMenuItem, openBinderItemNewWindowMenuItem,
                 openSnapshotItemMenuItem, driveContextSnapshotMenuItem, closeBinderItemMenuItem, closeSnapshotItemMenuItem,
-                deleteSnapshotMenuItem, loadNavSearchMenuItem, loadNavSearchDefaultsMenuItem, closeNavSearchMenuItem,
+                deleteSnapshotMenuItem, loadNavSearchMenuItem, loadNavSearchDefaultsMenuItem, closeNavSearchMenuItem, deleteNavSearchMenuItem,
                 loadNavListMenuItem, closeNavListMenuItem,  
                 renameReportMenuItem, shareReportMenuItem, deleteReportMenuItem});            
 

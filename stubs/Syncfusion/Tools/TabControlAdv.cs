@@ -25,6 +25,7 @@ namespace Syncfusion.Windows.Forms.Tools
 		private bool inSelecting;
 		private bool changingVisibility;
 		private bool suppressSelectionEvents;
+		private bool selectionAnnounced;
 
 		/// <summary>
 		/// Raised before another tab is selected; set Cancel to keep the current one.
@@ -149,8 +150,22 @@ namespace Syncfusion.Windows.Forms.Tools
 			{
 				return;
 			}
+			selectionAnnounced = true;
 			base.OnSelectedIndexChanged(e);
 			ApplyPendingVisibility();
+		}
+
+		/// <summary>
+		/// Announces the tab selected before the control was first shown (WinForms raises no
+		/// SelectedIndexChanged without a handle).
+		/// </summary>
+		protected override void OnCreateControl()
+		{
+			base.OnCreateControl();
+			if (!selectionAnnounced && SelectedIndex >= 0)
+			{
+				OnSelectedIndexChanged(EventArgs.Empty);
+			}
 		}
 
 		/// <summary>

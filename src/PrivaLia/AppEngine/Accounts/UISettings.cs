@@ -45,6 +45,7 @@ namespace PrivaLia.AppEngine.Accounts
 		private bool showAllApplicationItems = true;
 		private bool showAppConfigCatalog = true;
 		private bool doubleClickApplicationItems;
+		private bool clearTablesOnSearch;
 
 		private int helpPanelSize = 250;
 		private DockingStyle helpPanelAnchorStyle = DockingStyle.Right;
@@ -315,6 +316,15 @@ namespace PrivaLia.AppEngine.Accounts
 		}
 
 		/// <summary>
+		/// Whether a search empties the data shown before it fills its results.
+		/// </summary>
+		public bool ClearTablesOnSearch
+		{
+			get { return clearTablesOnSearch; }
+			set { clearTablesOnSearch = value; }
+		}
+
+		/// <summary>
 		/// The settings of the Favorites group.
 		/// </summary>
 		public CatalogGroupSetting FavoritesCatalogGroupSetting
@@ -551,6 +561,22 @@ namespace PrivaLia.AppEngine.Accounts
 		public SortStyle GetCatalogGroupSettingSortStyle(long recordId, CatalogGroupType catalogGroupType)
 		{
 			return GetCatalogGroupSetting(recordId, catalogGroupType).SortStyle;
+		}
+
+		/// <summary>
+		/// The recorded position of a catalog group in the catalog (-1: not placed by the user).
+		/// </summary>
+		public int GetCatalogGroupSettingIndex(long recordId, CatalogGroupType catalogGroupType)
+		{
+			return GetCatalogGroupSetting(recordId, catalogGroupType).Index;
+		}
+
+		/// <summary>
+		/// Records how the items of a catalog group are sorted.
+		/// </summary>
+		public void SetCatalogGroupSettingSortStyle(long recordId, CatalogGroupType catalogGroupType, SortStyle sortStyle)
+		{
+			GetCatalogGroupSetting(recordId, catalogGroupType).SortStyle = sortStyle;
 		}
 
 		/// <summary>

@@ -355,6 +355,26 @@ namespace PrivaLia.AppEngine.Runtime
 		internal abstract System.Data.DataSet FillData(string tableName, string sqlCommand);
 
 		/// <summary>
+		/// The rows the search finds, one table per table of the search.
+		/// </summary>
+		internal abstract System.Data.DataSet FillSearchData(DBSearch search, bool blanksAllowedInSql);
+
+		/// <summary>
+		/// Stores the search (the caller's when private).
+		/// </summary>
+		internal abstract void SaveSearch(DBSearch search);
+
+		/// <summary>
+		/// Deletes the search.
+		/// </summary>
+		internal abstract void DeleteSearch(string searchName);
+
+		/// <summary>
+		/// Stores the changed rows; they come back as stored, refused ones with a RowError.
+		/// </summary>
+		internal abstract System.Data.DataSet CommitData(System.Data.DataSet changes);
+
+		/// <summary>
 		/// The rules, conditions and outcomes and when they changed.
 		/// </summary>
 		internal abstract void GetRules(out DateTime timeStamp, out List<RuleSpec> rules, out List<RuleConditionSpec> conditions, out List<RuleOutcomeSpec> outcomes);
@@ -373,6 +393,11 @@ namespace PrivaLia.AppEngine.Runtime
 		/// A file of the server's file store, or null.
 		/// </summary>
 		internal abstract SerializableFile GetFile(string relativePath);
+
+		/// <summary>
+		/// Stores a document in the server's file store; returns its path relative to the store.
+		/// </summary>
+		internal abstract string UploadFile(SerializableFile file);
 
 		/// <summary>
 		/// Fetches an application file from the server into the desktop directory (with the server's

@@ -29,6 +29,8 @@ namespace PrivaLia.AppEngine.Runtime
 		/// </summary>
 		public const string AppObjectProviderUri = "AppObjectProvider";
 
+		private const int MonitorInterval = 3000;
+
 		private static readonly object channelLock = new object();
 		private static IChannel clientChannel;
 
@@ -41,6 +43,8 @@ namespace PrivaLia.AppEngine.Runtime
 		private IAppServerClientAPI appServerClientAPI;
 		private IAppObjectProvider appObjectProviderAPI;
 		private SessionToken securityToken;
+		private System.Threading.Timer monitor;
+		private bool offline;
 
 		/// <summary>
 		/// Raised (on the calling thread) when the connection state changes, and by UpdateStateForListeners.
@@ -87,6 +91,28 @@ namespace PrivaLia.AppEngine.Runtime
 		public bool IsOnLine
 		{
 			get { return Connected; }
+		}
+
+		/// <summary>
+		/// Simulates a slow connection: while true, every call to the server first waits a second.
+		/// </summary>
+		public bool SlowSimulation { get; set; }
+
+		/// <summary>
+		/// True while the user works offline: the state stays Disconnected until the user goes back
+		/// online or a call needs the server.
+		/// </summary>
+		public bool Offline
+		{
+			get { return offline; }
+			set
+			{
+				offline = value;
+				if (offline)
+					SetState(ConnectionState.Disconnected);
+				else
+					CheckConnected();
+			}
 		}
 
 		/// <summary>
@@ -157,6 +183,8 @@ namespace PrivaLia.AppEngine.Runtime
 				throw new ArgumentException("At least one host and one port are needed to reach the application server.");
 
 			RegisterChannel();
+			if (monitor == null)
+				monitor = new System.Threading.Timer(OnMonitor, null, MonitorInterval, System.Threading.Timeout.Infinite);
 
 			hostNames.Clear();
 			ports.Clear();
@@ -200,6 +228,8 @@ namespace PrivaLia.AppEngine.Runtime
 		{
 			if (appServerClientAPI == null)
 				return false;
+
+			offline = false;
 
 			if (Ping())
 			{
@@ -253,6 +283,8 @@ namespace PrivaLia.AppEngine.Runtime
 		/// </summary>
 		public void SetCallContext()
 		{
+			if (SlowSimulation)
+				System.Threading.Thread.Sleep(1000);
 			CVCallContext context = CVCallContext.Current;
 			if (context == null)
 				context = new CVCallContext();
@@ -334,6 +366,24 @@ namespace PrivaLia.AppEngine.Runtime
 			{
 				return false;
 			}
+		}
+
+		/// <summary>
+		/// While a user is logged on, asks the server every few seconds whether it still answers, so
+		/// that listeners learn when it goes away and when it comes back.
+		/// </summary>
+		private void OnMonitor(object state)
+		{
+			try
+			{
+				if (securityToken != null && !offline)
+					CheckConnected();
+			}
+			catch (Exception e)
+			{
+				System.Diagnostics.Trace.TraceWarning("Checking the connection failed: {0}", e.Message);
+			}
+			monitor.Change(MonitorInterval, System.Threading.Timeout.Infinite);
 		}
 
 		private void SetState(ConnectionState newState)

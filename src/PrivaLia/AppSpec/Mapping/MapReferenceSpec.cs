@@ -14,5 +14,8 @@ namespace PrivaLia.AppSpec.Mapping
 			: base(AppSpecCategory.MapReference)
 		{
 		}
+
+		/// <summary>The map file the reference shows.</summary>
+		public string MapFile { get; set; }
 	}
 }

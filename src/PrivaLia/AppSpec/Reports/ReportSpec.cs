@@ -17,5 +17,14 @@ namespace PrivaLia.AppSpec.Reports
 
 		/// <summary>Chart or pivot.</summary>
 		public ReportType ReportType { get; set; }
+
+		/// <summary>The table reported on.</summary>
+		public string TableName { get; set; }
+
+		/// <summary>The field whose values the report counts the table's records by.</summary>
+		public string FieldName { get; set; }
+
+		/// <summary>True when every user may read the report.</summary>
+		public bool IsShared { get; set; }
 	}
 }

@@ -1,6 +1,7 @@
 using System;
 using PrivaLia.AppUICommon.Application.Binders;
 using PrivaLia.AppUICommon.Controllers;
+using PrivaLia.Utility;
 
 namespace PrivaLia.AppUICommon.Actions
 {
@@ -59,7 +60,15 @@ namespace PrivaLia.AppUICommon.Actions
 		public override void DoAction()
 		{
 			Controller.CurrentBinder = binder;
-			Controller.ShowCurrentBinder();
+			// A hidden binder has no window to bring forward: it is shown in the main window again.
+			if (Controller.IsDisplayedInView())
+			{
+				Controller.ShowCurrentBinder();
+			}
+			else
+			{
+				Controller.LoadCurrentBinder(BinderManagementStatus.OpenBinder);
+			}
 		}
 	}
 }

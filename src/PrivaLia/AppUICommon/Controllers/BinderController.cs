@@ -1,4 +1,6 @@
+using PrivaLia.AppSpec;
 using PrivaLia.AppSpec.EventArguments;
+using PrivaLia.AppSpec.Reports;
 using PrivaLia.Application.Binders;
 using PrivaLia.Application.Navigation;
 using PrivaLia.Application.Reports;
@@ -378,19 +380,19 @@ namespace PrivaLia.AppUICommon.Controllers
 			printAllAction = new ControllerAction(this, ActionNameCategory.PrintAll, "Print All",
 				() => PrintManager.PrintAll(), CanPrint);
 			printBlankAction = new ControllerAction(this, ActionNameCategory.PrintBlank, "Print Blank",
-				NotYetPrinted, CanPrint);
+				() => PrintManager.Print(false, true, false), CanPrint);
 			printBlankAllAction = new ControllerAction(this, ActionNameCategory.PrintBlankAll, "Print Blank All",
-				NotYetPrinted, CanPrint);
+				() => PrintManager.Print(true, true, false), CanPrint);
 			printPreviewAction = new ControllerAction(this, ActionNameCategory.PrintPreview, "Print Preview",
-				NotYetPrinted, CanPrint);
+				() => PrintManager.Print(false, false, true), CanPrint);
 			printPreviewBlankAction = new ControllerAction(this, ActionNameCategory.PrintPreviewBlank, "Print Preview Blank",
-				NotYetPrinted, CanPrint);
+				() => PrintManager.Print(false, true, true), CanPrint);
 			printSetupAction = new ControllerAction(this, ActionNameCategory.PrintSetup, "Print Setup...",
 				() => PrintManager.PrintSetup(), () => PrintManager != null);
 			pageSetupAction = new ControllerAction(this, ActionNameCategory.PageSetup, "Page Setup...",
-				NotYetPrinted, CanPrint);
+				() => PrintManager.PageSetup(), CanPrint);
 			resetPageSettingsAction = new ControllerAction(this, ActionNameCategory.ResetPageSettings, "Reset Page Settings",
-				NotYetPrinted, CanPrint);
+				() => PrintManager.ResetPageSettings(), CanPrint);
 
 			Actions.AddRange(new BaseAction[]
 			{
@@ -403,11 +405,13 @@ namespace PrivaLia.AppUICommon.Controllers
 		}
 
 		/// <summary>
-		/// Opens the current binder the given way.
+		/// Opens the current binder the given way, on the current sheet when it is one of the binder's
+		/// own (a sheet chosen in the catalog).
 		/// </summary>
 		public void LoadCurrentBinder(BinderManagementStatus status)
 		{
-			LoadCurrentBinder(status, null, null);
+			bool catalogSheet = CurrentBinder != null && CurrentSheet != null && CurrentBinder.SheetList.Contains(CurrentSheet);
+			LoadCurrentBinder(status, catalogSheet ? CurrentSheet.ClassName : null, null);
 		}
 
 		/// <summary>
@@ -415,10 +419,14 @@ namespace PrivaLia.AppUICommon.Controllers
 		/// </summary>
 		public void OnLinkSheet(object sender, GoToSheetEventArgs e)
 		{
-			// Reading the request (binder, sheet, print option, context, rule trigger, modal) needs
-			// GoToSheetEventArgs members the program never calls; they come with the expression
-			// library (later pass). The request then goes to LinkSheet(...).
-			throw new NotImplementedException();
+			// The record (when named) becomes the context the binder opens with.
+			SheetNavigation request = e.Navigation;
+			DataSetCV contextDS = null;
+			if (StringEval.HasValue(request.TableName) && StringEval.HasValue(request.FieldName) && StringEval.HasValue((string)request.Value))
+			{
+				contextDS = CVEngine.Instance.ContextEngine.UpdateRecordPosition(request.TableName, request.FieldName, (string)request.Value, true, true);
+			}
+			LinkSheet(request.BinderName, request.SheetName, GoToSheetEventArgs.PrintOption.DoNotPrint, contextDS, null, false);
 		}
 
 		/// <summary>
@@ -456,15 +464,9 @@ namespace PrivaLia.AppUICommon.Controllers
 
 		private void ShareCurrentDesktopReport()
 		{
-			// Sharing a report with other users goes through the server's report repository (later pass).
-			throw new NotImplementedException();
-		}
-
-		private void NotYetPrinted()
-		{
-			// Print preview, blank printing and page setup need AppPrintManager members the program
-			// never calls (later pass).
-			throw new NotImplementedException();
+			ReportSpec reportSpec = ((DesktopReportBinder)CurrentBinder).ReportSpec;
+			reportSpec.IsShared = true;
+			CVEngine.Instance.GetAppObjectProvider().Save(reportSpec, new AppSpecChangeInfo(CVEngine.Instance.CurrentUser.Name, "Sharing from Desktop"));
 		}
 
 		#region Binders (the program's)

@@ -6,6 +6,7 @@ using PrivaLia.AppEngine.Rules;
 using PrivaLia.AppEngine.Runtime;
 using PrivaLia.AppEngine.Runtime.Cache;
 using PrivaLia.AppSpec;
+using PrivaLia.AppSpec.Rules.Base;
 using PrivaLia.AppUICommon.Actions;
 using PrivaLia.AppUICommon.EventArgs;
 using PrivaLia.AppUIWinForm;
@@ -13,6 +14,7 @@ using PrivaLia.DB;
 using PrivaLia.DB.Core;
 using PrivaLia.DB.Schema;
 using PrivaLia.DB.Schema.DB;
+using PrivaLia.DB.SearchEngine;
 using PrivaLia.DB.Transaction;
 using PrivaLia.EventArguments;
 using System.Collections;
@@ -61,6 +63,7 @@ namespace PrivaLia.AppUICommon.Controllers
 		private BaseAction copyRecordWithChildrenAction;
 		private BaseAction pasteRecordAction;
 		private BaseAction duplicateRecordAction;
+		private DataRow copiedRecord;
 
 		/// <summary>
 		/// Raised when changes are to be committed automatically.
@@ -84,7 +87,7 @@ namespace PrivaLia.AppUICommon.Controllers
 
 		/// <summary>
 		/// Creates the controller over the engine's data store and context engine; commit conflicts go to
-		/// NotifyUserOfConflicts.
+		/// NotifyUserOfConflicts, context changes to the active sheet.
 		/// </summary>
 		protected DataController()
 		{
@@ -92,6 +95,7 @@ namespace PrivaLia.AppUICommon.Controllers
 			contextEngine = CVEngine.Instance.ContextEngine;
 			searchBackgroundWorker.WorkerReportsProgress = true;
 			dataEngine.CommitErrorEvent += NotifyUserOfConflicts;
+			contextEngine.ContextChangedEvent += (sender, e) => ChangeContextOnActiveSheet(sender, e);
 		}
 
 		#region State
@@ -137,11 +141,25 @@ namespace PrivaLia.AppUICommon.Controllers
 		}
 
 		/// <summary>
-		/// The changes waiting to be committed, as shown in the pending data panel.
+		/// The changes waiting to be committed, one line per changed record, as shown in the pending data panel.
 		/// </summary>
 		public ArrayList PendingDataList
 		{
-			get { return pendingDataList; }
+			get
+			{
+				pendingDataList.Clear();
+				foreach (DataTable table in FormsDS.Tables)
+				{
+					foreach (DataRow row in table.Rows)
+					{
+						if (row.RowState != DataRowState.Unchanged)
+						{
+							pendingDataList.Add(string.Format("{0} {1} {2}", row.RowState, table.TableName, DataEngine.RecordKey(row)));
+						}
+					}
+				}
+				return pendingDataList;
+			}
 		}
 
 		/// <summary>
@@ -291,15 +309,15 @@ namespace PrivaLia.AppUICommon.Controllers
 			pasteTextAction = new ControllerAction(this, ActionNameCategory.PasteText, "Paste",
 				() => FocusedTextBox().Paste(), () => FocusedTextBox() != null && Clipboard.ContainsText());
 			cutRecordAction = new ControllerAction(this, ActionNameCategory.CutRecord, "Cut Record",
-				RecordActionNotYet, HasFocusedTable);
+				() => CopyRecord(true, true), CanCopyFocusedRecord);
 			copyRecordAction = new ControllerAction(this, ActionNameCategory.CopyRecord, "Copy Record",
-				RecordActionNotYet, HasFocusedTable);
+				() => CopyRecord(false, false), CanCopyFocusedRecord);
 			copyRecordWithChildrenAction = new ControllerAction(this, ActionNameCategory.CopyRecordWithChildren, "Copy Record With Children",
-				RecordActionNotYet, HasFocusedTable);
+				() => CopyRecord(true, false), CanCopyFocusedRecord);
 			pasteRecordAction = new ControllerAction(this, ActionNameCategory.PasteRecord, "Paste Record",
-				RecordActionNotYet, HasFocusedTable);
+				() => ShowRow(PasteRecord(copiedRecord, null, null, true)), () => copiedRecord != null);
 			duplicateRecordAction = new ControllerAction(this, ActionNameCategory.DuplicateRecord, "Duplicate Record",
-				RecordActionNotYet, HasFocusedTable);
+				() => ShowRow(PasteRecord(FormsDS.GetCurrentRow(GetCurrentTable()), null, null, false)), CanCopyFocusedRecord);
 
 			Actions.AddRange(new BaseAction[]
 			{
@@ -330,6 +348,15 @@ namespace PrivaLia.AppUICommon.Controllers
 		/// </summary>
 		public void CommitData(bool synchronous)
 		{
+			DataSetCV pending = dataEngine.GetPendingData();
+			for (int i = 0; pending != null && CVEngine.Instance.RulesEngine != null && i < pending.Tables.Count; i++)
+			{
+				RuleTrigger trigger = new RuleTrigger(RuleType.BeforeCommit, new DataViewContext(FormsDS), pending.Tables[i].TableName, null);
+				if (CVEngine.Instance.RulesEngine.InitializeRuleTrigger(trigger))
+				{
+					CVEngine.Instance.RulesEngine.Invoke(trigger);
+				}
+			}
 			dataEngine.CommitData(synchronous);
 		}
 
@@ -448,8 +475,17 @@ namespace PrivaLia.AppUICommon.Controllers
 		/// </summary>
 		public void UpdateCalculatedFields()
 		{
-			// Calculated fields are evaluated by the expression engine (later pass).
-			throw new NotImplementedException();
+			foreach (DataTable table in FormsDS.Tables)
+			{
+				foreach (DataColumn column in table.Columns)
+				{
+					if (column.Expression.Length > 0)
+					{
+						// Setting the expression again computes the column anew for every row.
+						column.Expression = column.Expression;
+					}
+				}
+			}
 		}
 
 		/// <summary>
@@ -457,17 +493,63 @@ namespace PrivaLia.AppUICommon.Controllers
 		/// </summary>
 		public bool CanDeleteCutCopyRecord(string tableName)
 		{
-			// Depends on the schema's table relations and record security (data engine, later pass).
-			throw new NotImplementedException();
+			return FormsDS.GetCurrentRow(tableName) != null && FormsDS.Tables[tableName].PrimaryKey.Length > 0;
 		}
 
 		/// <summary>
-		/// The labels of the lists whose records are of the table.
+		/// The labels of the lists kept in the table: the records (named by their first text field) of a list
+		/// table the navigation offers. Copy To List puts records under them.
 		/// </summary>
 		public List<string> GetRelatedLists(string tableName)
 		{
-			// The lists' tables are part of the navigation items' definitions (data engine, later pass).
-			throw new NotImplementedException();
+			List<string> labels = new List<string>();
+			foreach (DataRow row in ListRows(tableName))
+			{
+				labels.Add(ListLabel(row));
+			}
+			return labels;
+		}
+
+		/// <summary>
+		/// Copies the table's current record (with its child records), or only its child records, under the
+		/// list with the label, and shows the list.
+		/// </summary>
+		public void CopyToList(string listLabel, string tableName, bool withChildren, bool childrenOnly)
+		{
+			DataRow record = FormsDS.GetCurrentRow(tableName);
+			DataRow list = ListRows(childrenOnly ? tableName : Schema.GetParentTableName(tableName)).Find(row => ListLabel(row) == listLabel);
+			if (record == null || list == null)
+			{
+				return;
+			}
+			if (withChildren || childrenOnly)
+			{
+				FetchChildRows(record);
+			}
+			foreach (DataRelation relation in childrenOnly ? record.Table.ChildRelations : record.Table.ParentRelations)
+			{
+				if (!childrenOnly && relation.ParentTable == list.Table)
+				{
+					PasteRecord(record, list, relation, withChildren);
+				}
+				foreach (DataRow child in childrenOnly ? record.GetChildRows(relation) : new DataRow[0])
+				{
+					PasteRecord(child, list, relation, true);
+				}
+			}
+			ShowRow(list);
+		}
+
+		/// <summary>
+		/// Adds an empty record to the table, under the current records of its parent tables, and shows it.
+		/// </summary>
+		public void AddRecord(string tableName)
+		{
+			DataTable table = FormsDS.Tables[tableName];
+			DataRow row = table.NewRow();
+			SetParent(row, null, null);
+			table.Rows.Add(row);
+			ShowRow(row);
 		}
 
 		/// <summary>
@@ -492,25 +574,69 @@ namespace PrivaLia.AppUICommon.Controllers
 		/// </summary>
 		public void InvokeSearch(string searchName, StringCollection paramList, bool fireSearch, bool display, bool fetchAllRecords)
 		{
-			// Finding, filling and showing a search is the data engine's (later pass).
-			throw new NotImplementedException();
+			DBSearch search = DBNavItemCollection[searchName] as DBSearch;
+			if (search == null)
+			{
+				throw new ArgumentException("There is no search " + searchName + ".", "searchName");
+			}
+			for (int i = 0; paramList != null && i < paramList.Count && i < search.Criteria.Count; i++)
+			{
+				search.Criteria[i].Value = paramList[i];
+			}
+			CurrentSearch = new CVSearch(search);
+			CurrentApplicationItem = CurrentSearch;
+			if (display)
+			{
+				OpenSearch();
+			}
+			if (fireSearch)
+			{
+				search.RetrieveAllData = fetchAllRecords;
+				SearchData(search, false);
+			}
 		}
 
 		/// <summary>
-		/// Runs the search and fills its results into the data store.
+		/// Runs the search and fills its results into the data store, emptied first when the user clears
+		/// tables on search and nothing is pending.
 		/// </summary>
 		public virtual void SearchData(DBSearch search, bool blanksAllowedInSql)
 		{
-			dataEngine.FillSearchData(search, blanksAllowedInSql);
+			if (UISettings != null && UISettings.ClearTablesOnSearch && !dataEngine.HasPendingData)
+			{
+				dataEngine.ClearData(false);
+				InitializeHolidayTables();
+			}
+			DataSet found = dataEngine.FillSearchData(search, blanksAllowedInSql);
+			search.TimesInvoked++;
+			SearchCompleted();
+			DataTable rows = found.Tables.Count > 0 ? found.Tables[0] : null;
+			OnDataStatus(string.Format("{0} records found", rows == null ? 0 : rows.Rows.Count));
+			if (rows != null && rows.Rows.Count > 0)
+			{
+				ShowRow(ContextEngine.FindRow(FormsDS.Tables[rows.TableName], rows.Rows[0]));
+			}
 		}
 
 		/// <summary>
-		/// Deletes the table's current record; false when it was not deleted.
+		/// Deletes the table's current record and commits; false when it was not deleted (the record is back).
 		/// </summary>
 		public virtual bool DeleteRecord(string tableName, bool enforceRecordSecurity)
 		{
-			// Deleting the table's current record and committing it (data engine, later pass).
-			throw new NotImplementedException();
+			DataRow row = FormsDS.GetCurrentRow(tableName);
+			if (row == null)
+			{
+				return false;
+			}
+			row.Delete();
+			CommitData(true);
+			bool deleted = row.RowState == DataRowState.Detached;
+			if (!deleted)
+			{
+				row.RejectChanges();
+			}
+			ShowTable(tableName);
+			return deleted;
 		}
 
 		/// <summary>
@@ -541,30 +667,74 @@ namespace PrivaLia.AppUICommon.Controllers
 		}
 
 		/// <summary>
-		/// Loads the current search (or a search on the field).
+		/// Shows the current search, open, in the navigation panel.
 		/// </summary>
 		public virtual void LoadSearch()
 		{
-			// Filling the current search's data (data engine, later pass).
-			throw new NotImplementedException();
+			CurrentSearch.DBSearch.IsActive = true;
+			SetCurrentNavItem(CurrentSearch);
+			OnNavCatalogsRefreshed();
 		}
 
 		/// <summary>
-		/// Loads the current list.
+		/// Loads the current list: fetches the records of its table and shows the list, open, in the navigation panel.
 		/// </summary>
 		public virtual void LoadList()
 		{
-			// Filling the current list's data (data engine, later pass).
-			throw new NotImplementedException();
+			dataEngine.FillData(CurrentList.DBListTable.TableName, string.Empty);
+			CurrentList.DBListTable.IsActive = true;
+			SetCurrentNavItem(CurrentList);
+			OnNavCatalogsRefreshed();
 		}
 
 		/// <summary>
-		/// Loads the current search (or a search on the field).
+		/// Loads the search on the field (made on first use), its criterion holding the field's current value.
 		/// </summary>
 		public virtual void LoadSearch(string tableName, string fieldName)
 		{
-			// Searching on a field (data engine, later pass).
-			throw new NotImplementedException();
+			string name = tableName + "." + fieldName;
+			DBSearch search = DBNavItemCollection[name] as DBSearch;
+			if (search == null)
+			{
+				search = new DBSearch(name) { DisplayName = name, TableName = tableName };
+				DBNavItemCollection.Add(search);
+			}
+			search.Criteria.Clear();
+			search.Criteria.Add(new SearchCriterion(tableName, fieldName, "=", FieldValue(tableName, fieldName)));
+			CurrentSearch = new CVSearch(search);
+			CurrentApplicationItem = CurrentSearch;
+			LoadSearch();
+		}
+
+		/// <summary>
+		/// Adds a criterion on the field (holding its current value) to the current search; without a field the
+		/// user picks one of the search's table. Without a current search, the field's search is loaded.
+		/// </summary>
+		public void AddCriterion(string tableName, string fieldName)
+		{
+			if (CurrentSearch == null)
+			{
+				LoadSearch(tableName, fieldName);
+				return;
+			}
+			DBSearch search = CurrentSearch.DBSearch;
+			if (fieldName == null)
+			{
+				tableName = search.TableName;
+				List<NameAndDescription> fields = new List<NameAndDescription>();
+				foreach (DataColumn column in Schema.SchemaDataSet.Tables[tableName].Columns)
+				{
+					fields.Add(new NameAndDescription(column.ColumnName, Schema.GetFieldDescription(tableName, column.ColumnName)));
+				}
+				NameAndDescription field = SelectFieldForNewFilterCriteria(fields);
+				if (field == null)
+				{
+					return;
+				}
+				fieldName = field.Name;
+			}
+			search.Criteria.Add(new SearchCriterion(tableName, fieldName, "=", FieldValue(tableName, fieldName)));
+			LoadSearch();
 		}
 
 		/// <summary>
@@ -572,8 +742,8 @@ namespace PrivaLia.AppUICommon.Controllers
 		/// </summary>
 		public virtual void UnloadSearch()
 		{
-			// Closing the current search and dropping its data (data engine, later pass).
-			throw new NotImplementedException();
+			CloseNavItem(CurrentSearch);
+			CurrentSearch = null;
 		}
 
 		/// <summary>
@@ -581,8 +751,14 @@ namespace PrivaLia.AppUICommon.Controllers
 		/// </summary>
 		public virtual void UnloadAllSearches()
 		{
-			// Closing every search (data engine, later pass).
-			throw new NotImplementedException();
+			foreach (DBNavItem navItem in DBNavItemCollection)
+			{
+				if (navItem is DBSearch)
+				{
+					CloseNavItem(new CVSearch((DBSearch)navItem));
+				}
+			}
+			CurrentSearch = null;
 		}
 
 		/// <summary>
@@ -590,8 +766,18 @@ namespace PrivaLia.AppUICommon.Controllers
 		/// </summary>
 		public virtual void UnloadList()
 		{
-			// Closing the current list (data engine, later pass).
-			throw new NotImplementedException();
+			CloseNavItem(CurrentList);
+			CurrentList = null;
+		}
+
+		private void CloseNavItem(CVNavItem navItem)
+		{
+			navItem.DBNavItem.IsActive = false;
+			if (CurrentNavItem != null && CurrentNavItem.DBNavItem == navItem.DBNavItem)
+			{
+				SetCurrentNavItem(null);
+			}
+			OnNavCatalogsRefreshed();
 		}
 
 		private void OpenSearch()
@@ -600,14 +786,19 @@ namespace PrivaLia.AppUICommon.Controllers
 			{
 				CurrentSearch = (CVSearch)CurrentApplicationItem;
 			}
-			// Opening the search in the navigation panel is the data engine's (later pass).
-			throw new NotImplementedException();
+			LoadSearch();
 		}
 
 		private void OpenSearchDefaults()
 		{
-			// Opening a search with its default criteria (data engine, later pass).
-			throw new NotImplementedException();
+			OpenSearch();
+			DBSearch stored = CVEngine.Instance.GetDBSearches()[CurrentSearch.Name] as DBSearch;
+			if (stored != null)
+			{
+				CurrentSearch.DBSearch.Criteria.Clear();
+				CurrentSearch.DBSearch.Criteria.AddRange(stored.Criteria);
+				OnNavCatalogsRefreshed();
+			}
 		}
 
 		private void OpenList()
@@ -616,25 +807,189 @@ namespace PrivaLia.AppUICommon.Controllers
 			{
 				CurrentList = (CVList)CurrentApplicationItem;
 			}
-			// Opening the list in the navigation panel is the data engine's (later pass).
-			throw new NotImplementedException();
+			LoadList();
+		}
+
+		/// <summary>
+		/// Saves the current search under the name the user gives (Save Search dialog), private or public.
+		/// </summary>
+		public void SaveSearch()
+		{
+			DBSearch search = CurrentSearch.DBSearch;
+			DBSearch copy = new DBSearch(search.Name) { DisplayName = search.DisplayName, TableName = search.TableName, IsPublic = search.IsPublic };
+			copy.Criteria.AddRange(search.Criteria);
+			if (EditSearchProperties(copy))
+			{
+				CVEngine.Instance.SaveSearch(copy);
+				DBNavItemCollection.Remove(DBNavItemCollection[copy.Name]);
+				DBNavItemCollection.Add(copy);
+				CurrentSearch = new CVSearch(copy);
+				CurrentApplicationItem = CurrentSearch;
+				LoadSearch();
+			}
 		}
 
 		private void DeleteSearch()
 		{
-			// A saved search is deleted on the server (later pass).
-			throw new NotImplementedException();
+			DBNavItem search = CurrentSearch.DBSearch;
+			CVEngine.Instance.DeleteSearch(search.Name);
+			UnloadSearch();
+			DBNavItemCollection.Remove(search);
 		}
 
 		private void RejectChanges()
 		{
 			dataEngine.RejectChanges();
+			ShowTable(null);
 		}
 
-		private void RecordActionNotYet()
+		private string FieldValue(string tableName, string fieldName)
 		{
-			// Cutting, copying, pasting and duplicating records is the data engine's (later pass).
-			throw new NotImplementedException();
+			DataRow row = FormsDS.GetCurrentRow(tableName);
+			return row == null ? string.Empty : Convert.ToString(row[fieldName]);
+		}
+
+		private bool CanCopyFocusedRecord()
+		{
+			return CanDeleteCutCopyRecord(GetCurrentTable());
+		}
+
+		private void CopyRecord(bool withChildren, bool cut)
+		{
+			DataRow row = FormsDS.GetCurrentRow(GetCurrentTable());
+			if (withChildren)
+			{
+				FetchChildRows(row);
+			}
+			DataSet copy = FormsDS.Clone();
+			copy.EnforceConstraints = false;
+			copiedRecord = CopyRows(row, copy, withChildren);
+			if (cut)
+			{
+				row.Delete();
+				ShowTable(row.Table.TableName);
+			}
+		}
+
+		private static DataRow CopyRows(DataRow row, DataSet into, bool withChildren)
+		{
+			DataTable table = into.Tables[row.Table.TableName];
+			table.ImportRow(row);
+			foreach (DataRelation relation in row.Table.ChildRelations)
+			{
+				foreach (DataRow child in withChildren ? row.GetChildRows(relation) : new DataRow[0])
+				{
+					CopyRows(child, into, true);
+				}
+			}
+			return table.Rows[table.Rows.Count - 1];
+		}
+
+		/// <summary>A new record with the source's values (not its key) under the parent, or under the current parent
+		/// records; with its child records copied too when asked.</summary>
+		private DataRow PasteRecord(DataRow source, DataRow parent, DataRelation parentRelation, bool withChildren)
+		{
+			DataTable table = FormsDS.Tables[source.Table.TableName];
+			DataRow row = table.NewRow();
+			foreach (DataColumn column in table.Columns)
+			{
+				if (!column.AutoIncrement && column.Expression.Length == 0)
+				{
+					row[column] = source[column.ColumnName];
+				}
+			}
+			SetParent(row, parent, parentRelation);
+			table.Rows.Add(row);
+			foreach (DataRelation relation in source.Table.ChildRelations)
+			{
+				foreach (DataRow child in withChildren ? source.GetChildRows(relation) : new DataRow[0])
+				{
+					PasteRecord(child, row, relation, true);
+				}
+			}
+			return row;
+		}
+
+		/// <summary>Puts the new row under the parent through the relation, or under the current record of its
+		/// parent table.</summary>
+		private void SetParent(DataRow row, DataRow parent, DataRelation parentRelation)
+		{
+			foreach (DataRelation relation in row.Table.ParentRelations)
+			{
+				if (parentRelation != null ? relation.RelationName == parentRelation.RelationName
+					: relation.ParentTable.TableName == Schema.GetParentTableName(row.Table.TableName))
+				{
+					row.SetParentRow(parent ?? FormsDS.GetCurrentRow(relation.ParentTable.TableName), relation);
+				}
+			}
+		}
+
+		/// <summary>Fetches the child records of the row that FormsDS does not hold yet.</summary>
+		private void FetchChildRows(DataRow row)
+		{
+			foreach (DataRelation relation in row.Table.ChildRelations)
+			{
+				dataEngine.FillData(relation.ChildTable.TableName, relation.ChildColumns[0].ColumnName, row[relation.ParentColumns[0]]);
+			}
+		}
+
+		private List<DataRow> ListRows(string tableName)
+		{
+			List<DataRow> rows = new List<DataRow>();
+			foreach (DBNavItem navItem in DBNavItemCollection)
+			{
+				if (navItem is DBListTable && string.Equals(navItem.TableName, tableName, StringComparison.OrdinalIgnoreCase) && FormsDS.Tables.Contains(tableName))
+				{
+					foreach (DataRow row in FormsDS.Tables[tableName].Rows)
+					{
+						if (row.RowState != DataRowState.Deleted)
+						{
+							rows.Add(row);
+						}
+					}
+				}
+			}
+			return rows;
+		}
+
+		private static string ListLabel(DataRow row)
+		{
+			foreach (DataColumn column in row.Table.Columns)
+			{
+				if (column.DataType == typeof(string))
+				{
+					return Convert.ToString(row[column]);
+				}
+			}
+			return DataEngine.RecordKey(row);
+		}
+
+		/// <summary>Makes the row its table's current record and shows the context.</summary>
+		private void ShowRow(DataRow row)
+		{
+			if (row != null)
+			{
+				FormsDS.SetPosition(row.Table.TableName, row.Table.Rows.IndexOf(row));
+				ShowTable(row.Table.TableName);
+			}
+		}
+
+		/// <summary>Shows the context again, starting with the table; its position moves back onto a record that is there.</summary>
+		private void ShowTable(string tableName)
+		{
+			DataTable table = tableName == null ? null : FormsDS.Tables[tableName];
+			if (table != null && FormsDS.GetCurrentRow(tableName) == null)
+			{
+				for (int i = table.Rows.Count - 1; i >= 0; i--)
+				{
+					if (table.Rows[i].RowState != DataRowState.Deleted)
+					{
+						FormsDS.SetPosition(tableName, i);
+						break;
+					}
+				}
+			}
+			contextEngine.NotifyContextChanged(FormsDS.CreateContextDS(), this, tableName, false, true);
 		}
 
 		private TextBoxBase FocusedTextBox()

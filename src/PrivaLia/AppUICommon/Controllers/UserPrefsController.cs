@@ -2,6 +2,7 @@ using PrivaLia.Application;
 using PrivaLia.Application.Navigation;
 using PrivaLia.AppEngine.Accounts;
 using PrivaLia.AppEngine.Runtime;
+using PrivaLia.AppSpec.Settings;
 using PrivaLia.AppUICommon.Actions;
 using PrivaLia.AppUICommon.Application.Binders;
 using PrivaLia.AppUICommon.EventArgs;
@@ -206,7 +207,8 @@ namespace PrivaLia.AppUICommon.Controllers
 				() => { SaveBinderLayoutSettings(true); SaveNavigationLayoutSettings(true); },
 				() => HasSettings() && UISettings.LayoutState != LayoutState.Restore);
 			toggleSlowSimulationModeAction = new ControllerAction(this, ActionNameCategory.ToggleSlowSimulationMode, "Simulate slow connection",
-				ToggleSlowSimulationMode);
+				() => { CVEngine.Instance.ConnectionManager.SlowSimulation = !CVEngine.Instance.ConnectionManager.SlowSimulation; },
+				null, () => CVEngine.Instance.ConnectionManager.SlowSimulation);
 			changeApplicationErrorAction = new ControllerAction(this, ActionNameCategory.ChangeApplicationError, "On application error:",
 				value => { UISettings.ErrorAction = (ApplicationErrorAction)Convert.ToInt32(value); },
 				HasSettings);
@@ -217,7 +219,8 @@ namespace PrivaLia.AppUICommon.Controllers
 				() => { AutoCommitSettings.EnableAutoCommit = !AutoCommitSettings.EnableAutoCommit; UpdateUIState(UISettingsEventArgs.UISettingsHint.AutoCommit); },
 				null, () => CVEngine.Instance.CurrentUser != null && AutoCommitSettings.EnableAutoCommit);
 			clearTablesOnSearchAction = new ControllerAction(this, ActionNameCategory.ClearTablesOnSearch, "Clear tables on search",
-				ToggleClearTablesOnSearch);
+				() => { UISettings.ClearTablesOnSearch = !UISettings.ClearTablesOnSearch; },
+				HasSettings, () => HasSettings() && UISettings.ClearTablesOnSearch);
 			changeAutoSuggestDelayAction = new ControllerAction(this, ActionNameCategory.ChangeAutoSuggestDelay, "AutoSuggest Delay",
 				ChangeAutoSuggestDelay, HasSettings);
 			changePasswordAction = new ControllerAction(this, ActionNameCategory.ChangePassword, "Change Password...",
@@ -312,20 +315,9 @@ namespace PrivaLia.AppUICommon.Controllers
 
 		private void ToggleConnected()
 		{
-			// Going offline and back online is part of the server conversation (later pass).
-			throw new NotImplementedException();
-		}
-
-		private void ToggleSlowSimulationMode()
-		{
-			// The slow-connection simulation lives with the server conversation (later pass).
-			throw new NotImplementedException();
-		}
-
-		private void ToggleClearTablesOnSearch()
-		{
-			// Whether a search clears its tables first is a setting of the data engine (later pass).
-			throw new NotImplementedException();
+			// Connected goes offline; offline (or a lost server) tries to reach the server again.
+			ConnectionManager connection = CVEngine.Instance.ConnectionManager;
+			connection.Offline = connection.Connected;
 		}
 
 		private void ChangeAutoSuggestDelay(object value)
@@ -378,11 +370,23 @@ namespace PrivaLia.AppUICommon.Controllers
 
 		private void SortCurrentCatalogGroup(bool ascending)
 		{
-			// The sort style is kept in the catalog group's or binder's setting, which UISettings
-			// only reads out (GetCatalogGroupSettingSortStyle, GetBinderSettingSortStyle); storing it
-			// needs a setter the program never calls (later pass). The views then re-sort on
-			// UserResortedAppItems.
-			throw new NotImplementedException();
+			// A binder's sheets or a group's items; the views then sort on UserResortedAppItems.
+			SortStyle sortStyle = ascending ? SortStyle.AlphaStraightASC : SortStyle.AlphaStraightDESC;
+			CVApplicationItem item = CurrentApplicationItem as CVBinder;
+			if (item != null)
+			{
+				BinderSetting binderSetting = UISettings.GetBinderSetting(item.RecordId);
+				if (binderSetting != null)
+				{
+					binderSetting.SortStyle = sortStyle;
+				}
+			}
+			else
+			{
+				item = CurrentCatalogGroup;
+				UISettings.SetCatalogGroupSettingSortStyle(CurrentCatalogGroup.RecordId, CurrentCatalogGroup.CatalogGroupType, sortStyle);
+			}
+			UpdateAppCatalogUIState(UISettingsEventArgs.UISettingsHint.UserResortedAppItems, item);
 		}
 
 		#endregion

@@ -5,6 +5,8 @@ using PrivaLia.AppSpec.Mapping;
 using PrivaLia.AppUICommon.Actions;
 using PrivaLia.AppUICommon.Controllers;
 using System;
+using System.IO;
+using System.Windows.Forms;
 
 namespace PrivaLia.AppUICommon.Mapping
 {
@@ -83,13 +85,13 @@ namespace PrivaLia.AppUICommon.Mapping
 		{
 			base.InitializeActions();
 			openMapFileAction = new ControllerAction(this, ActionNameCategory.OpenMapFile, "Add Map Reference...",
-				ChangeMapReferences, CanEdit);
+				() => AddMapReference(new OpenFileDialog()), CanEdit);
 			newMapAction = new ControllerAction(this, ActionNameCategory.NewMap, "New Map...",
-				ChangeMapReferences, CanEdit);
+				() => AddMapReference(new SaveFileDialog()), CanEdit);
 			removeMapAction = new ControllerAction(this, ActionNameCategory.RemoveMap, "Remove Map",
-				ChangeMapReferences, () => CanEdit() && CurrentApplicationItem is MapBinder);
+				RemoveMap, () => CanEdit() && CurrentApplicationItem is MapBinder);
 			mapRefPropertiesAction = new ControllerAction(this, ActionNameCategory.MapRefProperties, "Map Properties...",
-				ChangeMapReferences, () => CurrentApplicationItem is MapBinder);
+				ShowMapProperties, () => CurrentApplicationItem is MapBinder);
 			Actions.AddRange(new BaseAction[] { openMapFileAction, newMapAction, removeMapAction, mapRefPropertiesAction });
 		}
 
@@ -112,12 +114,11 @@ namespace PrivaLia.AppUICommon.Mapping
 		}
 
 		/// <summary>
-		/// The object expressions drive maps with.
+		/// The object expressions drive maps with: this controller (its active map and map references).
 		/// </summary>
 		public object GetMapExpressionAPI()
 		{
-			// The expression API of maps is the map renderer's (later pass).
-			throw new NotImplementedException();
+			return this;
 		}
 
 		/// <summary>
@@ -137,11 +138,49 @@ namespace PrivaLia.AppUICommon.Mapping
 			return mapMode == MapMode.Edit;
 		}
 
-		private void ChangeMapReferences()
+		/// <summary>
+		/// Adds a reference to the map file the user picks (an existing one, or a new empty map file), named
+		/// after the file.
+		/// </summary>
+		private void AddMapReference(FileDialog dialog)
 		{
-			// Map references are created, changed and removed in the server's repository through the
-			// map renderer's dialogs (later pass); MapReferencesListChanged then tells the views.
-			throw new NotImplementedException();
+			using (dialog)
+			{
+				dialog.Filter = "Maps (*.map)|*.map|All files (*.*)|*.*";
+				if (dialog.ShowDialog() != DialogResult.OK)
+				{
+					return;
+				}
+				if (!File.Exists(dialog.FileName))
+				{
+					File.WriteAllText(dialog.FileName, string.Empty);
+				}
+				MapReferenceSpec mapReference = new MapReferenceSpec { MapFile = dialog.FileName };
+				mapReference.AppObjectName = Path.GetFileNameWithoutExtension(dialog.FileName);
+				CVEngine.Instance.GetAppObjectProvider().Save(mapReference, null);
+			}
+			MapReferencesListChanged();
+		}
+
+		private void RemoveMap()
+		{
+			MapReferenceSpec mapReference = ((MapBinder)CurrentApplicationItem).MapReference;
+			if (MessageBox.Show(string.Format("Remove the map {0}?", mapReference.AppObjectName), "Remove Map", MessageBoxButtons.YesNo) != DialogResult.Yes)
+			{
+				return;
+			}
+			CVEngine.Instance.GetAppObjectProvider().Delete(AppSpecCategory.MapReference, mapReference.AppObjectName, null);
+			if (ActiveMap != null && ActiveMap.MapReference.AppObjectName == mapReference.AppObjectName)
+			{
+				ActiveMap = null;
+			}
+			MapReferencesListChanged();
+		}
+
+		private void ShowMapProperties()
+		{
+			MapReferenceSpec mapReference = ((MapBinder)CurrentApplicationItem).MapReference;
+			MessageBox.Show(string.Format("Map: {0}\r\nFile: {1}", mapReference.AppObjectName, mapReference.MapFile), "Map Properties");
 		}
 	}
 }

@@ -1,5 +1,7 @@
 using System;
+using MapRenderer;
 using PrivaLia.AppSpec.Mapping;
+using PrivaLia.AppUICommon.Mapping;
 using PrivaLia.AppUIWinForm;
 
 namespace PrivaLia.AppUIWinForm.Mapping
@@ -21,16 +23,20 @@ namespace PrivaLia.AppUIWinForm.Mapping
 		}
 
 		/// <summary>
-		/// Draws the map the first time the sheet is shown.
+		/// Shows the map in the map renderer the first time the sheet is shown; it becomes the active map.
 		/// </summary>
 		public override void Initialize(bool loadInitialContext)
 		{
-			if (mapReference == null)
+			if (mapReference == null || Controls.Count > 0)
 			{
 				return;
 			}
-			// Drawing the map is the map renderer's work (later pass).
-			throw new NotImplementedException();
+			Controls.Add(new MapControl { Dock = System.Windows.Forms.DockStyle.Fill, MapFile = mapReference.MapFile });
+			MappingController mappingController = MappingSession.Instance.GetMapController();
+			if (mappingController != null)
+			{
+				mappingController.ActiveMap = new OpenedMap(mapReference);
+			}
 		}
 	}
 }

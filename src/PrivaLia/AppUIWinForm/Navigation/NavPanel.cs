@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using PrivaLia.AppEngine.Accounts;
@@ -7,6 +8,7 @@ using PrivaLia.AppUICommon.Controllers;
 using PrivaLia.AppUICommon.EventArgs;
 using PrivaLia.Application.Navigation;
 using PrivaLia.DB.Core;
+using PrivaLia.DB.SearchEngine;
 using PrivaLia.Utility;
 using Syncfusion.Windows.Forms.Tools;
 
@@ -28,6 +30,8 @@ namespace PrivaLia.AppUIWinForm.Navigation
 		private readonly TabControl tabControl;
 		private readonly TabPage navigationPage;
 		private readonly ListBox navItemList;
+		private readonly Panel searchPanel;
+		private readonly DataGridView criteriaGrid;
 		private readonly TabPage pendingDataPage;
 		private readonly ListBox pendingDataList;
 		private readonly TabPage dataContextPage;
@@ -51,8 +55,17 @@ namespace PrivaLia.AppUIWinForm.Navigation
 			navItemList.DoubleClick += OnNavItemDoubleClick;
 			navItemList.KeyDown += OnNavItemKeyDown;
 			navItemList.MouseDown += OnNavItemMouseDown;
+			criteriaGrid = new DataGridView { Dock = DockStyle.Fill, AllowUserToAddRows = false, RowHeadersVisible = false };
+			FlowLayoutPanel searchButtons = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true };
+			searchButtons.Controls.Add(SearchButton("Search", (sender, e) => dataController.SearchData(false)));
+			searchButtons.Controls.Add(SearchButton("Add Criterion", (sender, e) => dataController.AddCriterion(null, null)));
+			searchButtons.Controls.Add(SearchButton("Save", (sender, e) => dataController.SaveSearch()));
+			searchPanel = new Panel { Dock = DockStyle.Bottom, Height = 180, Visible = false };
+			searchPanel.Controls.Add(criteriaGrid);
+			searchPanel.Controls.Add(searchButtons);
 			navigationPage = new TabPage("Navigation");
 			navigationPage.Controls.Add(navItemList);
+			navigationPage.Controls.Add(searchPanel);
 			navigationPage.Enter += (sender, e) => RefreshNavItems();
 
 			pendingDataList = new ListBox { Dock = DockStyle.Fill, IntegralHeight = false };
@@ -72,6 +85,7 @@ namespace PrivaLia.AppUIWinForm.Navigation
 			if (dataController != null)
 			{
 				dataController.UpdateAppCatalogUISettingsEvent += OnUpdateNavigation;
+				dataController.DataEngine.UpdatePendingDataEvent += (sender, e) => RefreshPendingData();
 			}
 		}
 
@@ -282,6 +296,9 @@ namespace PrivaLia.AppUIWinForm.Navigation
 				}
 			}
 			navItemList.EndUpdate();
+			CVSearch search = dataController == null ? null : dataController.CurrentNavItem as CVSearch;
+			searchPanel.Visible = search != null;
+			criteriaGrid.DataSource = search == null ? null : new BindingList<SearchCriterion>(search.DBSearch.Criteria);
 			if (selected != null)
 			{
 				foreach (NavListEntry entry in navItemList.Items)
@@ -293,6 +310,13 @@ namespace PrivaLia.AppUIWinForm.Navigation
 					}
 				}
 			}
+		}
+
+		private static Button SearchButton(string text, EventHandler click)
+		{
+			Button button = new Button { Text = text, AutoSize = true };
+			button.Click += click;
+			return button;
 		}
 
 		private void RefreshPendingData()

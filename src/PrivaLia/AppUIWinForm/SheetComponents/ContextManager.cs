@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using PrivaLia.AppEngine.Runtime;
 using PrivaLia.DB.Core;
 
 namespace PrivaLia.AppUIWinForm.SheetComponents
@@ -33,8 +34,9 @@ namespace PrivaLia.AppUIWinForm.SheetComponents
 		}
 
 		/// <summary>
-		/// Makes the context data set's rows the current rows of the sheet's context (tables without
-		/// a primary key are left where they are).
+		/// Makes the context data set's rows the current rows of the sheet's context, reading a record
+		/// that is not loaded from the server (tables without a primary key, and records no longer
+		/// stored, are left where they are).
 		/// </summary>
 		public void StartSynch()
 		{
@@ -50,12 +52,17 @@ namespace PrivaLia.AppUIWinForm.SheetComponents
 				{
 					DataTable table = data.Tables[contextTable.TableName];
 					DataRow row = FindRow(table, contextTable.Rows[0]);
-					if (row == null)
+					if (row == null && table.PrimaryKey.Length == 1 && contextTable.Columns.Contains(table.PrimaryKey[0].ColumnName))
 					{
-						// The record is not loaded: reading it needs the server conversation (later pass).
-						throw new NotImplementedException();
+						// The record is not loaded: it is read from the server by its key.
+						string key = table.PrimaryKey[0].ColumnName;
+						CVEngine.Instance.DataEngine.FillData(table.TableName, key, contextTable.Rows[0][key]);
+						row = FindRow(table, contextTable.Rows[0]);
 					}
-					data.SetPosition(table.TableName, table.Rows.IndexOf(row));
+					if (row != null)
+					{
+						data.SetPosition(table.TableName, table.Rows.IndexOf(row));
+					}
 				}
 				if (!synchronizeAllTables)
 				{

@@ -1,4 +1,6 @@
 using System;
+using PrivaLia.AppEngine.Runtime;
+using PrivaLia.AppSpec;
 using PrivaLia.AppSpec.Reports;
 using PrivaLia.AppUICommon;
 using PrivaLia.AppUICommon.Actions;
@@ -91,8 +93,19 @@ namespace PrivaLia.AppUIWinForm.TreeView
 			{
 				return true;
 			}
-			// The rename of the report object is the server's work (later pass).
-			throw new NotImplementedException();
+			string oldName = reportSpec.AppSpecification.ObjectName;
+			reportSpec.AppSpecification.ObjectName = name.Trim();
+			try
+			{
+				CVEngine.Instance.GetAppObjectProvider().Save(reportSpec, new AppSpecChangeInfo(CVEngine.Instance.CurrentUser.Name, "Renaming from Desktop"));
+				return true;
+			}
+			catch (Exception ex)
+			{
+				reportSpec.AppSpecification.ObjectName = oldName;
+				PrivaLia.AppUIWinForm.Instrumentation.AppUIWinFormInstrumentor.AppUIWinFormMessages.Error(ex);
+				return false;
+			}
 		}
 
 		private static DesktopReportBinder CreateReportBinder(ReportSpec reportSpec)

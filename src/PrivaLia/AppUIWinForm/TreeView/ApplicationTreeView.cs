@@ -9,6 +9,14 @@ namespace PrivaLia.AppUIWinForm.TreeView
 	public class ApplicationTreeView : TreeViewAdv
 	{
 		/// <summary>
+		/// Creates the tree; whatever selects a node (mouse, keys, code) makes its item the current one.
+		/// </summary>
+		public ApplicationTreeView()
+		{
+			AfterSelect += (sender, e) => SetCurrentApplicationItem();
+		}
+
+		/// <summary>
 		/// Makes the selected node's item the current item of the controllers; the desktop's
 		/// catalog does this, the base tree has no controllers.
 		/// </summary>

@@ -23,12 +23,11 @@ namespace PrivaLia.AppUIWinForm.UserAdministration
 		}
 
 		/// <summary>
-		/// Loads what the sheet edits the first time it is shown.
+		/// Shows the GNAttribute rows the first time the sheet is shown.
 		/// </summary>
 		public override void Initialize(bool loadInitialContext)
 		{
-			// The attribute field groups are kept on the application server (later pass).
-			throw new NotImplementedException();
+			ConfigTable.Show(this, "GNAttribute");
 		}
 	}
 }

@@ -23,12 +23,11 @@ namespace PrivaLia.AppUIWinForm.UserAdministration
 		}
 
 		/// <summary>
-		/// Loads what the sheet edits the first time it is shown.
+		/// Shows the GNResourceGroup rows the first time the sheet is shown.
 		/// </summary>
 		public override void Initialize(bool loadInitialContext)
 		{
-			// The resource groups and their members are kept on the application server (later pass).
-			throw new NotImplementedException();
+			ConfigTable.Show(this, "GNResourceGroup");
 		}
 	}
 }

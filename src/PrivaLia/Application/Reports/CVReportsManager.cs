@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Reflection;
 using PrivaLia.AppEngine.Runtime;
 using PrivaLia.Utility;
@@ -32,11 +33,36 @@ namespace PrivaLia.Application.Reports
 			return null;
 		}
 
-		/// <summary>Runs the named report on the server and returns its document; extension is the document's file extension.</summary>
+		/// <summary>
+		/// Runs the report of that class on the server's data and returns it as a PDF document
+		/// (extension ".pdf"); null when there is no such report or it finds no records.
+		/// </summary>
 		public static SerializableFile RunReport(string reportName, out string extension)
 		{
-			// Running a report on the server's data needs the server conversation.
-			throw new NotImplementedException();
+			extension = ".pdf";
+			CVReport report = new CVReportsManager().InstantiateReport(reportName);
+			if (report == null || !Run(report, string.Empty))
+			{
+				return null;
+			}
+			string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + extension);
+			report.OutputAsPDF(path);
+			SerializableFile file = new SerializableFile();
+			file.Load(path);
+			File.Delete(path);
+			file.FileName = report.Name + extension;
+			return file;
+		}
+
+		/// <summary>
+		/// Fills the report with the server's records of its table (DataMember) that the filter (a
+		/// condition, may be empty) selects, and runs it; false when no record was found.
+		/// </summary>
+		public static bool Run(CVReport report, string filter)
+		{
+			report.DataSource = CVEngine.Instance.FillData(report.DataMember, filter).Tables[report.DataMember];
+			report.Run();
+			return ((System.Data.DataTable)report.DataSource).Rows.Count > 0;
 		}
 	}
 }

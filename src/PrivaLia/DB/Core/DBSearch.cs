@@ -34,6 +34,9 @@ namespace PrivaLia.DB.Core
 		/// <summary>True when other users may use the search.</summary>
 		public bool IsPublic { get; set; }
 
+		/// <summary>The user who saved the search (the server sets it).</summary>
+		public string Owner { get; set; }
+
 		/// <summary>The conditions.</summary>
 		public List<SearchCriterion> Criteria
 		{

@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
 using System.IO;
 using PrivaLia.DB.Core;
+using PrivaLia.DB.SearchEngine;
 
 namespace PrivaLia.DB.Transaction
 {
@@ -154,16 +156,128 @@ namespace PrivaLia.DB.Transaction
 			}
 		}
 
-		/// <summary>Runs the search on the server and fills its results into FormsDS (in the background).</summary>
-		public void FillSearchData(DBSearch search, bool blanksAllowedInSql)
+		/// <summary>Fills the table's rows whose field has the value into FormsDS (the value goes to the server as
+		/// a search criterion, not inside SQL).</summary>
+		public void FillData(string tableName, string fieldName, object value)
 		{
-			throw new NotImplementedException();
+			DBSearch search = new DBSearch(tableName) { TableName = tableName, RetrieveAllData = true };
+			search.Criteria.Add(new SearchCriterion(tableName, fieldName, "=", Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture)));
+			FillSearchData(search, true);
 		}
 
-		/// <summary>Sends the pending changes to the server; synchronous waits for the answer.</summary>
+		/// <summary>Runs the search on the server and fills its results into FormsDS; rows already there are
+		/// refreshed, their pending changes kept. Returns the rows found.</summary>
+		public DataSet FillSearchData(DBSearch search, bool blanksAllowedInSql)
+		{
+			ProgressChangedEventHandler progress = FillSearchDataProgressChangedEvent;
+			if (progress != null)
+			{
+				progress(this, new ProgressChangedEventArgs(0, search.Name));
+			}
+			DataSet rows = PrivaLia.AppEngine.Runtime.CVEngine.Instance.FillSearchData(search, blanksAllowedInSql);
+			rows.AcceptChanges();
+			formsDS.Merge(rows, true, MissingSchemaAction.Ignore);
+			EventHandler complete = FillSearchDataCompleteEvent;
+			if (complete != null)
+			{
+				complete(this, EventArgs.Empty);
+			}
+			return rows;
+		}
+
+		/// <summary>Sends the pending changes to the server and takes in its answer: stored rows get the server's
+		/// values (new keys) and are no longer pending; refused rows stay pending with their RowError and are
+		/// reported through CommitErrorEvent. Every commit waits for the answer (synchronous or not), so that
+		/// no edit made meanwhile is taken for stored.</summary>
 		public void CommitData(bool synchronous)
 		{
-			throw new NotImplementedException();
+			DataSet changes = formsDS.GetChanges();
+			if (changes != null)
+			{
+				ProgressChangedEventHandler progress = CommitDataProgressChangedEvent;
+				if (progress != null)
+				{
+					progress(this, new ProgressChangedEventArgs(0, null));
+				}
+				DataSet stored = PrivaLia.AppEngine.Runtime.CVEngine.Instance.CommitData(changes);
+				CommitErrorMap errors = new CommitErrorMap();
+				formsDS.EnforceConstraints = false;
+				try
+				{
+					foreach (DataTable storedTable in stored.Tables)
+					{
+						// Returned rows keep the sent order: pair them with the pending rows by position.
+						List<DataRow> sent = PendingRows(formsDS.Tables[storedTable.TableName]);
+						List<DataRow> answers = PendingRows(storedTable);
+						for (int i = 0; i < answers.Count; i++)
+						{
+							TakeAnswer(sent[i], answers[i], errors);
+						}
+					}
+				}
+				finally
+				{
+					formsDS.EnforceConstraints = true;
+				}
+				OnUpdatePendingData(new PendingDataEventArgs(!formsDS.HasChanges()));
+				EventHandler<CommitErrorEventArgs> onErrors = CommitErrorEvent;
+				if (errors.Count > 0 && onErrors != null)
+				{
+					onErrors(this, new CommitErrorEventArgs(errors));
+				}
+			}
+			EventHandler complete = CommitDataCompleteEvent;
+			if (complete != null)
+			{
+				complete(this, EventArgs.Empty);
+			}
+		}
+
+		/// <summary>The key of the row as text (its original key when deleted).</summary>
+		public static string RecordKey(DataRow row)
+		{
+			DataRowVersion version = row.RowState == DataRowState.Deleted ? DataRowVersion.Original : DataRowVersion.Default;
+			List<string> key = new List<string>();
+			foreach (DataColumn column in row.Table.PrimaryKey)
+			{
+				key.Add(Convert.ToString(row[column, version], System.Globalization.CultureInfo.InvariantCulture));
+			}
+			return string.Join(", ", key.ToArray());
+		}
+
+		private static List<DataRow> PendingRows(DataTable table)
+		{
+			List<DataRow> rows = new List<DataRow>();
+			foreach (DataRow row in table.Rows)
+			{
+				if (row.RowState != DataRowState.Unchanged)
+				{
+					rows.Add(row);
+				}
+			}
+			return rows;
+		}
+
+		private static void TakeAnswer(DataRow row, DataRow answer, CommitErrorMap errors)
+		{
+			if (answer.HasErrors)
+			{
+				row.RowError = answer.RowError;
+				errors.Add(row.Table.TableName, RecordKey(row), answer.RowError);
+				return;
+			}
+			row.ClearErrors();
+			if (row.RowState != DataRowState.Deleted)
+			{
+				foreach (DataColumn column in answer.Table.Columns)
+				{
+					if (row.Table.Columns.Contains(column.ColumnName) && row.Table.Columns[column.ColumnName].Expression.Length == 0)
+					{
+						row[column.ColumnName] = answer[column];
+					}
+				}
+			}
+			row.AcceptChanges();
 		}
 
 		/// <summary>Raises UpdatePendingDataEvent.</summary>

@@ -23,9 +23,10 @@ namespace PrivaLia.AppEngine.Runtime.API
 		T[] FindAll<T>();
 
 		/// <summary>
-		/// Stores a new or changed object; changeInfo says who changed it and why.
+		/// Stores a new or changed object; changeInfo says who changed it and why. Returns the object's
+		/// record id (assigned by the server for a new object).
 		/// </summary>
-		void Save(AppObject appObject, AppSpecChangeInfo changeInfo);
+		long Save(AppObject appObject, AppSpecChangeInfo changeInfo);
 
 		/// <summary>
 		/// Deletes the object of the given category and object name.

@@ -170,6 +170,17 @@ namespace PrivaLia.AppEngine.Runtime.API
 		DataSet FillSearchData(DBSearch search, bool blanksAllowedInSql);
 
 		/// <summary>
+		/// Session: stores the search under its name, replacing the search of that name; the caller becomes its
+		/// Owner. GetDBSearches hands a private search (IsPublic false) to its owner only.
+		/// </summary>
+		void SaveSearch(DBSearch search);
+
+		/// <summary>
+		/// Session: deletes the search of that name.
+		/// </summary>
+		void DeleteSearch(string searchName);
+
+		/// <summary>
 		/// Session: stores the changed rows (added, modified, deleted) of the given data set and returns
 		/// them as stored (server-assigned keys filled in); rows the server rejects carry a RowError.
 		/// </summary>
@@ -185,6 +196,12 @@ namespace PrivaLia.AppEngine.Runtime.API
 		/// Session: a file of the server's file store, by path relative to the store; null when none.
 		/// </summary>
 		SerializableFile GetFile(string relativePath);
+
+		/// <summary>
+		/// Session: stores a document in the server's file store (under Documents/) and returns its path
+		/// relative to the store.
+		/// </summary>
+		string UploadFile(SerializableFile file);
 
 		#endregion
 

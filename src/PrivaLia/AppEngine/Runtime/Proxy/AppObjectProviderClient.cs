@@ -30,9 +30,9 @@ namespace PrivaLia.AppEngine.Runtime.Proxy
 			return engine.CallObjectProvider(provider => provider.FindAll<T>()) ?? new T[0];
 		}
 
-		public void Save(AppObject appObject, AppSpecChangeInfo changeInfo)
+		public long Save(AppObject appObject, AppSpecChangeInfo changeInfo)
 		{
-			engine.CallObjectProvider(provider => { provider.Save(appObject, changeInfo); return true; });
+			return engine.CallObjectProvider(provider => provider.Save(appObject, changeInfo));
 		}
 
 		public void Delete(AppSpecCategory category, string objectName, AppSpecChangeInfo changeInfo)

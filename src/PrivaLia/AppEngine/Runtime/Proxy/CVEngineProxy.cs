@@ -336,6 +336,26 @@ namespace PrivaLia.AppEngine.Runtime.Proxy
 			return Call(api => api.FillData(tableName, sqlCommand), true);
 		}
 
+		internal override System.Data.DataSet FillSearchData(DBSearch search, bool blanksAllowedInSql)
+		{
+			return Call(api => api.FillSearchData(search, blanksAllowedInSql), true);
+		}
+
+		internal override void SaveSearch(DBSearch search)
+		{
+			Call(api => { api.SaveSearch(search); return true; }, true);
+		}
+
+		internal override void DeleteSearch(string searchName)
+		{
+			Call(api => { api.DeleteSearch(searchName); return true; }, true);
+		}
+
+		internal override System.Data.DataSet CommitData(System.Data.DataSet changes)
+		{
+			return Call(api => api.CommitData(changes), true);
+		}
+
 		internal override void GetRules(out DateTime timeStamp, out List<RuleSpec> rules, out List<RuleConditionSpec> conditions, out List<RuleOutcomeSpec> outcomes)
 		{
 			IAppServerClientAPI api = PrepareCall(true);
@@ -363,6 +383,11 @@ namespace PrivaLia.AppEngine.Runtime.Proxy
 		internal override SerializableFile GetFile(string relativePath)
 		{
 			return Call(api => api.GetFile(relativePath), true);
+		}
+
+		internal override string UploadFile(SerializableFile file)
+		{
+			return Call(api => api.UploadFile(file), true);
 		}
 
 		#endregion

@@ -39,5 +39,8 @@ namespace PrivaLia.AppSpec.Rules.Base
 
 		/// <summary>When the rule runs.</summary>
 		public RuleType RuleType { get; set; }
+
+		/// <summary>True when the engine stops in the debugger before it evaluates the rule.</summary>
+		public bool Breakpoint { get; set; }
 	}
 }

@@ -28,7 +28,7 @@ namespace PrivaLia.AppSpec.Rules.Conditions
 		/// <summary>The value compared with.</summary>
 		public DataSourceIdentifier CompareToValue { get; set; }
 
-		/// <summary>The comparison (an operator index).</summary>
+		/// <summary>The comparison: 1 less, 2 less or equal, 4 greater or equal, 5 greater, 6 not equal, other equal.</summary>
 		public int Operation { get; set; }
 	}
 }

@@ -9,5 +9,7 @@ namespace PrivaLia.AppSpec.Rules.Outcomes
 	[Serializable]
 	public class MessageBoxOutcome : RuleOutcomeSpec
 	{
+		/// <summary>The message shown.</summary>
+		public string Message { get; set; }
 	}
 }

@@ -38,11 +38,11 @@ namespace PrivaLia.AppUICommon.Actions.DataActions
 		}
 
 		/// <summary>
-		/// A new record is added in the table's data context (data engine, later pass).
+		/// Adds an empty record to the table and shows it.
 		/// </summary>
 		public override void DoAction()
 		{
-			throw new NotImplementedException();
+			Controller.AddRecord(tableName);
 		}
 	}
 }

@@ -40,11 +40,11 @@ namespace PrivaLia.AppUICommon.Actions.DataActions
 		}
 
 		/// <summary>
-		/// Copying records into a list is the data engine's (later pass).
+		/// Copies the child records of the record under the list.
 		/// </summary>
 		public override void DoAction()
 		{
-			throw new NotImplementedException();
+			Controller.CopyToList(listLabel, tableName, true, true);
 		}
 	}
 }

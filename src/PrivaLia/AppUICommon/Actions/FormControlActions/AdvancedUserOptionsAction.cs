@@ -1,4 +1,3 @@
-using System;
 using PrivaLia.AppUICommon.Actions;
 using PrivaLia.AppUICommon.Controllers;
 
@@ -28,11 +27,10 @@ namespace PrivaLia.AppUICommon.Actions.FormControlActions
 		}
 
 		/// <summary>
-		/// No caller invokes the page right on its own; what it would open is not known yet.
+		/// Nothing: the right is checked by the options dialog, never invoked.
 		/// </summary>
 		public override void DoAction()
 		{
-			throw new NotImplementedException();
 		}
 	}
 }

@@ -39,11 +39,11 @@ namespace PrivaLia.AppUICommon.Actions.NavigationActions
 		}
 
 		/// <summary>
-		/// A criterion is made on the search engine's filter of the field (data engine, later pass).
+		/// Adds a criterion on the control's field to the current search.
 		/// </summary>
 		public override void DoAction()
 		{
-			throw new NotImplementedException();
+			Controller.AddCriterion(control.TableName, control.FieldName);
 		}
 	}
 }

@@ -47,11 +47,19 @@ namespace PrivaLia.AppUICommon.Actions.NavigationActions
 		}
 
 		/// <summary>
-		/// Whether a search is public is a flag of DBSearch the program never reads (later pass).
+		/// Checked while the search is private.
+		/// </summary>
+		public override void DetermineState()
+		{
+			IsChecked = !search.IsPublic;
+		}
+
+		/// <summary>
+		/// Makes the search private (checked) or public.
 		/// </summary>
 		public override void DoAction()
 		{
-			throw new NotImplementedException();
+			search.IsPublic = !search.IsPublic;
 		}
 	}
 }

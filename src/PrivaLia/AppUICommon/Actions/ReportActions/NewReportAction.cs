@@ -1,7 +1,8 @@
+using PrivaLia.AppEngine.Runtime;
+using PrivaLia.AppSpec;
 using PrivaLia.AppSpec.Reports;
 using PrivaLia.AppUICommon.Actions;
 using PrivaLia.AppUICommon.Controllers;
-using System;
 
 namespace PrivaLia.AppUICommon.Actions.ReportActions
 {
@@ -47,12 +48,18 @@ namespace PrivaLia.AppUICommon.Actions.ReportActions
 		}
 
 		/// <summary>
-		/// A new report is designed against the schema and stored in the server's report
-		/// repository (later pass).
+		/// Stores a new report of the type in the server's repository under a name no report has
+		/// ("New Chart Report", "New Chart Report 2", ...); the catalog then offers to rename it.
 		/// </summary>
 		public override void DoAction()
 		{
-			throw new NotImplementedException();
+			AppObjectRepository repository = CVEngine.Instance.GetAppObjectProvider();
+			ReportSpec reportSpec = new ReportSpec { ReportType = reportType, AppObjectName = Text };
+			for (int i = 2; repository.Find<ReportSpec>(reportSpec.AppObjectName) != null; i++)
+			{
+				reportSpec.AppObjectName = string.Format("{0} {1}", Text, i);
+			}
+			repository.Save(reportSpec, new AppSpecChangeInfo(CVEngine.Instance.CurrentUser.Name, "New report"));
 		}
 	}
 }

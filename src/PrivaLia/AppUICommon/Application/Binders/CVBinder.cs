@@ -51,9 +51,10 @@ namespace PrivaLia.AppUICommon.Application.Binders
 		public ApplicationIcon ApplicationIcon { get; set; }
 
 		/// <summary>
-		/// Size and place of the binder's window when it is opened in a window of its own.
+		/// Size and place of the binder's window when it is opened in a window of its own (800 by 600
+		/// at 100,100 until a saved layout gives others).
 		/// </summary>
-		public FormProperties FormProperties { get; set; }
+		public FormProperties FormProperties { get; set; } = new FormProperties(new System.Drawing.Size(800, 600), new System.Drawing.Point(100, 100), System.Windows.Forms.FormWindowState.Normal);
 
 		/// <summary>
 		/// How the binder suggests to be opened.

@@ -1,0 +1,105 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using MapRenderer;
+using PrivaLia.AppClient.Tests.Support;
+using PrivaLia.AppUICommon.Mapping;
+using PrivaLia.AppUIWinForm;
+using Xunit;
+
+namespace PrivaLia.AppClient.Tests
+{
+	public class ConfigTests
+	{
+		[Fact]
+		public void UserAdministrationShowsEachConfigurationTableAndSavesAnEditedHoliday()
+		{
+			using (var session = Session.Start())
+			{
+				session.Desktop.Ui(a => Drive.OpenFromCatalog("Configuration/User Administration"));
+				session.Desktop.WaitFor(a => Drive.AnyControl<BinderPanel>() != null);
+				string shown = session.Desktop.Ui(a =>
+				{
+					BinderPanel panel = Drive.AnyControl<BinderPanel>();
+					string text = "";
+					for (int i = 0; i < panel.TabControl.TabPages.Count; i++)
+					{
+						panel.TabControl.SelectedIndex = i;
+						DataGridView grid = Drive.Control<DataGridView>(panel.TabControl.TabPages[i]);
+						text += panel.TabControl.TabPages[i].Text + ":" + grid.Name + "=" + grid.Rows[0].Cells[grid.ColumnCount - 1].Value + ";";
+					}
+					return text;
+				});
+				Assert.Equal("Application:GNAppConfig=support@example.org;Letters:GNLetter=PersonLetter.rtf;Holidays:GNHoliday=National Day;Attributes:GNAttribute=Details;Resource Groups:GNResourceGroup=demo;", shown);
+
+				session.Desktop.Ui(a =>
+				{
+					DataGridView grid = Drive.AnyControl<DataGridView>(g => g.Name == "GNHoliday");
+					grid.Rows[0].Cells["Description"].Value = "Swiss National Day";
+					grid.BindingContext[grid.DataSource].EndCurrentEdit();
+					PrivaLiaAppClient.AppClientDataController.CommitDataAction.Invoke();
+				});
+				Assert.Contains("<Description>Swiss National Day</Description>", File.ReadAllText(Path.Combine(session.Server.StoreFolder, "Data.xml")));
+			}
+		}
+	
+		/// <summary>Runs the map action later (it opens a modal dialog); 0 Add Map Reference, 1 New Map, 2 Remove Map, 3 Map Properties.</summary>
+		private static void InvokeLater(Desktop desktop, int action)
+		{
+			desktop.Ui(a =>
+			{
+				MappingController maps = MappingSession.Instance.GetMapController();
+				var item = new[] { maps.OpenMapFileAction, maps.NewMapAction, maps.RemoveMapAction, maps.MapRefPropertiesAction }[(int)a];
+				Find.Form<MainForm>().BeginInvoke(new Action(() => item.Invoke()));
+			}, action);
+		}
+
+		/// <summary>Waits for the form of that type name and runs the answer on it; returns what it returns.</summary>
+		private static string Answer(Desktop desktop, string formType, Func<object, string> answer, string text = null)
+		{
+			desktop.WaitFor(a => System.Windows.Forms.Application.OpenForms.Cast<Form>().Any(f => f.GetType().Name == (string)a && f.Visible), formType);
+			return desktop.Ui(answer, text);
+		}
+
+		[Fact]
+		public void AMapUserOpensMapsFromTheMapsGroupAndItsMenuAddsShowsAndRemovesMapReferences()
+		{
+			Desktop.ResetMachineState();
+			using (var server = AppServerProcess.Start())
+			using (var desktop = Desktop.Start("/host:127.0.0.1", "/port:" + server.Port, "/firstuse"))
+			{
+				Session.LogIn(desktop, "mapper", "Map2026!");
+				desktop.WaitFor(a => Find.Form<MainForm>() != null && Find.Form<MainForm>().Visible, timeoutMs: 60000);
+				desktop.Ui(a => Drive.OpenFromCatalog("Show All Maps/Cities"));
+				desktop.WaitFor(a => Drive.AnyControl<MapControl>() != null);
+				Assert.Equal("Map: Cities.map", desktop.Ui(a => Drive.AnyControl<MapControl>().Text));
+
+				InvokeLater(desktop, 3);
+				Assert.Contains("File: Cities.map", Answer(desktop, "MessageBoxForm", a => Drive.CloseMessageBox(DialogResult.OK)));
+
+				InvokeLater(desktop, 1);
+				Answer(desktop, "DialogForm", a =>
+				{
+					var dialog = Find.Field<CommonDialog>(System.Windows.Forms.Application.OpenForms.Cast<Form>().First(f => f.GetType().Name == "DialogForm"), "owner");
+					Find.Field<ComboBox>(dialog, "fileNameComboBox").Text = (string)a;
+					Find.Field<Button>(dialog, "openSaveButton").PerformClick();
+					return null;
+				}, Path.Combine(server.StoreFolder, "Roads.map"));
+				desktop.WaitFor(a => Catalog.Paths().Contains("Show All Maps/Roads"));
+				Assert.Contains("Roads.map", File.ReadAllText(Path.Combine(server.StoreFolder, "AppObjects.xml")));
+
+				desktop.Ui(a =>
+				{
+					var tree = Find.Form<MainForm>().AppTreeView;
+					tree.SelectedNode = tree.Nodes.Cast<Syncfusion.Windows.Forms.Tools.TreeNodeAdv>().First(n => n.Text == "Show All Maps").Nodes.Cast<Syncfusion.Windows.Forms.Tools.TreeNodeAdv>().First(n => n.Text == "Roads");
+					tree.SetCurrentApplicationItem();
+				});
+				InvokeLater(desktop, 2);
+				Answer(desktop, "MessageBoxForm", a => Drive.CloseMessageBox(DialogResult.Yes));
+				desktop.WaitFor(a => !Catalog.Paths().Contains("Show All Maps/Roads"));
+				Assert.DoesNotContain("Roads", File.ReadAllText(Path.Combine(server.StoreFolder, "AppObjects.xml")));
+			}
+		}
+	}
+}

@@ -1,0 +1,190 @@
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using PrivaLia.AppClient.Tests.Support;
+using PrivaLia.DB.Schema;
+using PrivaLia.DB.Transaction;
+using Xunit;
+
+namespace PrivaLia.AppClient.Tests
+{
+	public class DataTests
+	{
+		/// <summary>Opens the People binder from the catalog; its Person sheet shows Ann (PersonID 1).</summary>
+		internal static void OpenPeople(Session session)
+		{
+			session.Desktop.Ui(a => Drive.OpenFromCatalog("Main/People"));
+		}
+
+		/// <summary>Types the text into the active sheet's box and leaves the box, as a user does.</summary>
+		internal static void Type(Desktop desktop, string box, string text)
+		{
+			desktop.Ui(a =>
+			{
+				string[] p = (string[])a;
+				Control sheet = PrivaLiaAppClient.GetActiveSheet();
+				TextBox edit = Drive.Control<TextBox>(sheet, b => b.Name == p[0]);
+				edit.Focus();
+				edit.Text = p[1];
+				Drive.Control<TextBox>(sheet, b => b.Name != p[0]).Focus();
+			}, new[] { box, text });
+		}
+
+		/// <summary>The text of the active sheet's box.</summary>
+		internal static string Field(Desktop desktop, string box)
+		{
+			return desktop.Ui(a => Drive.Control<TextBox>(PrivaLiaAppClient.GetActiveSheet(), b => b.Name == (string)a).Text, box);
+		}
+
+		/// <summary>Presses the keys in the main window with the box focused (through the X server, so the program's own key handling runs).</summary>
+		internal static void Keys(Desktop desktop, string box, string keys)
+		{
+			desktop.Ui(a =>
+			{
+				Find.Form<MainForm>().Activate();
+				Drive.Control<TextBox>(PrivaLiaAppClient.GetActiveSheet(), b => b.Name == (string)a).Focus();
+			}, box);
+			Process.Start("xdotool", "search --name \"^DEMO - PrivaLia\" windowfocus --sync key " + keys).WaitForExit();
+		}
+
+		/// <summary>Waits for a message box, closes it with the result and returns its text.</summary>
+		internal static string CloseMessageBox(Desktop desktop, DialogResult result)
+		{
+			string text = null;
+			for (int i = 0; i < 50 && text == null; i++)
+			{
+				System.Threading.Thread.Sleep(200);
+				text = desktop.Ui(a =>
+				{
+					Form box = System.Windows.Forms.Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm");
+					if (box == null)
+					{
+						return null;
+					}
+					box.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == a.ToString()).PerformClick();
+					return box.Text + ": " + Find.Field<string>(box, "msgbox_text");
+				}, result);
+			}
+			return text;
+		}
+
+		/// <summary>The server's stored rows.</summary>
+		internal static string Store(Session session)
+		{
+			return File.ReadAllText(Path.Combine(session.Server.StoreFolder, "Data.xml"));
+		}
+
+		/// <summary>The lines of the navigation panel's pending data tab.</summary>
+		internal static string Pending(Desktop desktop)
+		{
+			return desktop.Ui(a => string.Join("|", Find.Field<ListBox>(Find.Form<MainForm>().NavPanel, "pendingDataList").Items.Cast<object>()));
+		}
+
+		[Fact]
+		public void EditPendingDataCommitAndRejectReachTheServerAndSurviveARestart()
+		{
+			using (var session = Session.Start())
+			{
+				OpenPeople(session);
+				Type(session.Desktop, "PersonName", "Ann Example");
+				session.Desktop.Ui(a => PrivaLiaAppClient.AppClientMainFormController.TogglePendingDataAction.Invoke());
+				Assert.Equal("Modified Person 1", Pending(session.Desktop));
+
+				session.Desktop.Ui(a => PrivaLiaAppClient.AppClientDataController.CommitDataAction.Invoke());
+				Assert.Contains("<Name>Ann Example</Name>", Store(session));
+				Assert.Equal("", Pending(session.Desktop));
+
+				Type(session.Desktop, "PersonNotes", "Rejected");
+				session.Desktop.Ui(a => PrivaLiaAppClient.AppClientDataController.RejectChangesAction.Invoke());
+				Assert.Equal("Prefers e-mail", Field(session.Desktop, "PersonNotes"));
+
+				session.Desktop.Ui(a => PrivaLiaAppClient.AppClientMainFormController.ExitAction.Invoke());
+				session.Desktop.WaitForExit();
+				Desktop.ResetMachineState();
+				using (var desktop = Desktop.Start("/host:127.0.0.1", "/port:" + session.Server.Port, "/firstuse"))
+				{
+					Session.LogIn(desktop, "demo", "Demo2026!");
+					desktop.WaitFor(a => Find.Form<MainForm>() != null && Find.Form<MainForm>().Visible, timeoutMs: 60000);
+					desktop.Ui(a => Drive.OpenFromCatalog("Main/People"));
+					Assert.Equal("Ann Example", Field(desktop, "PersonName"));
+					Assert.DoesNotContain("Rejected", Store(session));
+				}
+			}
+		}
+
+		[Fact]
+		public void AutoCommitRunsByTimerAndOnLeavingTheBinder()
+		{
+			using (var session = Session.Start())
+			{
+				OpenPeople(session);
+				session.Desktop.Ui(a => PrivaLiaAppClient.UserPrefsController.EnableAutoCommitAction.Invoke());
+				Type(session.Desktop, "PersonName", "Ann Leaving");
+				session.Desktop.Ui(a => PrivaLiaAppClient.AppClientBinderController.CloseAllAction.Invoke());
+				Assert.Contains("<Name>Ann Leaving</Name>", Store(session));
+
+				OpenPeople(session);
+				session.Desktop.Ui(a =>
+				{
+					PrivaLiaAppClient.UserPrefsController.AutoCommitSettings.EnableTimer = true;
+					PrivaLiaAppClient.UserPrefsController.SetAutoCommitTimerFrequency("1");
+				});
+				Type(session.Desktop, "PersonName", "Ann Timer");
+				session.Desktop.WaitFor(a => !PrivaLiaAppClient.AppClientDataController.DataEngine.HasPendingData, timeoutMs: 5000);
+				Assert.Contains("<Name>Ann Timer</Name>", Store(session));
+			}
+		}
+
+		[Fact]
+		public void ACommitOfARecordChangedBehindTheClientsBackOpensThePendingDataPanel()
+		{
+			using (var session = Session.Start())
+			{
+				OpenPeople(session);
+				Type(session.Desktop, "PersonName", "Ann Mine");
+				session.Desktop.Ui(a =>
+				{
+					// A second data store over the same server: another user's session changes Ann first.
+					DataEngine other = new DataEngine();
+					other.FormsDS.Merge(SchemaManager.Schema.SchemaDataSet.Clone());
+					other.FillData("Person", string.Empty);
+					other.FormsDS.Tables["Person"].Rows[0]["Name"] = "Ann Theirs";
+					other.CommitData(true);
+					PrivaLiaAppClient.AppClientDataController.CommitDataAction.Invoke();
+				});
+				Assert.Equal("Modified Person 1|Refused: Person 1: The record was changed by another user since you read it.", Pending(session.Desktop));
+				Assert.Contains("<Name>Ann Theirs</Name>", Store(session));
+				Assert.DoesNotContain("Ann Mine", Store(session));
+			}
+		}
+
+		[Fact]
+		public void AltIAddsAndAltDDeletesAfterConfirmationAndAFailedDeleteSaysSo()
+		{
+			using (var session = Session.Start())
+			{
+				OpenPeople(session);
+				Keys(session.Desktop, "PersonName", "alt+i");
+				session.Desktop.WaitFor(a => Drive.Control<TextBox>(PrivaLiaAppClient.GetActiveSheet(), b => b.Name == "PersonName").Text == "");
+				Type(session.Desktop, "PersonName", "Dora New");
+				session.Desktop.Ui(a => PrivaLiaAppClient.AppClientDataController.CommitDataAction.Invoke());
+				Assert.Contains("<Name>Dora New</Name>", Store(session));
+				Assert.Equal(4, session.Desktop.Ui(a => PrivaLiaAppClient.AppClientDataController.FormsDS.Tables["Person"].Select("Name = 'Dora New'")[0]["PersonID"]));
+
+				Keys(session.Desktop, "PersonName", "alt+d");
+				Assert.Equal("Delete Record: This action will permanently delete Person", CloseMessageBox(session.Desktop, DialogResult.Yes));
+				session.Desktop.WaitFor(a => !Drive.AnyControl<TextBox>(b => b.Name == "PersonName").Text.StartsWith("Dora"));
+				Assert.DoesNotContain("Dora New", Store(session));
+
+				// Carla, now current, still has an address in the store: the server refuses her deletion.
+				Assert.Equal("Carla Rossi", Field(session.Desktop, "PersonName"));
+				Keys(session.Desktop, "PersonName", "alt+d");
+				CloseMessageBox(session.Desktop, DialogResult.Yes);
+				Assert.Equal("Delete Failed: Person", CloseMessageBox(session.Desktop, DialogResult.OK));
+				Assert.Contains("Carla Rossi", Store(session));
+				Assert.Equal("Carla Rossi", Field(session.Desktop, "PersonName"));
+			}
+		}
+	}
+}

@@ -37,14 +37,21 @@ namespace PrivaLia.AppClient.Tests
 			return desktop.Ui(a => Drive.Control<TextBox>(PrivaLiaAppClient.GetActiveSheet(), b => b.Name == (string)a).Text, box);
 		}
 
-		/// <summary>Presses the keys in the main window with the box focused (through the X server, so the program's own key handling runs).</summary>
-		internal static void Keys(Desktop desktop, string box, string keys)
+		/// <summary>Focuses the active sheet's box.</summary>
+		internal static void Focus(Desktop desktop, string box)
 		{
 			desktop.Ui(a =>
 			{
 				Find.Form<MainForm>().Activate();
 				Drive.Control<TextBox>(PrivaLiaAppClient.GetActiveSheet(), b => b.Name == (string)a).Focus();
 			}, box);
+		}
+
+		/// <summary>Presses the keys in the main window with the box focused (through the X server, so the program's own key handling
+		/// runs). Under Mono Alt also puts the menu bar in keyboard mode, which Escape ends as it does for a user.</summary>
+		internal static void Keys(Desktop desktop, string box, string keys)
+		{
+			Focus(desktop, box);
 			Process.Start("xdotool", "search --name \"^DEMO - PrivaLia\" windowfocus --sync key " + keys).WaitForExit();
 		}
 
@@ -67,6 +74,45 @@ namespace PrivaLia.AppClient.Tests
 				}, result);
 			}
 			return text;
+		}
+
+		/// <summary>Opens the main menu (field name of its item) as a click does and clicks the item with the text in it or its submenus.</summary>
+		internal static void ClickMenu(Desktop desktop, string menu, string text)
+		{
+			desktop.Ui(a =>
+			{
+				string[] p = (string[])a;
+				ToolStripMenuItem parent = Find.Field<ToolStripMenuItem>(Find.Form<MainForm>(), p[0]);
+				parent.ShowDropDown();
+				ToolStripMenuItem item = parent.DropDownItems.OfType<ToolStripMenuItem>().SelectMany(i => new[] { i }.Concat(i.DropDownItems.OfType<ToolStripMenuItem>())).First(i => i.Text == p[1]);
+				item.PerformClick();
+				parent.HideDropDown();
+			}, new[] { menu, text });
+		}
+
+		/// <summary>Clicks the item of the control's context menu later (it may open a modal dialog).</summary>
+		internal static void MenuLater(Desktop desktop, string control, string item)
+		{
+			desktop.Ui(a =>
+			{
+				string[] p = (string[])a;
+				Control owner = Drive.AnyControl<Control>(c => c.Name == p[0]);
+				ToolStripItem menuItem = owner.ContextMenuStrip.Items.Cast<ToolStripItem>().First(i => i.Text == p[1]);
+				owner.BeginInvoke(new System.Action(menuItem.PerformClick));
+			}, new[] { control, item });
+		}
+
+		/// <summary>Waits for the open form whose text starts so, and returns its type name.</summary>
+		internal static string WaitForForm(Desktop desktop, string text)
+		{
+			desktop.WaitFor(a => System.Windows.Forms.Application.OpenForms.Cast<Form>().Any(f => f.Visible && f.Text.StartsWith((string)a)), text);
+			return desktop.Ui(a => System.Windows.Forms.Application.OpenForms.Cast<Form>().Last(f => f.Text.StartsWith((string)a)).GetType().Name, text);
+		}
+
+		/// <summary>The addresses the server stores for the person.</summary>
+		internal static int StoredAddresses(Session session, int personId)
+		{
+			return System.Xml.Linq.XDocument.Load(Path.Combine(session.Server.StoreFolder, "Data.xml")).Descendants("PersonAddress").Count(e => (int)e.Element("PersonID") == personId);
 		}
 
 		/// <summary>The server's stored rows.</summary>
@@ -160,6 +206,107 @@ namespace PrivaLia.AppClient.Tests
 		}
 
 		[Fact]
+		public void CopyToListCutCopyPasteAndDuplicateMakeTheRecordsTheServerStores()
+		{
+			using (var session = Session.Start())
+			{
+				OpenPeople(session);
+				Focus(session.Desktop, "PersonName");
+				// Person is a list table: Copy To List copies Ann's two addresses under the list (person) Carla Rossi, then shows her.
+				ClickMenu(session.Desktop, "dataParentBarItem", "Carla Rossi");
+				session.Desktop.Ui(a => PrivaLiaAppClient.AppClientDataController.CommitDataAction.Invoke());
+				Assert.Equal(3, StoredAddresses(session, 3));
+
+				ClickMenu(session.Desktop, "dataParentBarItem", "Copy Record With Children");
+				ClickMenu(session.Desktop, "dataParentBarItem", "Paste Record");
+				session.Desktop.Ui(a => PrivaLiaAppClient.AppClientDataController.CommitDataAction.Invoke());
+				Assert.Equal(3, StoredAddresses(session, 4));
+
+				// Cut and paste moves the copy with its addresses (a new record); duplicate and copy take the record alone.
+				ClickMenu(session.Desktop, "dataParentBarItem", "Cut Record");
+				ClickMenu(session.Desktop, "dataParentBarItem", "Paste Record");
+				ClickMenu(session.Desktop, "dataParentBarItem", "Duplicate Record");
+				ClickMenu(session.Desktop, "dataParentBarItem", "Copy Record");
+				ClickMenu(session.Desktop, "dataParentBarItem", "Paste Record");
+				session.Desktop.Ui(a => PrivaLiaAppClient.AppClientDataController.CommitDataAction.Invoke());
+				Assert.Equal(new[] { 0, 3, 0, 0 }, new[] { 4, 5, 6, 7 }.Select(id => StoredAddresses(session, id)));
+				Assert.Equal(4, System.Text.RegularExpressions.Regex.Matches(Store(session), "<Name>Carla Rossi</Name>").Count);
+			}
+		}
+
+		[Fact]
+		public void TheCalculatorAndTheSpellCheckerEditTheSheetsFields()
+		{
+			using (var session = Session.Start())
+			{
+				OpenPeople(session);
+				MenuLater(session.Desktop, "PersonAge", "Calculator");
+				session.Desktop.WaitFor(a => Find.Field<Control>(PrivaLiaAppClient.AppClientDataController, "appCalculator").Visible);
+				session.Desktop.Ui(a =>
+				{
+					Control calculator = Find.Field<Control>(PrivaLiaAppClient.AppClientDataController, "appCalculator");
+					foreach (string key in new[] { "+", "8", "=", "OK" })
+					{
+						calculator.Controls.OfType<Button>().First(b => b.Text == key).PerformClick();
+					}
+				});
+				Assert.Equal("42", Field(session.Desktop, "PersonAge"));
+				Assert.Equal(42, session.Desktop.Ui(a => PrivaLiaAppClient.AppClientDataController.FormsDS.Tables["Person"].Rows[0]["Age"]));
+
+				Type(session.Desktop, "PersonNotes", "Likes Italain food");
+				MenuLater(session.Desktop, "PersonNotes", "Spell Check");
+				WaitForForm(session.Desktop, "Spell Check");
+				session.Desktop.Ui(a =>
+				{
+					Form dialog = System.Windows.Forms.Application.OpenForms.Cast<Form>().First(f => f.Text == "Spell Check");
+					Find.Field<ListBox>(dialog, "suggestionsList").SelectedItem = "Italian";
+					Find.Field<Button>(dialog, "changeButton").PerformClick();
+				});
+				Assert.Equal("Spelling: The spelling check is complete.", CloseMessageBox(session.Desktop, DialogResult.OK));
+				Assert.Equal("Likes Italian food", Field(session.Desktop, "PersonNotes"));
+			}
+		}
+
+		[Fact]
+		public void AGridIsSortedExportedToExcelAndPrinted()
+		{
+			using (var session = Session.Start())
+			{
+				OpenPeople(session);
+				session.Desktop.Ui(a => ((PrivaLia.AppUIWinForm.BinderPanel)Find.Form<MainForm>().MdiChildren[0]).TabControl.SelectedIndex = 1);
+				MenuLater(session.Desktop, "GNCommonGrid", "Sort...");
+				WaitForForm(session.Desktop, "Sort GNCommon");
+				session.Desktop.Ui(a =>
+				{
+					Form dialog = System.Windows.Forms.Application.OpenForms.Cast<Form>().First(f => f.Text == "Sort GNCommon");
+					Find.Field<DataGridView>(dialog, "grid").Rows.Add("Code", true);
+					dialog.Controls.OfType<FlowLayoutPanel>().First().Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick();
+				});
+				session.Desktop.WaitFor(a => Drive.AnyControl<PrivaLia.AppUIWinForm.AppGrid>().Model[1, 3].Text == "INA");
+
+				string file = Path.Combine(Path.GetTempPath(), "codes" + session.Server.Port + ".xlsx");
+				MenuLater(session.Desktop, "GNCommonGrid", "Export to Excel...");
+				Assert.Equal("DialogForm", WaitForForm(session.Desktop, ""));
+				session.Desktop.Ui(a =>
+				{
+					var dialog = Find.Field<CommonDialog>(System.Windows.Forms.Application.OpenForms.Cast<Form>().First(f => f.GetType().Name == "DialogForm"), "owner");
+					Find.Field<ComboBox>(dialog, "fileNameComboBox").Text = (string)a;
+					Find.Field<Button>(dialog, "openSaveButton").PerformClick();
+				}, file);
+				session.Desktop.WaitFor(a => File.Exists((string)a), file);
+				using (var workbook = new ClosedXML.Excel.XLWorkbook(file))
+				{
+					Assert.Equal("INA", workbook.Worksheet(1).Cell(2, 4).GetString());
+				}
+
+				MenuLater(session.Desktop, "GNCommonGrid", "Print...");
+				WaitForForm(session.Desktop, "Print");
+				session.Desktop.Ui(a => System.Windows.Forms.Application.OpenForms.Cast<Form>().First(f => f.Text == "Print").Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick());
+				WaitForForm(session.Desktop, "Print Preview - ");
+			}
+		}
+
+		[Fact]
 		public void AltIAddsAndAltDDeletesAfterConfirmationAndAFailedDeleteSaysSo()
 		{
 			using (var session = Session.Start())
@@ -174,6 +321,7 @@ namespace PrivaLia.AppClient.Tests
 
 				Keys(session.Desktop, "PersonName", "alt+d");
 				Assert.Equal("Delete Record: This action will permanently delete Person", CloseMessageBox(session.Desktop, DialogResult.Yes));
+				Keys(session.Desktop, "PersonName", "Escape");
 				session.Desktop.WaitFor(a => !Drive.AnyControl<TextBox>(b => b.Name == "PersonName").Text.StartsWith("Dora"));
 				Assert.DoesNotContain("Dora New", Store(session));
 
@@ -182,6 +330,7 @@ namespace PrivaLia.AppClient.Tests
 				Keys(session.Desktop, "PersonName", "alt+d");
 				CloseMessageBox(session.Desktop, DialogResult.Yes);
 				Assert.Equal("Delete Failed: Person", CloseMessageBox(session.Desktop, DialogResult.OK));
+				Keys(session.Desktop, "PersonName", "Escape");
 				Assert.Contains("Carla Rossi", Store(session));
 				Assert.Equal("Carla Rossi", Field(session.Desktop, "PersonName"));
 			}

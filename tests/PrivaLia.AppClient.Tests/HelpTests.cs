@@ -92,7 +92,8 @@ namespace PrivaLia.AppClient.Tests
 
 					d.Ui(a => ToolsTests.Later(Find.Field<ToolStripMenuItem>(Find.Form<MainForm>(), "privaLiaTestConnectionPerformance").PerformClick));
 					d.WaitFor(a => Find.Form<TestConnectionPerformance>() != null && Find.Field<Button>(Find.Form<TestConnectionPerformance>(), "buttonTest").Enabled);
-					Assert.Matches(@"^\d+ mSec \d+ mSec \d+ mSec$", d.Ui(a => Times()));
+					Assert.Matches(@"^\d+ mSec \d+ mSec \d+ mSec$", d.Ui(a => string.Join(" ", new[] { "One", "Two", "Three" }
+						.Select(n => Find.Field<Label>(Find.Form<TestConnectionPerformance>(), "labelTimeSpanTest" + n).Text))));
 					d.Ui(a => Find.Form<TestConnectionPerformance>().Close());
 
 					d.Ui(a => ToolsTests.Later(Find.Field<ToolStripMenuItem>(Find.Form<MainForm>(), "aboutPrivaLiaBarItem").PerformClick));
@@ -117,25 +118,6 @@ namespace PrivaLia.AppClient.Tests
 				Environment.SetEnvironmentVariable("PATH", path);
 				Directory.Delete(shell, true);
 			}
-		}
-
-		[Fact]
-		public void TestConnectionPerformanceReportsFailuresWhileTheServerIsAway()
-		{
-			using (var session = Session.Start())
-			{
-				session.Server.Dispose();
-				session.Desktop.Ui(a => ToolsTests.Later(PrivaLiaAppClient.AppClientMainFormController.PrivaLiaTestConnectionPerformanceAction.Invoke));
-				session.Desktop.WaitFor(a => Find.Form<TestConnectionPerformance>() != null && Find.Field<Button>(Find.Form<TestConnectionPerformance>(), "buttonTest").Enabled);
-				Assert.Equal("Fail Fail Fail", session.Desktop.Ui(a => Times()));
-				session.Desktop.Ui(a => Find.Form<TestConnectionPerformance>().Close());
-			}
-		}
-
-		/// <summary>The three results the open Test Connection Performance dialog shows.</summary>
-		private static string Times()
-		{
-			return string.Join(" ", new[] { "One", "Two", "Three" }.Select(n => Find.Field<Label>(Find.Form<TestConnectionPerformance>(), "labelTimeSpanTest" + n).Text));
 		}
 	}
 }

@@ -54,6 +54,12 @@ namespace PrivaLia.AppClient.Tests.Support
 			return new AppServerProcess(port, SampleDataFolder);
 		}
 
+		/// <summary>Starts a server on the port over the data folder.</summary>
+		public static AppServerProcess Start(int port, string dataFolder)
+		{
+			return new AppServerProcess(port, dataFolder);
+		}
+
 		/// <summary>The sample data folder of the server stand-in in this checkout.</summary>
 		public static string SampleDataFolder
 		{

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 
 namespace PrivaLia.AppClient.Tests.Support
 {
@@ -41,8 +40,7 @@ namespace PrivaLia.AppClient.Tests.Support
 					File.WriteAllText(file, File.ReadAllText(file).Replace(edits[i + 1], edits[i + 2]));
 				}
 			}
-			return (AppServerProcess)Activator.CreateInstance(typeof(AppServerProcess), BindingFlags.NonPublic | BindingFlags.Instance, null,
-				new object[] { port, folder }, null);
+			return AppServerProcess.Start(port, folder);
 		}
 
 		/// <summary>Starts a desktop on a fresh machine against the server on the port and logs in as the sample user.</summary>

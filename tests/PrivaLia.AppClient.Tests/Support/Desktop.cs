@@ -19,7 +19,11 @@ namespace PrivaLia.AppClient.Tests.Support
 
 		private Desktop(string[] args)
 		{
-			domain = AppDomain.CreateDomain("Desktop-" + Guid.NewGuid(), null, AppDomain.CurrentDomain.SetupInformation);
+			// Without shadow copies the client runs from the test's folder, as it would from its own, and the user
+			// config it derives from its location is the same for every desktop.
+			AppDomainSetup setup = AppDomain.CurrentDomain.SetupInformation;
+			setup.ShadowCopyFiles = "false";
+			domain = AppDomain.CreateDomain("Desktop-" + Guid.NewGuid(), null, setup);
 			agent = (Agent)domain.CreateInstanceAndUnwrap(typeof(Agent).Assembly.FullName, typeof(Agent).FullName);
 			agent.Start(args);
 		}
@@ -136,7 +140,7 @@ namespace PrivaLia.AppClient.Tests.Support
 			public static void ResetMachineState()
 			{
 				string configFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData),
-					Path.GetDirectoryName(typeof(PrivaLiaAppClient).Assembly.Location).TrimStart('/').ToLower());
+					AppDomain.CurrentDomain.BaseDirectory.Trim('/').ToLower());
 				string cacheFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "PrivaLia");
 				foreach (string folder in new[] { configFolder, cacheFolder })
 				{
@@ -194,17 +198,26 @@ namespace PrivaLia.AppClient.Tests.Support
 
 			public void Stop()
 			{
-				if (thread != null && thread.IsAlive)
+				// Application.Exit ends the message loops; forms Main opens afterwards (an error form after a
+				// failed test) are closed until Main returns.
+				for (int attempt = 0; attempt < 50 && thread != null && thread.IsAlive; attempt++)
 				{
 					try
 					{
-						Ui(a => { System.Windows.Forms.Application.Exit(); return null; }, null);
+						foreach (Form form in System.Windows.Forms.Application.OpenForms)
+						{
+							if (form.IsHandleCreated)
+							{
+								form.BeginInvoke(new MethodInvoker(System.Windows.Forms.Application.Exit));
+								break;
+							}
+						}
 					}
 					catch (Exception)
 					{
-						// It may have exited meanwhile.
+						// The forms changed or closed meanwhile: try again.
 					}
-					thread.Join(10000);
+					thread.Join(200);
 				}
 			}
 

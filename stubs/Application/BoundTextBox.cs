@@ -5,9 +5,9 @@ using PrivaLia.AppUIWinForm;
 namespace PrivaLia.AppClient
 {
 	/// <summary>
-	/// A text box bound to one field of one table.
+	/// A text box bound to one field of one table; its numbers can be edited with the calculator, its text spell checked.
 	/// </summary>
-	public class BoundTextBox : TextBox, IBindable
+	public class BoundTextBox : TextBox, IBindable, IUseCalculator, ISpellCheckable
 	{
 		public BoundTextBox(string tableName, string fieldName)
 		{

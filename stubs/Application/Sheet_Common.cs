@@ -5,7 +5,7 @@ using PrivaLia.AppUIWinForm;
 namespace PrivaLia.AppClient
 {
 	/// <summary>
-	/// Shows and edits one GNCommon row.
+	/// Shows and edits one GNCommon row, and lists every code in a grid.
 	/// </summary>
 	public class Sheet_Common : Sheet
 	{
@@ -16,6 +16,7 @@ namespace PrivaLia.AppClient
 			Controls.Add(new BoundTextBox("GNCommon", "Code") { Left = 100, Top = 12 });
 			Controls.Add(new Label { Text = "Description", Left = 12, Top = 46, Width = 80 });
 			Controls.Add(new BoundTextBox("GNCommon", "Description") { Left = 100, Top = 42 });
+			Controls.Add(new AppGrid { TableName = "GNCommon", Name = "GNCommonGrid", Left = 12, Top = 76, Width = 420, Height = 120 });
 		}
 	}
 }

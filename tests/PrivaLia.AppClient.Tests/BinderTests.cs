@@ -41,6 +41,12 @@ namespace PrivaLia.AppClient.Tests
 				Drive.Control<TextBox>(p, t => t.Name == field)?.Text));
 		}
 
+		/// <summary>True when a binder window shows Ann's record.</summary>
+		private static bool WindowShowsAnn(object unused)
+		{
+			return Find.Form<AppClientBinderForm>() != null && Shown(Find.Form<AppClientBinderForm>(), "PersonName").EndsWith("Ann Muster");
+		}
+
 		/// <summary>Opens the Window menu, clicks the item of that text (when given) and returns the items' texts.</summary>
 		private static string[] WindowMenu(string click)
 		{
@@ -52,8 +58,16 @@ namespace PrivaLia.AppClient.Tests
 			return items.Select(i => i.Text).ToArray();
 		}
 
+		/// <summary>Right-clicks the active sheet and returns the sheet menu shown.</summary>
+		private static ContextMenuStrip SheetMenu()
+		{
+			SheetBase sheet = PrivaLiaAppClient.GetActiveSheet();
+			Input.Raise(sheet, "MouseUp", new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0));
+			return Find.Field<ContextMenuStrip>(sheet.SheetMenu, "menuStrip");
+		}
+
 		[Fact]
-		public void OpeningABinderShowsItsSheetsWithTheServersRowsTheTitleAndTheSheetMenu()
+		public void OpeningABinderShowsItsSheetsWithTheServersRowsTheTitleAndTheSheetMenuWhoseCloseClosesIt()
 		{
 			using (var session = Session.Start())
 			{
@@ -69,13 +83,14 @@ namespace PrivaLia.AppClient.Tests
 
 				string[] menu = desktop.Ui(a =>
 				{
-					SheetBase sheet = PrivaLiaAppClient.GetActiveSheet();
-					Input.Raise(sheet, "MouseUp", new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0));
-					ContextMenuStrip strip = Find.Field<ContextMenuStrip>(sheet.SheetMenu, "menuStrip");
+					ContextMenuStrip strip = SheetMenu();
+					strip.Items.Cast<ToolStripItem>().First(i => i.Text == "Close").PerformClick();
 					strip.Close();
 					return strip.Items.Cast<ToolStripItem>().Where(i => i.Enabled).Select(i => i.Text).ToArray();
 				});
 				Assert.Equal(new[] { "Bookmark", "Navigation", "Close", "Close All" }, menu.Intersect(new[] { "Bookmark", "Navigation", "Close", "Close All" }));
+				Assert.Equal("", desktop.Ui(a => Shown(Find.Form<MainForm>(), "PersonName")));
+				Assert.Equal(0, desktop.Ui(a => PrivaLiaAppClient.AppClientBinderController.BinderList.Count));
 			}
 		}
 
@@ -86,7 +101,7 @@ namespace PrivaLia.AppClient.Tests
 			{
 				var desktop = session.Desktop;
 				desktop.Ui(a => OpenInNewWindow("Main/People", Keys.None));
-				desktop.WaitFor(a => Find.Form<AppClientBinderForm>() != null && Shown(Find.Form<AppClientBinderForm>(), "PersonName").EndsWith("Ann Muster"));
+				desktop.WaitFor(WindowShowsAnn);
 				desktop.Ui(a => Drive.OpenFromCatalog("Main/Codes"));
 				Assert.Equal("Codes: Common / ACT", desktop.Ui(a => Shown(Find.Form<MainForm>(), "GNCommonCode")));
 				Assert.Contains("People", desktop.Ui(a => WindowMenu(null)));
@@ -124,7 +139,7 @@ namespace PrivaLia.AppClient.Tests
 				foreach (Keys keys in new[] { Keys.None, Keys.Control, Keys.Control | Keys.Shift })
 				{
 					desktop.Ui(a => OpenInNewWindow("Main/People", (Keys)a), keys);
-					desktop.WaitFor(a => Find.Form<AppClientBinderForm>() != null && Shown(Find.Form<AppClientBinderForm>(), "PersonName").EndsWith("Ann Muster"));
+					desktop.WaitFor(WindowShowsAnn);
 					Assert.Equal(keys == Keys.None ? "normal" : keys == Keys.Control ? "on top" : "modal", desktop.Ui(a =>
 					{
 						AppClientBinderForm form = Find.Form<AppClientBinderForm>();
@@ -143,7 +158,7 @@ namespace PrivaLia.AppClient.Tests
 			using (var session = Session.Start())
 			{
 				session.Desktop.Ui(a => OpenInNewWindow("Main/People", Keys.Control));
-				session.Desktop.WaitFor(a => Find.Form<AppClientBinderForm>() != null && Shown(Find.Form<AppClientBinderForm>(), "PersonName").EndsWith("Ann Muster"));
+				session.Desktop.WaitFor(WindowShowsAnn);
 				session.Desktop.Ui(a =>
 				{
 					Find.Form<AppClientBinderForm>().Bounds = new System.Drawing.Rectangle(150, 120, 640, 480);
@@ -154,7 +169,7 @@ namespace PrivaLia.AppClient.Tests
 				using (var desktop = Desktop.Start("/host:127.0.0.1", "/port:" + session.Server.Port))
 				{
 					Session.LogIn(desktop, "demo", "Demo2026!");
-					desktop.WaitFor(a => Find.Form<AppClientBinderForm>() != null && Shown(Find.Form<AppClientBinderForm>(), "PersonName").EndsWith("Ann Muster"), timeoutMs: 60000);
+					desktop.WaitFor(WindowShowsAnn, timeoutMs: 60000);
 					Assert.Equal("True 640x480 at 150,120", desktop.Ui(a =>
 					{
 						AppClientBinderForm form = Find.Form<AppClientBinderForm>();
@@ -242,9 +257,7 @@ namespace PrivaLia.AppClient.Tests
 				Assert.EndsWith(";Binder Name: Ann,Ann1 / Ann Muster", desktop.Ui(a => Shown(Find.Form<MainForm>(), "PersonName")));
 				string[] navigation = desktop.Ui(a =>
 				{
-					SheetBase sheet = PrivaLiaAppClient.GetActiveSheet();
-					Input.Raise(sheet, "MouseUp", new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0));
-					ContextMenuStrip strip = Find.Field<ContextMenuStrip>(sheet.SheetMenu, "menuStrip");
+					ContextMenuStrip strip = SheetMenu();
 					strip.Close();
 					return strip.Items.OfType<ToolStripMenuItem>().First(i => i.Text == "Navigation").DropDownItems.Cast<ToolStripItem>().Select(i => i.Text).ToArray();
 				});

@@ -47,8 +47,7 @@ namespace PrivaLia.AppClient.Tests
 			}, box);
 		}
 
-		/// <summary>Presses the keys in the main window with the box focused (through the X server, so the program's own key handling
-		/// runs). Under Mono Alt also puts the menu bar in keyboard mode, which Escape ends as it does for a user.</summary>
+		/// <summary>Presses the keys in the main window with the box focused (through the X server, so the program's own key handling runs).</summary>
 		internal static void Keys(Desktop desktop, string box, string keys)
 		{
 			Focus(desktop, box);
@@ -113,6 +112,21 @@ namespace PrivaLia.AppClient.Tests
 		internal static int StoredAddresses(Session session, int personId)
 		{
 			return System.Xml.Linq.XDocument.Load(Path.Combine(session.Server.StoreFolder, "Data.xml")).Descendants("PersonAddress").Count(e => (int)e.Element("PersonID") == personId);
+		}
+
+		/// <summary>Closes the other windows, then the main window, and waits for the desktop's exit. (After modal dialogs, under
+		/// Mono the session's Dispose, Application.Exit, may leave the message loop running behind the connection popup.)</summary>
+		internal static void Close(Session session)
+		{
+			session.Desktop.Ui(a =>
+			{
+				foreach (Form form in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => !(f is MainForm)).ToArray())
+				{
+					form.Close();
+				}
+				Find.Form<MainForm>().Close();
+			});
+			session.Desktop.WaitForExit();
 		}
 
 		/// <summary>The server's stored rows.</summary>
@@ -260,10 +274,11 @@ namespace PrivaLia.AppClient.Tests
 				{
 					Form dialog = System.Windows.Forms.Application.OpenForms.Cast<Form>().First(f => f.Text == "Spell Check");
 					Find.Field<ListBox>(dialog, "suggestionsList").SelectedItem = "Italian";
-					Find.Field<Button>(dialog, "changeButton").PerformClick();
+					dialog.BeginInvoke(new System.Action(Find.Field<Button>(dialog, "changeButton").PerformClick));
 				});
 				Assert.Equal("Spelling: The spelling check is complete.", CloseMessageBox(session.Desktop, DialogResult.OK));
 				Assert.Equal("Likes Italian food", Field(session.Desktop, "PersonNotes"));
+				Close(session);
 			}
 		}
 
@@ -303,6 +318,7 @@ namespace PrivaLia.AppClient.Tests
 				WaitForForm(session.Desktop, "Print");
 				session.Desktop.Ui(a => System.Windows.Forms.Application.OpenForms.Cast<Form>().First(f => f.Text == "Print").Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick());
 				WaitForForm(session.Desktop, "Print Preview - ");
+				Close(session);
 			}
 		}
 
@@ -321,7 +337,6 @@ namespace PrivaLia.AppClient.Tests
 
 				Keys(session.Desktop, "PersonName", "alt+d");
 				Assert.Equal("Delete Record: This action will permanently delete Person", CloseMessageBox(session.Desktop, DialogResult.Yes));
-				Keys(session.Desktop, "PersonName", "Escape");
 				session.Desktop.WaitFor(a => !Drive.AnyControl<TextBox>(b => b.Name == "PersonName").Text.StartsWith("Dora"));
 				Assert.DoesNotContain("Dora New", Store(session));
 
@@ -330,9 +345,9 @@ namespace PrivaLia.AppClient.Tests
 				Keys(session.Desktop, "PersonName", "alt+d");
 				CloseMessageBox(session.Desktop, DialogResult.Yes);
 				Assert.Equal("Delete Failed: Person", CloseMessageBox(session.Desktop, DialogResult.OK));
-				Keys(session.Desktop, "PersonName", "Escape");
 				Assert.Contains("Carla Rossi", Store(session));
 				Assert.Equal("Carla Rossi", Field(session.Desktop, "PersonName"));
+				Close(session);
 			}
 		}
 	}

@@ -329,6 +329,7 @@ namespace PrivaLia.AppUIWinForm
 				}
 			}
 			RefreshBoundControls(this, null);
+			FollowFieldChanges(true);
 		}
 
 		/// <summary>
@@ -403,6 +404,7 @@ namespace PrivaLia.AppUIWinForm
 				sortText.Append('[').Append(sortInfo.FieldName).Append(']').Append(sortInfo.Descending ? " DESC" : " ASC");
 			}
 			table.DefaultView.Sort = sortText.ToString();
+			RefreshBoundControls(this, null);
 		}
 
 		/// <summary>
@@ -410,6 +412,10 @@ namespace PrivaLia.AppUIWinForm
 		/// </summary>
 		protected override void Dispose(bool disposing)
 		{
+			if (disposing && initialized)
+			{
+				FollowFieldChanges(false);
+			}
 			if (disposing && contextChangeHandlerRegistered)
 			{
 				dataController.ContextEngine.ContextChangedEvent -= OnContextChanged;
@@ -531,6 +537,7 @@ namespace PrivaLia.AppUIWinForm
 				if (control is IBindable)
 				{
 					control.Validated += OnBoundControlValidated;
+					AttachDataMenu(control);
 				}
 				AttachBindingHandlers(control);
 			}
@@ -614,11 +621,72 @@ namespace PrivaLia.AppUIWinForm
 			}
 		}
 
+		/// <summary>
+		/// Gives the control a menu of the data controller's tools it can use: the calculator on a numeric field,
+		/// the spell checker, and on a grid sorting, export to Excel and printing.
+		/// </summary>
+		private void AttachDataMenu(Control control)
+		{
+			ContextMenuStrip menu = new ContextMenuStrip();
+			IBindable bindable = (IBindable)control;
+			TypeCode type = Type.GetTypeCode(SchemaManager.Schema.GetType(bindable.TableName, bindable.FieldName));
+			if (control is IUseCalculator && type >= TypeCode.SByte && type <= TypeCode.Decimal)
+			{
+				menu.Items.Add("Calculator", null, (sender, e) => dataController.UseCalculator((IUseCalculator)control));
+			}
+			if (control is ISpellCheckable)
+			{
+				menu.Items.Add("Spell Check", null, (sender, e) => dataController.SpellCheckControl((ISpellCheckable)control));
+			}
+			if (control is AppGrid)
+			{
+				menu.Items.Add("Sort...", null, (sender, e) => dataController.SortTable(bindable.TableName));
+				menu.Items.Add("Export to Excel...", null, (sender, e) => dataController.ExportDataGridToExcel(control));
+				menu.Items.Add("Print...", null, (sender, e) => dataController.PrintGrid(control));
+			}
+			if (menu.Items.Count > 0)
+			{
+				control.ContextMenuStrip = menu;
+			}
+		}
+
+		/// <summary>
+		/// Starts or stops showing values set in the current records of the sheet's tables by others than its
+		/// controls (calculator, rules, commits).
+		/// </summary>
+		private void FollowFieldChanges(bool follow)
+		{
+			foreach (string tableName in GetBoundTables())
+			{
+				DataTable table = sheetContext.DataSet.Tables[tableName];
+				if (table != null && follow)
+				{
+					table.ColumnChanged += OnFieldChanged;
+				}
+				else if (table != null)
+				{
+					table.ColumnChanged -= OnFieldChanged;
+				}
+			}
+		}
+
+		private void OnFieldChanged(object sender, DataColumnChangeEventArgs e)
+		{
+			if (e.Row == sheetContext.GetCurrentRow(e.Row.Table.TableName))
+			{
+				RefreshBoundControls(this, null);
+			}
+		}
+
 		private void RefreshBoundControls(Control parent, string omittedTable)
 		{
 			foreach (Control control in parent.Controls)
 			{
 				IBindable bindable = control as IBindable;
+				if (control is AppGrid && sheetContext.DataSet.Tables.Contains(bindable.TableName))
+				{
+					((AppGrid)control).ShowRows(sheetContext.DataSet.Tables[bindable.TableName]);
+				}
 				if (bindable != null && !string.IsNullOrEmpty(bindable.TableName) && !string.IsNullOrEmpty(bindable.FieldName) &&
 					!string.Equals(bindable.TableName, omittedTable, StringComparison.OrdinalIgnoreCase))
 				{

@@ -2,6 +2,7 @@
 using System;
 using System.Drawing;
 using System.Drawing.Printing;
+using System.Windows.Forms;
 
 namespace Syncfusion.Windows.Forms.Grid
 {
@@ -23,6 +24,36 @@ namespace Syncfusion.Windows.Forms.Grid
 				throw new ArgumentNullException("grid");
 			}
 			this.grid = grid;
+		}
+
+		/// <summary>
+		/// Prints the grid; on a machine without printers (where printing throws) its pages show in a preview window.
+		/// </summary>
+		public new void Print()
+		{
+			if (PrinterSettings.InstalledPrinters.Count > 0)
+			{
+				base.Print();
+				return;
+			}
+			FlowLayoutPanel pages = new FlowLayoutPanel { Dock = DockStyle.Fill, AutoScroll = true, BackColor = Color.Gray };
+			OnBeginPrint(new PrintEventArgs());
+			PrintPageEventArgs page;
+			do
+			{
+				Bitmap image = new Bitmap(850, 1100);
+				using (Graphics graphics = Graphics.FromImage(image))
+				{
+					graphics.Clear(Color.White);
+					page = new PrintPageEventArgs(graphics, new Rectangle(100, 100, 650, 900), new Rectangle(0, 0, 850, 1100), null);
+					OnPrintPage(page);
+				}
+				pages.Controls.Add(new PictureBox { Image = image, SizeMode = PictureBoxSizeMode.AutoSize });
+			}
+			while (page.HasMorePages);
+			Form preview = new Form { Text = "Print Preview - " + DocumentName, Size = new Size(900, 700) };
+			preview.Controls.Add(pages);
+			preview.Show();
 		}
 
 		protected override void OnBeginPrint(PrintEventArgs e)

@@ -350,7 +350,8 @@ namespace Syncfusion.Windows.Forms.Tools
 		/// </summary>
 		protected override void Dispose(bool disposing)
 		{
-			if (disposing && dropDown != null)
+			// The drop-down disposes its host and so this control: it must not be disposed again from here.
+			if (disposing && dropDown != null && !dropDown.Disposing && !dropDown.IsDisposed)
 			{
 				dropDown.Closed -= OnDropDownClosed;
 				dropDown.Items.Clear();

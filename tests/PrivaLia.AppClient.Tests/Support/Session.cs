@@ -43,7 +43,9 @@ namespace PrivaLia.AppClient.Tests.Support
 		/// <summary>Waits for the login form and submits the name and password.</summary>
 		public static void LogIn(Desktop desktop, string name, string password)
 		{
-			desktop.WaitFor(a => Find.Form<LoginForm>() != null);
+			// Mono's PerformClick does nothing until the button can be selected.
+			desktop.WaitFor(a => Find.Form<LoginForm>() != null &&
+				Find.Field<HorizontalDlgControlPanel>(Find.Form<LoginForm>(), "horizontalDlgControlPanel").OKButton.CanSelect);
 			desktop.Ui(a =>
 			{
 				string[] pair = (string[])a;

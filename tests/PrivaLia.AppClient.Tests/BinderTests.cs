@@ -59,7 +59,7 @@ namespace PrivaLia.AppClient.Tests
 		}
 
 		/// <summary>Right-clicks the active sheet and returns the sheet menu shown.</summary>
-		private static ContextMenuStrip SheetMenu()
+		internal static ContextMenuStrip SheetMenu()
 		{
 			SheetBase sheet = PrivaLiaAppClient.GetActiveSheet();
 			Input.Raise(sheet, "MouseUp", new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0));
@@ -224,7 +224,7 @@ namespace PrivaLia.AppClient.Tests
 		}
 
 		/// <summary>Bookmarks the current sheet (the sheet menu's Bookmark), giving the name in the dialog.</summary>
-		private static void Bookmark(Desktop desktop, string name)
+		internal static void Bookmark(Desktop desktop, string name)
 		{
 			desktop.Ui(a => { Find.Form<MainForm>().BeginInvoke(new Action(() => PrivaLiaAppClient.AppClientBinderController.CreateSnapshotAction.Invoke())); });
 			desktop.WaitFor(a => Find.Form<SnapshotRenameDlg>() != null);

@@ -51,7 +51,14 @@ namespace PrivaLia.AppClient.Tests
 		internal static void Keys(Desktop desktop, string box, string keys)
 		{
 			Focus(desktop, box);
-			Process.Start("xdotool", "search --name \"^DEMO - PrivaLia\" windowfocus --sync key " + keys).WaitForExit();
+			Xdotool(desktop, "key " + keys);
+		}
+
+		/// <summary>Runs the xdotool command (keys) on this desktop's main window, focused first.</summary>
+		internal static void Xdotool(Desktop desktop, string command)
+		{
+			long window = desktop.Ui(a => Find.Form<MainForm>().Handle.ToInt64());
+			Process.Start("xdotool", "windowfocus --sync " + window + " " + command).WaitForExit();
 		}
 
 		/// <summary>Waits for a message box, closes it with the result and returns its text.</summary>
@@ -106,6 +113,35 @@ namespace PrivaLia.AppClient.Tests
 		{
 			desktop.WaitFor(a => System.Windows.Forms.Application.OpenForms.Cast<Form>().Any(f => f.Visible && f.Text.StartsWith((string)a)), text);
 			return desktop.Ui(a => System.Windows.Forms.Application.OpenForms.Cast<Form>().Last(f => f.Text.StartsWith((string)a)).GetType().Name, text);
+		}
+
+		/// <summary>Asks the question later on the UI thread (it opens a modal dialog); Answer reads what it returned.</summary>
+		internal static void Ask(Desktop desktop, System.Func<object> question)
+		{
+			desktop.Ui(a => { Find.Form<MainForm>().BeginInvoke(new System.Action(() => System.AppDomain.CurrentDomain.SetData("answer", new[] { ((System.Func<object>)a)() }))); }, question);
+		}
+
+		/// <summary>Waits for the answer to the question Ask asked.</summary>
+		internal static object Answer(Desktop desktop)
+		{
+			desktop.WaitFor(a => System.AppDomain.CurrentDomain.GetData("answer") != null);
+			return desktop.Ui(a =>
+			{
+				object answer = ((object[])System.AppDomain.CurrentDomain.GetData("answer"))[0];
+				System.AppDomain.CurrentDomain.SetData("answer", null);
+				return answer;
+			});
+		}
+
+		/// <summary>Runs the action on the open form whose text starts so.</summary>
+		internal static void OnForm(Desktop desktop, string text, System.Action<Form> action)
+		{
+			WaitForForm(desktop, text);
+			desktop.Ui(a =>
+			{
+				object[] p = (object[])a;
+				((System.Action<Form>)p[1])(System.Windows.Forms.Application.OpenForms.Cast<Form>().Last(f => f.Text.StartsWith((string)p[0])));
+			}, new object[] { text, action });
 		}
 
 		/// <summary>The addresses the server stores for the person.</summary>
@@ -318,6 +354,48 @@ namespace PrivaLia.AppClient.Tests
 				WaitForForm(session.Desktop, "Print");
 				session.Desktop.Ui(a => System.Windows.Forms.Application.OpenForms.Cast<Form>().First(f => f.Text == "Print").Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick());
 				WaitForForm(session.Desktop, "Print Preview - ");
+				Close(session);
+			}
+		}
+
+		[Fact]
+		public void TheEnginesPromptsAskTheUser()
+		{
+			using (var session = Session.Start())
+			{
+				Desktop desktop = session.Desktop;
+				OpenPeople(session);
+				Ask(desktop, () => PrivaLia.AppEngine.Runtime.CVEngine.Instance.Application.PromptForValue("String", "LookupGNActivityOutcomes", "Description", "Outcome"));
+				OnForm(desktop, "Outcome", f => { f.Controls.OfType<ComboBox>().First().SelectedItem = "No answer"; f.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick(); });
+				Assert.Equal("No answer", Answer(desktop));
+				Ask(desktop, () => PrivaLia.AppEngine.Runtime.CVEngine.Instance.Application.PromptForValue("Int32", null, null, "Count"));
+				OnForm(desktop, "Count", f => { f.Controls.OfType<TextBox>().First().Text = "seven"; f.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick(); });
+				OnForm(desktop, "Count", f => { f.Controls.OfType<TextBox>().First().Text = "7"; f.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick(); });
+				Assert.Equal(7, Answer(desktop));
+
+				Ask(desktop, () => PrivaLia.AppEngine.Runtime.CVEngine.Instance.Application.PromptYesNo("Go on?", "Question"));
+				Assert.Equal("Question: Go on?", CloseMessageBox(desktop, DialogResult.Yes));
+				Assert.Equal(true, Answer(desktop));
+
+				// Only the outcomes of calls are offered for a call.
+				Ask(desktop, () => PrivaLia.AppClient.PrivaLiaAppClient.AppClientDataController.PromptForOutcome(new PrivaLia.AppEngine.BusinessDomain.Activity { ActivityType = "Call" }));
+				OnForm(desktop, "Select Outcome", f => { var list = Drive.Control<ListBox>(f); Assert.Equal(2, list.Items.Count); list.SelectedIndex = 1; f.AcceptButton.PerformClick(); });
+				Assert.Equal("NOANS", Answer(desktop));
+
+				Ask(desktop, () => PrivaLia.AppClient.PrivaLiaAppClient.AppClientDataController.PromptForAttributeFields("Person", null, true));
+				OnForm(desktop, "Set Attribute Fields of Person", f => f.AcceptButton.PerformClick());
+				Assert.Equal(new[] { "Notes" }, ((System.Collections.Specialized.StringCollection)Answer(desktop)).Cast<string>());
+
+				desktop.Ui(a => PrivaLiaAppClient.UISettings.GlobalDataContextDebug = true);
+				Ask(desktop, () => PrivaLia.AppEngine.Runtime.CVEngine.Instance.Application.DebugContext(
+					new PrivaLia.DB.Core.DataViewContext(PrivaLiaAppClient.AppClientDataController.FormsDS) { ExpressionName = "NewPerson" }, "Person", "Stopped"));
+				OnForm(desktop, "Data Context", f =>
+				{
+					Assert.Equal("Data Context (NewPerson)", f.Text);
+					Assert.Equal("Ann Muster", Drive.Control<DataGridView>(f).Rows[0].Cells["Name"].Value);
+					f.Controls.OfType<FlowLayoutPanel>().First().Controls.OfType<Button>().First(b => b.Text == "Abort").PerformClick();
+				});
+				Assert.Equal(false, Answer(desktop));
 				Close(session);
 			}
 		}

@@ -52,6 +52,10 @@ namespace PrivaLia.AppClient.Tests
 				});
 				Assert.True(desktop.Ui(a => Item("Window", "People") == null && Item("Navigation", "Field Search") == null));
 				Assert.Single(desktop.Ui(a => Open("Data")), "Add Records/Add Record");
+
+				// The application's button runs its expression from the expressions assembly fetched at start.
+				desktop.Ui(a => Button("New Person").PerformClick());
+				Assert.Equal("New person", desktop.Ui(a => PrivaLiaAppClient.AppClientDataController.GetDataViewContext().DBGetStr("Person", "Name")));
 			}
 		}
 

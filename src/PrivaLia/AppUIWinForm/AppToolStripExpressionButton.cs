@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using PrivaLia.Application.Expressions.ExpressionManager;
 using PrivaLia.AppUICommon.Controllers;
 
 namespace PrivaLia.AppUIWinForm
@@ -24,7 +25,7 @@ namespace PrivaLia.AppUIWinForm
 		}
 
 		/// <summary>
-		/// Runs the button's expression.
+		/// Runs the button's expression (its name) among the application's rules expressions.
 		/// </summary>
 		protected override void OnClick(System.EventArgs e)
 		{
@@ -33,8 +34,7 @@ namespace PrivaLia.AppUIWinForm
 			{
 				return;
 			}
-			// Running an application expression is the rules engine's work (later pass).
-			throw new NotImplementedException();
+			dataController.FireExpression(Name, ExpressionCategory.Rules, null, false, true, this);
 		}
 	}
 }

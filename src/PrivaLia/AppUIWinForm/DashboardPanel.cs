@@ -26,13 +26,12 @@ namespace PrivaLia.AppUIWinForm
 		}
 
 		/// <summary>
-		/// Fills the dashboard when it is first shown.
+		/// Fills the dashboard when it is first shown: its panels are the maker's WPF dashboard, which is not rebuilt
+		/// here, so the window stays empty.
 		/// </summary>
 		protected override void OnLoad(System.EventArgs e)
 		{
 			base.OnLoad(e);
-			// The dashboard's panels come from the user's dashboard definitions on the server (later pass).
-			throw new NotImplementedException();
 		}
 	}
 }

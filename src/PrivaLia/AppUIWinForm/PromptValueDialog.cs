@@ -1,6 +1,9 @@
 using System;
+using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
+using PrivaLia.AppEngine.Runtime;
+using PrivaLia.DB.Core;
 using PrivaLia.Utility;
 
 namespace PrivaLia.AppUIWinForm
@@ -11,21 +14,16 @@ namespace PrivaLia.AppUIWinForm
 	public class PromptValueDialog : Form
 	{
 		private readonly Type valueType;
-		private readonly TextBox valueBox;
+		private readonly Control valueBox;
 		private readonly Label errorLabel;
 		private object dataValue;
 
 		/// <summary>
 		/// Creates the dialog for a value of the type (a .NET type name such as System.Int32 or
-		/// Int32); a lookup table and field offer the lookup's values.
+		/// Int32); a lookup table and field offer the lookup's values to pick from.
 		/// </summary>
 		public PromptValueDialog(string dataType, string lookupTableName, string lookupFieldName, string caption)
 		{
-			if (!string.IsNullOrEmpty(lookupTableName))
-			{
-				// Offering the lookup table's values needs the data engine's lookup data (later pass).
-				throw new NotImplementedException();
-			}
 			valueType = ResolveType(dataType);
 
 			Text = string.IsNullOrEmpty(caption) ? "Enter Value" : caption;
@@ -37,7 +35,23 @@ namespace PrivaLia.AppUIWinForm
 			ClientSize = new Size(340, 110);
 
 			Label prompt = new Label { Text = string.IsNullOrEmpty(caption) ? "Value:" : caption, Location = new Point(12, 12), AutoSize = true };
-			valueBox = new TextBox { Location = new Point(12, 34), Width = 316, Anchor = AnchorStyles.Left | AnchorStyles.Right | AnchorStyles.Top };
+			if (string.IsNullOrEmpty(lookupTableName))
+			{
+				valueBox = new TextBox();
+			}
+			else
+			{
+				// The lookup's values (from the client's data store) to choose from.
+				ComboBox lookupBox = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList };
+				DataTable lookup = new DataViewContext(CVEngine.Instance.DataEngine.FormsDS).GetLookupTable(lookupTableName);
+				foreach (DataRow row in lookup.Rows)
+				{
+					lookupBox.Items.Add(Convert.ToString(row[lookupFieldName]));
+				}
+				valueBox = lookupBox;
+			}
+			valueBox.SetBounds(12, 34, 316, 21);
+			valueBox.Anchor = AnchorStyles.Left | AnchorStyles.Right | AnchorStyles.Top;
 			errorLabel = new Label { Location = new Point(12, 58), AutoSize = true, ForeColor = Color.DarkRed };
 			Button okButton = new Button { Text = "OK", Location = new Point(172, 78) };
 			Button cancelButton = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Location = new Point(253, 78) };

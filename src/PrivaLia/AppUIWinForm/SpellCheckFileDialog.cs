@@ -31,8 +31,7 @@ namespace PrivaLia.AppUIWinForm
 			string fileName = Browse("User Dictionary", "Word lists (*.txt;*.dic)|*.txt;*.dic|All files (*.*)|*.*");
 			if (fileName != null)
 			{
-				// Storing the file in the spell check settings needs their dictionary settings (later pass).
-				throw new NotImplementedException();
+				spellCheckSettings.UserDictionaryFile = fileName;
 			}
 		}
 
@@ -44,8 +43,7 @@ namespace PrivaLia.AppUIWinForm
 			string fileName = Browse("System Dictionary", "Hunspell dictionaries (*.dic)|*.dic|All files (*.*)|*.*");
 			if (fileName != null)
 			{
-				// Storing the file in the spell check settings needs their dictionary settings (later pass).
-				throw new NotImplementedException();
+				spellCheckSettings.SystemDictionaryFile = fileName;
 			}
 		}
 

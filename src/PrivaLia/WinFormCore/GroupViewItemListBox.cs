@@ -15,12 +15,7 @@ namespace PrivaLia.WinFormCore
 		public int GetSelectedImageIndex()
 		{
 			GroupViewItem item = SelectedItem as GroupViewItem;
-			if (SelectedIndex < 0 || item == null)
-			{
-				return -1;
-			}
-			// Needs GroupViewItem.ImageIndex from the Syncfusion stand-in, which the client itself never calls.
-			throw new NotImplementedException();
+			return SelectedIndex < 0 || item == null ? -1 : item.ImageIndex;
 		}
 	}
 }

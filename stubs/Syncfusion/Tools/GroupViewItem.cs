@@ -9,5 +9,7 @@ namespace Syncfusion.Windows.Forms.Tools
 	/// </summary>
 	public class GroupViewItem
 	{
+		/// <summary>The item's image in its group view's image list; -1 for none.</summary>
+		public int ImageIndex { get; set; } = -1;
 	}
 }

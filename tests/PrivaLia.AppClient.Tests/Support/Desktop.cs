@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.IO;
 using System.Reflection;
 using System.Threading;
@@ -88,8 +89,15 @@ namespace PrivaLia.AppClient.Tests.Support
 
 		public void Dispose()
 		{
-			agent.Stop();
-			AppDomain.Unload(domain);
+			// A desktop that does not end is left running: unloading would abort Main, whose error form then blocks the unload.
+			if (agent.Stop())
+			{
+				AppDomain.Unload(domain);
+			}
+			else
+			{
+				Console.Error.WriteLine("The desktop did not exit; its domain stays loaded.");
+			}
 		}
 
 		/// <summary>Wraps a delegate so that it crosses into the desktop's domain.</summary>
@@ -196,28 +204,56 @@ namespace PrivaLia.AppClient.Tests.Support
 				return form.Invoke(function, argument);
 			}
 
-			public void Stop()
+			/// <summary>Ends Main; false when it still runs after a minute.</summary>
+			public bool Stop()
 			{
 				// Application.Exit ends the message loops; forms Main opens afterwards (an error form after a
 				// failed test) are closed until Main returns.
-				for (int attempt = 0; attempt < 50 && thread != null && thread.IsAlive; attempt++)
+				for (int attempt = 0; attempt < 300 && thread != null && thread.IsAlive; attempt++)
 				{
+					Form[] forms;
 					try
 					{
-						foreach (Form form in System.Windows.Forms.Application.OpenForms)
-						{
-							if (form.IsHandleCreated)
-							{
-								form.BeginInvoke(new MethodInvoker(System.Windows.Forms.Application.Exit));
-								break;
-							}
-						}
+						forms = System.Windows.Forms.Application.OpenForms.Cast<Form>().ToArray();
 					}
 					catch (Exception)
 					{
-						// The forms changed or closed meanwhile: try again.
+						forms = new Form[0]; // The forms changed meanwhile: try again.
+					}
+					foreach (Form form in forms)
+					{
+						try
+						{
+							if (form.IsHandleCreated && !form.IsDisposed)
+							{
+								form.BeginInvoke(new MethodInvoker(CloseAll));
+								break;
+							}
+						}
+						catch (Exception)
+						{
+							// A form closed but still listed: the next one.
+						}
 					}
 					thread.Join(200);
+				}
+				return thread == null || !thread.IsAlive;
+			}
+
+			/// <summary>
+			/// Closes the dialogs (an error form Main shows after its loop ends among them); without any, ends the loops.
+			/// Exit is left to a later call, since a dialog's loop still running would take the quit message.
+			/// </summary>
+			private static void CloseAll()
+			{
+				Form[] dialogs = System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.Modal).Reverse().ToArray();
+				foreach (Form form in dialogs)
+				{
+					form.Close();
+				}
+				if (dialogs.Length == 0)
+				{
+					System.Windows.Forms.Application.Exit();
 				}
 			}
 

@@ -31,12 +31,17 @@ namespace PrivaLia.AppEngine.BusinessDomain
 		}
 
 		/// <summary>
+		/// The kind of activity (e.g. Call); its outcomes are those of the outcome lookup table's rows of that ActivityType.
+		/// </summary>
+		public string ActivityType { get; set; }
+
+		/// <summary>
 		/// The row filter that keeps the outcomes allowed for this activity in the context's outcome
-		/// lookup table.
+		/// lookup table: those of its ActivityType (every one when it has none).
 		/// </summary>
 		public string InitializeOutcomeFilter(DataViewContext context)
 		{
-			throw new NotImplementedException();
+			return string.IsNullOrEmpty(ActivityType) ? string.Empty : string.Format("[ActivityType] = '{0}'", ActivityType.Replace("'", "''"));
 		}
 	}
 }

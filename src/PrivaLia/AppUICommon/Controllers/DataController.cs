@@ -17,7 +17,10 @@ using PrivaLia.DB.Schema.DB;
 using PrivaLia.DB.SearchEngine;
 using PrivaLia.DB.Transaction;
 using PrivaLia.EventArguments;
+using PrivaLia.Utility;
 using System.Collections;
+using System.Linq;
+using System.Reflection;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.ComponentModel;
@@ -640,30 +643,56 @@ namespace PrivaLia.AppUICommon.Controllers
 		}
 
 		/// <summary>
-		/// Evaluates the expression.
+		/// Evaluates the expression in the trigger's context (the application's current one without a trigger).
 		/// </summary>
 		public virtual ExpressionInstance FireExpression(string expressionName, ExpressionCategory category, RuleTrigger ruleTrigger, bool ignoreContextChange, bool allowUIBinding, object sender)
 		{
-			// Expressions are evaluated by the expression engine (later pass).
-			throw new NotImplementedException();
+			return FireExpression(ruleTrigger != null && ruleTrigger.Context != null ? ruleTrigger.Context : GetDataViewContext(), expressionName, category);
 		}
 
 		/// <summary>
-		/// Evaluates the expression.
+		/// Evaluates the expression: the public static method of that name, taking the context, of the class named after
+		/// the category in the application's expressions assembly (PrivaLia.Expressions.dll).
 		/// </summary>
 		public virtual ExpressionInstance FireExpression(DataViewContext dataViewContext, string expressionName, ExpressionCategory category)
 		{
-			// Expressions are evaluated by the expression engine (later pass).
-			throw new NotImplementedException();
+			Assembly expressions = CVEngine.Instance.GetExpressionsAssembly(false);
+			Type categoryType = expressions == null ? null : expressions.GetExportedTypes().FirstOrDefault(t => t.Name == category.ToString());
+			MethodInfo method = categoryType == null ? null : categoryType.GetMethod(expressionName, BindingFlags.Public | BindingFlags.Static, null, new[] { typeof(DataViewContext) }, null);
+			if (method == null)
+			{
+				throw new PrivaLiaException(string.Format("The application has no {0} expression {1}.", category, expressionName));
+			}
+			ExpressionInstance instance = new ExpressionInstance(expressionName, category);
+			dataViewContext = dataViewContext ?? new DataViewContext(FormsDS);
+			dataViewContext.ExpressionName = expressionName;
+			try
+			{
+				instance.Result = method.Invoke(null, new object[] { dataViewContext });
+			}
+			catch (TargetInvocationException e)
+			{
+				throw new PrivaLiaException(string.Format("The expression {0} failed: {1}", expressionName, e.InnerException.Message), e.InnerException);
+			}
+			return instance;
 		}
 
 		/// <summary>
-		/// Sets the field and evaluates the expression; false when it failed.
+		/// Sets the field and evaluates the expression; false when it failed (the error is shown).
 		/// </summary>
 		public virtual bool SetFieldValueAndFireExpression(string tableName, string fieldName, object value, DataViewContext dataViewContext, string expressionName, ExpressionCategory category)
 		{
-			// Expressions are evaluated by the expression engine (later pass).
-			throw new NotImplementedException();
+			try
+			{
+				(dataViewContext ?? GetDataViewContext()).DBSet(tableName, fieldName, value);
+				FireExpression(dataViewContext, expressionName, category);
+				return true;
+			}
+			catch (Exception e)
+			{
+				DataError(expressionName, e.Message);
+				return false;
+			}
 		}
 
 		/// <summary>
@@ -808,6 +837,24 @@ namespace PrivaLia.AppUICommon.Controllers
 				CurrentList = (CVList)CurrentApplicationItem;
 			}
 			LoadList();
+		}
+
+		/// <summary>
+		/// Asks the user for the activity's outcome among those its type allows (the engine's outcome prompt, asked by
+		/// expressions and the dashboard); empty on cancel.
+		/// </summary>
+		public string PromptForOutcome(Activity activity)
+		{
+			return SelectOutcomeCode(activity, GetDataViewContext() ?? new DataViewContext(FormsDS));
+		}
+
+		/// <summary>
+		/// Asks the user which attribute fields of the table to edit or copy (the field alone preselected when given; asked
+		/// by expressions); null on cancel.
+		/// </summary>
+		public StringCollection PromptForAttributeFields(string tableName, string fieldName, bool settingValues)
+		{
+			return GetSelectedAttributeFields(tableName, fieldName, settingValues);
 		}
 
 		/// <summary>

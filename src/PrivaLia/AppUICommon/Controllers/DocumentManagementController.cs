@@ -204,6 +204,16 @@ namespace PrivaLia.AppUICommon.Controllers
 		}
 
 		/// <summary>
+		/// The repository's document search: the user finds a document with the file picker and it is opened.
+		/// </summary>
+		public void SearchDocuments()
+		{
+			string[] files = SelectFiles(null, false);
+			if (files != null)
+				LaunchDocumentFilePath(files[0]);
+		}
+
+		/// <summary>
 		/// Lets the user pick files and, when the user agrees, uploads them to the repository (then
 		/// offers to remove the local copies); the repository's or the local paths, null on cancel or
 		/// when an upload failed.

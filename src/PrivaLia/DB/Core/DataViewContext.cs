@@ -93,10 +93,17 @@ namespace PrivaLia.DB.Core
 			row[fieldName] = value ?? DBNull.Value;
 		}
 
-		/// <summary>The lookup table of that name in the data; null when it is not loaded.</summary>
+		/// <summary>The lookup table of that name in the data (its rows read from the server on first use when the data is the
+		/// client's data store); null when the data has no such table.</summary>
 		public DataTable GetLookupTable(string lookupTableName)
 		{
-			return !string.IsNullOrEmpty(lookupTableName) && dataSet.Tables.Contains(lookupTableName) ? dataSet.Tables[lookupTableName] : null;
+			DataTable table = !string.IsNullOrEmpty(lookupTableName) && dataSet.Tables.Contains(lookupTableName) ? dataSet.Tables[lookupTableName] : null;
+			PrivaLia.AppEngine.Runtime.CVEngine engine = PrivaLia.AppEngine.Runtime.CVEngine.Instance;
+			if (table != null && table.Rows.Count == 0 && engine != null && engine.DataEngine.FormsDS == dataSet)
+			{
+				engine.DataEngine.FillData(lookupTableName, string.Empty);
+			}
+			return table;
 		}
 
 		/// <summary>The current rows as a context data set (see DataSetCV.CreateContextDS).</summary>

@@ -39,11 +39,11 @@ namespace PrivaLia.AppUICommon.Actions.NavigationActions
 		}
 
 		/// <summary>
-		/// The document search runs against the document repository (document management, later pass).
+		/// Runs the repository's document search.
 		/// </summary>
 		public override void DoAction()
 		{
-			throw new NotImplementedException();
+			Controller.SearchDocuments();
 		}
 	}
 }

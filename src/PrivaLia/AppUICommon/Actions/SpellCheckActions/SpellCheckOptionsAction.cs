@@ -1,5 +1,6 @@
 using System;
 using PrivaLia.AppUICommon.Actions;
+using PrivaLia.AppEngine.Runtime;
 using PrivaLia.AppUICommon.Controllers;
 
 namespace PrivaLia.AppUICommon.Actions.SpellCheckActions
@@ -27,12 +28,11 @@ namespace PrivaLia.AppUICommon.Actions.SpellCheckActions
 		}
 
 		/// <summary>
-		/// The spell-check options dialog is not among what the program calls (SpellCheck offers only
-		/// AdministerDictionary); no menu shows this action yet.
+		/// Lets the user choose the user dictionary of the spell check settings (no menu of the program shows this action).
 		/// </summary>
 		public override void DoAction()
 		{
-			throw new NotImplementedException();
+			new PrivaLia.AppUIWinForm.SpellCheckFileDialog(CVEngine.Instance.CurrentUser.UserSettings.SpellCheckSettings).BrowseUserDictionary();
 		}
 	}
 }

@@ -114,7 +114,7 @@ namespace PrivaLia.AppClient.Tests
 				desktop.WaitFor(a => Find.Form<ConditionPicker>() != null && Find.Form<ConditionPicker>().Visible);
 				desktop.Ui(a =>
 				{
-					var list = Find.Field<CheckedListBox>(Find.Form<ConditionPicker>(), "conditionList");
+					var list = Find.Field<CheckedListBox>(Find.Form<ConditionPicker>(), "specList");
 					list.SetItemChecked(list.Items.Cast<object>().ToList().FindIndex(i => i.ToString() == "AgeUnder18"), true);
 					Drive.Control<Button>(Find.Form<ConditionPicker>(), b => b.Text == "OK").PerformClick();
 				});

@@ -684,7 +684,8 @@ namespace PrivaLia.AppUICommon.Controllers
 		{
 			try
 			{
-				(dataViewContext ?? GetDataViewContext()).DBSet(tableName, fieldName, value);
+				dataViewContext = dataViewContext ?? GetDataViewContext();
+				dataViewContext.DBSet(tableName, fieldName, value);
 				FireExpression(dataViewContext, expressionName, category);
 				return true;
 			}

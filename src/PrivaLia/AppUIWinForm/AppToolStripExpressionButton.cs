@@ -25,7 +25,7 @@ namespace PrivaLia.AppUIWinForm
 		}
 
 		/// <summary>
-		/// Runs the button's expression (its name) among the application's rules expressions.
+		/// Runs the button's expression (its name) among the application's rules expressions; its failure is shown.
 		/// </summary>
 		protected override void OnClick(System.EventArgs e)
 		{
@@ -34,7 +34,14 @@ namespace PrivaLia.AppUIWinForm
 			{
 				return;
 			}
-			dataController.FireExpression(Name, ExpressionCategory.Rules, null, false, true, this);
+			try
+			{
+				dataController.FireExpression(Name, ExpressionCategory.Rules, null, false, true, this);
+			}
+			catch (PrivaLia.Utility.PrivaLiaException ex)
+			{
+				MessageBox.Show(ex.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+			}
 		}
 	}
 }

@@ -258,6 +258,14 @@ namespace PrivaLia.AppUIWinForm
 		}
 
 		/// <summary>
+		/// The document management controller the sheet's document fields work through.
+		/// </summary>
+		protected DocumentManagementController DocumentManagementController
+		{
+			get { return documentManagementController; }
+		}
+
+		/// <summary>
 		/// Gives the sheet the document management controller.
 		/// </summary>
 		public void InitializeDocumentManagementController(DocumentManagementController documentManagementController)

@@ -12,6 +12,10 @@ namespace PrivaLia.Utility
 		/// <summary>Xerox DocuShare.</summary>
 		Docushare,
 		/// <summary>Laserfiche.</summary>
-		Laserfiche
+		Laserfiche,
+		/// <summary>Stellent imaging: documents by id in its viewer.</summary>
+		Stellent,
+		/// <summary>Fortis: documents by image file in its viewer.</summary>
+		Fortis
 	}
 }

@@ -68,10 +68,13 @@ namespace PrivaLia.AppEngine.Runtime
 
 		/// <summary>
 		/// The local path of a file of the server's file store, fetching it into the user's cache when
-		/// it is not there yet. The path is returned even when the server has no such file.
+		/// it is not there yet. The path is returned even when the server has no such file; a local file's
+		/// own full path is returned as it is.
 		/// </summary>
 		public string GetFilePath(string relativePath)
 		{
+			if (Path.IsPathRooted(relativePath) && File.Exists(relativePath))
+				return relativePath;
 			string path = GetCachePath(relativePath);
 			if (!File.Exists(path))
 			{

@@ -34,7 +34,13 @@ namespace PrivaLia.AppClient.Tests
 		/// <summary>The text of the active sheet's box.</summary>
 		internal static string Field(Desktop desktop, string box)
 		{
-			return desktop.Ui(a => Drive.Control<TextBox>(PrivaLiaAppClient.GetActiveSheet(), b => b.Name == (string)a).Text, box);
+			return desktop.Ui(a => Box((string)a).Text, box);
+		}
+
+		/// <summary>The active sheet's box (on the UI thread).</summary>
+		internal static TextBox Box(string name)
+		{
+			return Drive.Control<TextBox>(PrivaLiaAppClient.GetActiveSheet(), b => b.Name == name);
 		}
 
 		/// <summary>Focuses the active sheet's box.</summary>
@@ -115,22 +121,14 @@ namespace PrivaLia.AppClient.Tests
 			return desktop.Ui(a => System.Windows.Forms.Application.OpenForms.Cast<Form>().Last(f => f.Text.StartsWith((string)a)).GetType().Name, text);
 		}
 
-		/// <summary>Asks the question later on the UI thread (it opens a modal dialog); Answer reads what it returned.</summary>
-		internal static void Ask(Desktop desktop, System.Func<object> question)
+		/// <summary>Clicks the main toolbar's button with the text later (its expression may open a modal dialog).</summary>
+		internal static void Toolbar(Desktop desktop, string text)
 		{
-			desktop.Ui(a => { Find.Form<MainForm>().BeginInvoke(new System.Action(() => System.AppDomain.CurrentDomain.SetData("answer", new[] { ((System.Func<object>)a)() }))); }, question);
-		}
-
-		/// <summary>Waits for the answer to the question Ask asked.</summary>
-		internal static object Answer(Desktop desktop)
-		{
-			desktop.WaitFor(a => System.AppDomain.CurrentDomain.GetData("answer") != null);
-			return desktop.Ui(a =>
+			desktop.Ui(a =>
 			{
-				object answer = ((object[])System.AppDomain.CurrentDomain.GetData("answer"))[0];
-				System.AppDomain.CurrentDomain.SetData("answer", null);
-				return answer;
-			});
+				ToolStripItem button = Find.Field<ToolStrip>(Find.Form<MainForm>(), "mainFormToolStrip").Items.Cast<ToolStripItem>().First(i => i.Text == (string)a);
+				Find.Form<MainForm>().BeginInvoke(new System.Action(button.PerformClick));
+			}, text);
 		}
 
 		/// <summary>Runs the action on the open form whose text starts so.</summary>
@@ -152,9 +150,9 @@ namespace PrivaLia.AppClient.Tests
 
 		/// <summary>Closes the other windows, then the main window, and waits for the desktop's exit. (After modal dialogs, under
 		/// Mono the session's Dispose, Application.Exit, may leave the message loop running behind the connection popup.)</summary>
-		internal static void Close(Session session)
+		internal static void Close(Desktop desktop)
 		{
-			session.Desktop.Ui(a =>
+			desktop.Ui(a =>
 			{
 				foreach (Form form in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => !(f is MainForm)).ToArray())
 				{
@@ -162,7 +160,7 @@ namespace PrivaLia.AppClient.Tests
 				}
 				Find.Form<MainForm>().Close();
 			});
-			session.Desktop.WaitForExit();
+			desktop.WaitForExit();
 		}
 
 		/// <summary>The server's stored rows.</summary>
@@ -314,7 +312,7 @@ namespace PrivaLia.AppClient.Tests
 				});
 				Assert.Equal("Spelling: The spelling check is complete.", CloseMessageBox(session.Desktop, DialogResult.OK));
 				Assert.Equal("Likes Italian food", Field(session.Desktop, "PersonNotes"));
-				Close(session);
+				Close(session.Desktop);
 			}
 		}
 
@@ -354,49 +352,57 @@ namespace PrivaLia.AppClient.Tests
 				WaitForForm(session.Desktop, "Print");
 				session.Desktop.Ui(a => System.Windows.Forms.Application.OpenForms.Cast<Form>().First(f => f.Text == "Print").Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick());
 				WaitForForm(session.Desktop, "Print Preview - ");
-				Close(session);
+				Close(session.Desktop);
 			}
 		}
 
 		[Fact]
-		public void TheEnginesPromptsAskTheUser()
+		public void TheApplicationsButtonsAskTheUserThroughTheEnginesPromptsAndTheAnswersLandInTheRecord()
 		{
-			using (var session = Session.Start())
+			int port = CustomServer.FreePort();
+			Desktop.ResetMachineState();
+			using (AppServerProcess server = CustomServer.Start(port, "Server.xml", "repositoryEnabled=\"false\"", "repositoryEnabled=\"true\"",
+				"Users/mapper.xml", "currentTaskID=\"\"", "currentTaskID=\"T-7\""))
+			using (Desktop desktop = Desktop.Start("/host:127.0.0.1", "/port:" + port, "/firstuse"))
 			{
-				Desktop desktop = session.Desktop;
-				OpenPeople(session);
-				Ask(desktop, () => PrivaLia.AppEngine.Runtime.CVEngine.Instance.Application.PromptForValue("String", "LookupGNActivityOutcomes", "Description", "Outcome"));
-				OnForm(desktop, "Outcome", f => { f.Controls.OfType<ComboBox>().First().SelectedItem = "No answer"; f.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick(); });
-				Assert.Equal("No answer", Answer(desktop));
-				Ask(desktop, () => PrivaLia.AppEngine.Runtime.CVEngine.Instance.Application.PromptForValue("Int32", null, null, "Count"));
-				OnForm(desktop, "Count", f => { f.Controls.OfType<TextBox>().First().Text = "seven"; f.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick(); });
-				OnForm(desktop, "Count", f => { f.Controls.OfType<TextBox>().First().Text = "7"; f.Controls.OfType<Button>().First(b => b.Text == "OK").PerformClick(); });
-				Assert.Equal(7, Answer(desktop));
-
-				Ask(desktop, () => PrivaLia.AppEngine.Runtime.CVEngine.Instance.Application.PromptYesNo("Go on?", "Question"));
-				Assert.Equal("Question: Go on?", CloseMessageBox(desktop, DialogResult.Yes));
-				Assert.Equal(true, Answer(desktop));
-
-				// Only the outcomes of calls are offered for a call.
-				Ask(desktop, () => PrivaLia.AppClient.PrivaLiaAppClient.AppClientDataController.PromptForOutcome(new PrivaLia.AppEngine.BusinessDomain.Activity { ActivityType = "Call" }));
-				OnForm(desktop, "Select Outcome", f => { var list = Drive.Control<ListBox>(f); Assert.Equal(2, list.Items.Count); list.SelectedIndex = 1; f.AcceptButton.PerformClick(); });
-				Assert.Equal("NOANS", Answer(desktop));
-
-				Ask(desktop, () => PrivaLia.AppClient.PrivaLiaAppClient.AppClientDataController.PromptForAttributeFields("Person", null, true));
-				OnForm(desktop, "Set Attribute Fields of Person", f => f.AcceptButton.PerformClick());
-				Assert.Equal(new[] { "Notes" }, ((System.Collections.Specialized.StringCollection)Answer(desktop)).Cast<string>());
-
-				desktop.Ui(a => PrivaLiaAppClient.UISettings.GlobalDataContextDebug = true);
-				Ask(desktop, () => PrivaLia.AppEngine.Runtime.CVEngine.Instance.Application.DebugContext(
-					new PrivaLia.DB.Core.DataViewContext(PrivaLiaAppClient.AppClientDataController.FormsDS) { ExpressionName = "NewPerson" }, "Person", "Stopped"));
+				// The sample user mapper debugs expressions in the data context: New Person stops there, Abort stops it.
+				Session.LogIn(desktop, "mapper", "Map2026!");
+				desktop.WaitFor(a => Find.Form<MainForm>() != null && Find.Form<MainForm>().Visible, timeoutMs: 60000);
+				desktop.Ui(a => Drive.OpenFromCatalog("Main/People"));
+				Toolbar(desktop, "New Person");
 				OnForm(desktop, "Data Context", f =>
 				{
 					Assert.Equal("Data Context (NewPerson)", f.Text);
 					Assert.Equal("Ann Muster", Drive.Control<DataGridView>(f).Rows[0].Cells["Name"].Value);
 					f.Controls.OfType<FlowLayoutPanel>().First().Controls.OfType<Button>().First(b => b.Text == "Abort").PerformClick();
 				});
-				Assert.Equal(false, Answer(desktop));
-				Close(session);
+				desktop.WaitFor(a => !System.Windows.Forms.Application.OpenForms.Cast<Form>().Any(f => f.Text.StartsWith("Data Context")));
+				Assert.Equal("Ann Muster", Field(desktop, "PersonName"));
+
+				// Details: the attribute fields, then each one's value among the common codes.
+				Toolbar(desktop, "Details");
+				OnForm(desktop, "Set Attribute Fields of Person", f => f.AcceptButton.PerformClick());
+				OnForm(desktop, "Notes of Ann Muster", f => { f.Controls.OfType<ComboBox>().First().SelectedItem = "Inactive"; f.AcceptButton.PerformClick(); });
+				desktop.WaitFor(a => Box("PersonNotes").Text == "Inactive");
+
+				// Birthday: under the current task, when the user agrees.
+				Toolbar(desktop, "Birthday");
+				Assert.Equal("Birthday: Add a year to the age of Ann Muster?", CloseMessageBox(desktop, DialogResult.Yes));
+				desktop.WaitFor(a => Box("PersonNotes").Text == "Birthday noted under task T-7");
+				Assert.Equal("35", Field(desktop, "PersonAge"));
+
+				// Older: the Adults search from her age finds Carla.
+				Toolbar(desktop, "Older");
+				desktop.WaitFor(a => Box("PersonName").Text == "Carla Rossi");
+
+				// Log Call: only the outcomes of calls are offered; the comments are asked next; both go to a new activity.
+				Toolbar(desktop, "Log Call");
+				OnForm(desktop, "Select Outcome", f => { var list = Drive.Control<ListBox>(f); Assert.Equal(2, list.Items.Count); list.SelectedIndex = 1; f.AcceptButton.PerformClick(); });
+				OnForm(desktop, "Comments", f => { Drive.Control<TextBox>(f).Text = "Line busy"; Drive.Control<Button>(f, b => b.Text == "OK").PerformClick(); });
+				desktop.WaitFor(a => PrivaLiaAppClient.AppClientDataController.FormsDS.GetCurrentRow("Activity") != null);
+				Assert.Equal("3 NOANS Line busy", desktop.Ui(a => string.Join(" ", new[] { "PersonID", "Outcome", "Comments" }
+					.Select(c => PrivaLiaAppClient.AppClientDataController.FormsDS.GetCurrentRow("Activity")[c]))));
+				Close(desktop);
 			}
 		}
 
@@ -425,7 +431,7 @@ namespace PrivaLia.AppClient.Tests
 				Assert.Equal("Delete Failed: Person", CloseMessageBox(session.Desktop, DialogResult.OK));
 				Assert.Contains("Carla Rossi", Store(session));
 				Assert.Equal("Carla Rossi", Field(session.Desktop, "PersonName"));
-				Close(session);
+				Close(session.Desktop);
 			}
 		}
 	}

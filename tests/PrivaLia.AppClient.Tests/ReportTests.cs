@@ -157,51 +157,37 @@ namespace PrivaLia.AppClient.Tests
 		}
 
 		[Fact]
-		public void DocumentsAreGeneratedStreamedSignedViewedUploadedClearedAndCopied()
+		public void TheApplicationsButtonsAndDocumentsFieldMakeKeepViewAndCopyDocumentsAndSearchDocumentsOpensThePickedOne()
 		{
 			string folder = EmptyFolder("PrivaLiaDocumentTests");
 			File.WriteAllText(Path.Combine(folder, "scan.txt"), "scanned");
-			using (var session = Session.Start())
+			// The picked document opens through the shell, which here runs what it is handed: the document notes its opening.
+			File.WriteAllText(Path.Combine(folder, "found.sh"), "#!/bin/sh\necho opened > " + folder + "/opened\n");
+			System.Diagnostics.Process.Start("chmod", "+x " + folder + "/found.sh").WaitForExit();
+			int port = CustomServer.FreePort();
+			using (AppServerProcess server = CustomServer.Start(port, "Server.xml", "\"None\"", "\"Docushare\""))
+			using (Desktop desktop = CustomServer.StartDesktop(port))
 			{
-				var desktop = session.Desktop;
-				string documents = Path.Combine(session.Server.StoreFolder, "Files", "Documents");
+				string documents = Path.Combine(server.StoreFolder, "Files", "Documents");
+				Later(desktop, () => Drive.OpenFromCatalog("All Navigation/All Searches/_Search Documents"));
+				AnswerFileDialog(desktop, Path.Combine(folder, "found.sh"));
+				desktop.WaitFor(a => File.Exists((string)a), Path.Combine(folder, "opened"));
+
+				// The application's buttons keep their document in the person's documents field: the user agrees (for good)
+				// to upload; the print, the Word document and the viewer open through the shell, which opens no .pdf here.
 				Select(desktop, "Main/People", true);
-				desktop.WaitFor(a => PrivaLiaAppClient.GetActiveSheet() is Sheet);
-
-				// PDF from a report: the user agrees (for good) to upload it; the record keeps its path.
-				Later(desktop, () => CVEngine.Instance.DocumentManagementHelper.GeneratePDFFromReport(((Sheet)PrivaLiaAppClient.GetActiveSheet()).SheetContext,
-					"Report_Persons", ReportPrintMode.SaveOnly, "Person", "Notes", null, null));
+				DataTests.Toolbar(desktop, "Report");
 				Answer(desktop, "NagMessageBox", Yes);
-				desktop.WaitFor(a => File.Exists((string)a), Path.Combine(documents, "Report_Persons.pdf"));
-				Assert.Equal("Documents/Report_Persons.pdf", desktop.Ui(a => ((Sheet)PrivaLiaAppClient.GetActiveSheet()).SheetContext.DBGetStr("Person", "Notes")));
-
-				// PDF from RTF, RTF printed as text, a Word document streamed (no program opens files on this machine).
-				string letter = desktop.Ui(a =>
-				{
-					var context = ((Sheet)PrivaLiaAppClient.GetActiveSheet()).SheetContext;
-					var helper = CVEngine.Instance.DocumentManagementHelper;
-					context.DBSet("Person", "Notes", @"{\rtf1\ansi Dear reader,\par thank you.\par}");
-					helper.GeneratePDFFromRTF(context, "Letter", "Person", "Notes", ReportPrintMode.SaveOnly, null, null, null, null);
-					Action<Action> launching = launch =>
-					{
-						try
-						{
-							launch();
-						}
-						catch (System.ComponentModel.Win32Exception)
-						{
-						}
-					};
-					launching(() => helper.PrintRTFAsText(context, "Printed", "Person", "Notes", null));
-					launching(() => helper.StreamFile(context, StreamingFileType.WordDoc, "PersonLetter.rtf", "Person", "PersonID = 1"));
-					return File.ReadAllText(PrivaLiaAppClient.AppClientDocumentManagementController.GetFilePath("PersonLetter.rtf")) + File.Exists(PrivaLiaAppClient.AppClientDocumentManagementController.GetFilePath("Printed.pdf"));
-				});
-				Assert.True(File.Exists(Path.Combine(documents, "Letter.pdf")));
-				Assert.Contains("Dear Ann Muster", letter);
-				Assert.EndsWith("True", letter);
-
-				// The signature pad: the prompt, then a stroke signed and saved as an image.
-				Later(desktop, () => ((ICVDocumentManagementHelper)PrivaLiaAppClient.AppClientDocumentManagementController).GetSignature(0, 0, true, "Ann's sig", true, "Sign, please"));
+				desktop.WaitFor(a => DataTests.Box("PersonDocuments").Text == "Documents/Report_Persons.pdf");
+				Assert.True(File.Exists(Path.Combine(documents, "Report_Persons.pdf")));
+				DataTests.Toolbar(desktop, "Letter");
+				Assert.StartsWith("Letter: The expression Letter failed", DataTests.CloseMessageBox(desktop, DialogResult.OK));
+				Assert.Equal("Documents/Letter1.pdf", DataTests.Field(desktop, "PersonDocuments"));
+				Assert.StartsWith("%PDF", File.ReadAllText(Path.Combine(documents, "Letter1.pdf")));
+				DataTests.Toolbar(desktop, "Word");
+				Assert.StartsWith("Word: The expression WordLetter failed", DataTests.CloseMessageBox(desktop, DialogResult.OK));
+				Assert.Contains("Dear Ann Muster", desktop.Ui(a => File.ReadAllText(PrivaLiaAppClient.AppClientDocumentManagementController.GetFilePath(DataTests.Box("PersonDocuments").Text))));
+				DataTests.Toolbar(desktop, "Sign");
 				Answer(desktop, "MessageBoxForm", f => f.DialogResult = DialogResult.OK);
 				Answer(desktop, "SignatureForm", f =>
 				{
@@ -209,37 +195,47 @@ namespace PrivaLia.AppClient.Tests
 						.Add(new System.Collections.Generic.List<System.Drawing.Point> { new System.Drawing.Point(10, 10), new System.Drawing.Point(90, 40) });
 					f.DialogResult = DialogResult.OK;
 				});
-				desktop.WaitFor(a => File.Exists(CVEngine.Instance.Cache.GetCacheItemPath(PrivaLia.AppEngine.Runtime.Cache.CacheItemType.HelpImage, "Annssig.jpg")));
+				desktop.WaitFor(a => DataTests.Box("PersonDocuments").Text.EndsWith("AnnMusterSignature.jpg") && File.Exists(DataTests.Box("PersonDocuments").Text));
+				desktop.Ui(a => Drive.ClickLater(PrivaLiaAppClient.GetActiveSheet(), "View"));
+				Assert.Equal("View: Access denied", DataTests.CloseMessageBox(desktop, DialogResult.OK));
 
-				// The viewers.
-				Later(desktop, () => PrivaLiaAppClient.AppClientDocumentManagementController.ViewDocument(new DocumentFortis { DocFilePath = "/nowhere.tif" }));
-				Answer(desktop, "FortisViewer", f => f.Close());
-				Later(desktop, () => PrivaLiaAppClient.AppClientDocumentManagementController.ViewDocument(new DocumentStellent { ID = "42" }));
-				Answer(desktop, "StellentViewer", f => f.Close());
-				Later(desktop, () => PrivaLiaAppClient.AppClientDocumentManagementController.ViewDocument(new DocumentStellent { ID = "42", DefinedSearch = "ByRecord" }));
-				Answer(desktop, "MessageBoxForm", f => f.DialogResult = DialogResult.OK);
-				Assert.Equal(42, desktop.Ui(a =>
-				{
-					PrivaLia.Config.RuntimeSettings.DocumentManagementSettings = new PrivaLia.AppSpec.Settings.LaserficheSettings { DatabaseName = "Repo", ServerName = "lf", UseWindowsAuthentication = true };
-					PrivaLiaAppClient.AppClientDocumentManagementController.ViewDocument(new DocumentCV { ID = "42" });
-					return new LFIMAGEENABLE80Lib.ImageEnableClass().GetSelectedItemID(1, 1);
-				}));
-
-				// Upload: the file picker, the upload prompt, the prompt to remove the local copy.
-				Later(desktop, () => PrivaLiaAppClient.AppClientDocumentManagementController.AddDocuments(Path.Combine(Path.GetTempPath(), "PrivaLiaDocumentTests"), true));
+				// The documents field: the file picker, the upload prompt, the prompt to remove the local copy.
+				desktop.Ui(a => Drive.ClickLater(PrivaLiaAppClient.GetActiveSheet(), "Add..."));
 				AnswerFileDialog(desktop, Path.Combine(folder, "scan.txt"));
 				Answer(desktop, "NagMessageBox", Yes);
 				Answer(desktop, "NagMessageBox", Yes);
 				desktop.WaitFor(a => !File.Exists((string)a), Path.Combine(folder, "scan.txt"));
 				Assert.Equal("scanned", File.ReadAllText(Path.Combine(documents, "scan.txt")));
+				Assert.Equal("Documents/scan.txt", DataTests.Field(desktop, "PersonDocuments"));
 
-				// Clearing asks first; the folder picker takes a copy of a stored document.
-				Later(desktop, () => PrivaLiaAppClient.AppClientDocumentManagementController.ClearDocument(((Sheet)PrivaLiaAppClient.GetActiveSheet()).SheetContext, "Person", "Notes"));
-				Answer(desktop, "NagMessageBox", Yes);
-				desktop.WaitFor(a => ((Sheet)PrivaLiaAppClient.GetActiveSheet()).SheetContext.DBGetStr("Person", "Notes") == string.Empty);
-				Later(desktop, () => PrivaLiaAppClient.AppClientDocumentManagementController.CopyDocumentTo("Documents/scan.txt", Path.Combine(Path.GetTempPath(), "PrivaLiaDocumentTests")));
-				Answer(desktop, "DialogForm", f => Find.Field<Button>(Find.Field<CommonDialog>(f, "owner"), "okButton").PerformClick());
+				// The folder picker takes a copy; clearing asks first.
+				desktop.Ui(a => Drive.ClickLater(PrivaLiaAppClient.GetActiveSheet(), "Copy To..."));
+				Answer(desktop, "DialogForm", f =>
+				{
+					var dialog = Find.Field<FolderBrowserDialog>(f, "owner");
+					dialog.SelectedPath = Path.Combine(Path.GetTempPath(), "PrivaLiaDocumentTests");
+					Find.Field<Button>(dialog, "okButton").PerformClick();
+				});
 				desktop.WaitFor(a => File.Exists((string)a), Path.Combine(folder, "scan.txt"));
+				desktop.Ui(a => Drive.ClickLater(PrivaLiaAppClient.GetActiveSheet(), "Clear"));
+				Answer(desktop, "NagMessageBox", Yes);
+				desktop.WaitFor(a => DataTests.Box("PersonDocuments").Text == string.Empty);
+
+				// By the environment's repository the document is shown in its viewer: Stellent, Fortis, Laserfiche by id.
+				DataTests.Type(desktop, "PersonDocuments", "42");
+				desktop.Ui(a => PrivaLia.Config.RuntimeSettings.DocumentManagementSettings.DocumentManagementType = PrivaLia.Utility.DocumentManagementType.Stellent);
+				desktop.Ui(a => Drive.ClickLater(PrivaLiaAppClient.GetActiveSheet(), "View"));
+				Answer(desktop, "StellentViewer", f => f.Close());
+				desktop.Ui(a => PrivaLia.Config.RuntimeSettings.DocumentManagementSettings.DocumentManagementType = PrivaLia.Utility.DocumentManagementType.Fortis);
+				desktop.Ui(a => Drive.ClickLater(PrivaLiaAppClient.GetActiveSheet(), "View"));
+				Answer(desktop, "FortisViewer", f => f.Close());
+				desktop.Ui(a =>
+				{
+					PrivaLia.Config.RuntimeSettings.DocumentManagementSettings = new PrivaLia.AppSpec.Settings.LaserficheSettings { DatabaseName = "Repo", ServerName = "lf", UseWindowsAuthentication = true };
+					Drive.Control<Button>(PrivaLiaAppClient.GetActiveSheet(), b => b.Text == "View").PerformClick();
+				});
+				Assert.Equal(42, desktop.Ui(a => new LFIMAGEENABLE80Lib.ImageEnableClass().GetSelectedItemID(1, 1)));
+				DataTests.Close(desktop);
 			}
 		}
 	}

@@ -37,6 +37,7 @@ namespace PrivaLia.AppClient.Tests
 				DataTests.ClickMenu(desktop, "viewParentBarItem", "Navigation");
 				desktop.Ui(a => Drive.Control<DataGridView>(Find.Form<MainForm>().NavPanel).Rows[0].Cells["Value"].Value = "Ben Meier");
 				DataTests.Xdotool(desktop, "keydown ctrl");
+				desktop.WaitFor(a => Control.ModifierKeys == Keys.Control);
 				desktop.Ui(a => SearchButton("Search").PerformClick());
 				Process.Start("xdotool", "keyup ctrl").WaitForExit();
 				Assert.Equal("Ben Meier", desktop.Ui(a => Person("Name")));
@@ -51,6 +52,7 @@ namespace PrivaLia.AppClient.Tests
 					fields.SelectedIndex = fields.Items.Cast<PrivaLia.AppSpec.NameAndDescription>().ToList().FindIndex(i => i.Name == "Notes");
 					f.AcceptButton.PerformClick();
 				});
+				desktop.WaitFor(a => !System.Windows.Forms.Application.OpenForms.Cast<Form>().Any(f => f.Text == "Select Field"));
 				Assert.Equal(new[] { "Name = Ben Meier", "Age = 17", "Notes = " }, desktop.Ui(a => PrivaLiaAppClient.AppClientDataController.CurrentSearch.DBSearch.Criteria
 					.Select(c => c.FieldName + " " + c.Operation + " " + c.Value).ToArray()));
 

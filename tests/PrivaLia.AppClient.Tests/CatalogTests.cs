@@ -109,6 +109,8 @@ namespace PrivaLia.AppClient.Tests
 				Assert.Contains("Shorcuts/People", paths);
 				Assert.True(desktop.Ui(a => PrivaLiaAppClient.UISettings.UseLargeAppCatalogIcons
 					&& Find.Form<MainForm>().AppTreeView.LeftImageList == PrivaLia.AppUICommon.AppUICommonUtil.GetLargeBinderItemImageList()));
+				// The rows show the large images.
+				Assert.True(desktop.Ui(a => Input.Node("Main").Height) >= 34);
 				Assert.Equal(DockStyle.Right, desktop.Ui(a => Find.Form<MainForm>().AppTreeView.Parent.Dock));
 			}
 		}
@@ -181,6 +183,58 @@ namespace PrivaLia.AppClient.Tests
 				});
 				Assert.Equal("Related Searches", desktop.Ui(a => Input.Node("All Navigation/Related Searches/Mine").Parent.Text));
 				Assert.True(desktop.Ui(a => Input.Node("All Navigation/Mine") != null));
+			}
+		}
+
+		[Fact]
+		public void TheMenuActsOnTheClickedSearchOrBookmarkAndAllNavigationKeepsItsGroupsAndOneCopyOfEachFavourite()
+		{
+			using (var session = Session.Start())
+			{
+				Desktop desktop = session.Desktop;
+				desktop.Ui(a => Input.Click("Main/People"));
+				BinderTests.Bookmark(desktop, "Ann");
+				desktop.Ui(a =>
+				{
+					Input.Click("Main/People");
+					Input.Click("All Navigation/All Searches/Adults", MouseButtons.Right);
+					MenuItem("Add To Favorites").PerformClick();
+					Input.Click("All Navigation/All Searches/Adults");
+				});
+				// A field search is the current search; a group offers no bookmark or search items.
+				DataTests.Focus(desktop, "PersonName");
+				DataTests.ClickMenu(desktop, "navParentBarItem", "Field Search");
+				Assert.Empty(desktop.Ui(a =>
+				{
+					Input.Click("Main", MouseButtons.Right);
+					return Array.ConvertAll(Array.FindAll(MenuItems(), i => i.Enabled && (i.Text.EndsWith("Bookmark") || i.Text.EndsWith("Search"))
+						&& !i.Text.StartsWith("Open")), i => i.Text);
+				}));
+
+				// Close Search on the open Adults closes Adults, not the current search.
+				desktop.Ui(a =>
+				{
+					Input.Click("All Navigation/All Searches/Adults", MouseButtons.Right);
+					MenuItem("Close Search").PerformClick();
+					PrivaLia.AppUIWinForm.BinderPanel people = (PrivaLia.AppUIWinForm.BinderPanel)Find.Form<MainForm>().ActiveMdiChild;
+					people.TabControl.SelectedIndex = 1;
+					people.TabControl.SelectedIndex = 0;
+				});
+				Assert.Equal("Person.Name open, Adults closed", desktop.Ui(a => string.Join(", ", Array.ConvertAll(new[] { "Person.Name", "Adults" },
+					n => n + (PrivaLiaAppClient.AppClientDataController.DBNavItemCollection[n].IsActive ? " open" : " closed")))));
+				string[] paths = desktop.Ui(a => Catalog.Paths());
+				Assert.Contains("All Navigation/All Searches/Adults", paths);
+				Assert.Contains("All Navigation/All Bookmarks/Ann", paths);
+				Assert.Single(paths, "Shorcuts/Adults");
+
+				// Delete Search deletes it on the server and in the catalog.
+				desktop.Ui(a =>
+				{
+					Input.Click("All Navigation/All Searches/Adults", MouseButtons.Right);
+					MenuItem("Delete Search").PerformClick();
+				});
+				Assert.DoesNotContain("Name=\"Adults\"", File.ReadAllText(Path.Combine(session.Server.StoreFolder, "Searches.xml")));
+				Assert.DoesNotContain("Adults", string.Join(";", desktop.Ui(a => Catalog.Paths())));
 			}
 		}
 

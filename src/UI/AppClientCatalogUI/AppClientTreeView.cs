@@ -253,11 +253,18 @@ namespace PrivaLia.AppClient.UI.AppClientCatalogUI {
                 relatedNavigationNode.Nodes.Clear();
                 allSearchesNode.Nodes.Clear();
                 allBookmarksNode.Nodes.Clear();
+                // The favourite searches and bookmarks are added again below.
+                foreach(TreeNodeAdv node in favoritesCatalogNode.Nodes) {
+                    if(node is AppSearchNode || node is AppSnapshotNode) {
+                        node.Remove();
+                    }
+                }
             }
             LoadSearchItems();
             LoadSnapshotItems();
             AttachAllNavigation();
             allNavigationNode.SortChildren(UISettings.NavCatalogGroupSetting.SortStyle);
+            favoritesCatalogNode.SortChildren(UISettings.FavoritesCatalogGroupSetting.SortStyle);
             allSearchesNode.SortChildren(UISettings.NavCatalogGroupSetting.SortStyle);
             allBookmarksNode.SortChildren(UISettings.NavCatalogGroupSetting.SortStyle);
             relatedNavigationNode.SortChildren(UISettings.RelatedNavCatalogGroupSetting.SortStyle);

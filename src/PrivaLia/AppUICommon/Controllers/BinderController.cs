@@ -368,9 +368,9 @@ namespace PrivaLia.AppUICommon.Controllers
 			loadSnapshotAction = new ControllerAction(this, ActionNameCategory.LoadSnapshot, "Open Bookmark",
 				LoadSnapshot, () => CurrentSnapshot != null);
 			closeSnapshotAction = new ControllerAction(this, ActionNameCategory.CloseSnapshot, "Close Bookmark",
-				CloseSnapshot, IsCurrentSnapshotLoaded);
+				CloseSnapshot, () => CurrentApplicationItem is CVSnapshot && IsCurrentSnapshotLoaded());
 			deleteSnapshotAction = new ControllerAction(this, ActionNameCategory.DeleteSnapshot, "Delete Bookmark",
-				DeleteSnapshot, () => CurrentSnapshot != null);
+				DeleteSnapshot, () => CurrentApplicationItem is CVSnapshot);
 			deleteReportAction = new ControllerAction(this, ActionNameCategory.DeleteReport, "Delete Report",
 				DeleteCurrentDesktopReport, () => CurrentBinder is DesktopReportBinder);
 			shareReportAction = new ControllerAction(this, ActionNameCategory.ShareReport, "Share Report",

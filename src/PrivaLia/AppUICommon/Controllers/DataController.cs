@@ -233,13 +233,13 @@ namespace PrivaLia.AppUICommon.Controllers
 		/// <summary>Opens the current list in the navigation.</summary>
 		public BaseAction OpenListAction { get { return openListAction; } }
 
-		/// <summary>Closes the current search.</summary>
+		/// <summary>Closes the search the user picked.</summary>
 		public BaseAction CloseSearchAction { get { return closeSearchAction; } }
 
 		/// <summary>Closes the current list.</summary>
 		public BaseAction CloseListAction { get { return closeListAction; } }
 
-		/// <summary>Deletes the current (saved) search.</summary>
+		/// <summary>Deletes the (saved) search the user picked.</summary>
 		public BaseAction DeleteSearchAction { get { return deleteSearchAction; } }
 
 		/// <summary>Closes every search.</summary>
@@ -287,17 +287,17 @@ namespace PrivaLia.AppUICommon.Controllers
 		{
 			base.InitializeActions();
 			openSearchAction = new ControllerAction(this, ActionNameCategory.OpenSearch, "Open Search",
-				OpenSearch, () => CurrentApplicationItem is CVSearch || CurrentSearch != null);
+				OpenSearch, () => CurrentApplicationItem is CVSearch);
 			openSearchDefaultsAction = new ControllerAction(this, ActionNameCategory.OpenSearchDefaults, "Open Search With Defaults",
-				OpenSearchDefaults, () => CurrentApplicationItem is CVSearch || CurrentSearch != null);
+				OpenSearchDefaults, () => CurrentApplicationItem is CVSearch);
 			openListAction = new ControllerAction(this, ActionNameCategory.OpenList, "Open List",
 				OpenList, () => CurrentApplicationItem is CVList || CurrentList != null);
 			closeSearchAction = new ControllerAction(this, ActionNameCategory.CloseSearch, "Close Search",
-				UnloadSearch, () => CurrentSearch != null);
+				UnloadSearch, () => CurrentApplicationItem is CVSearch && ((CVSearch)CurrentApplicationItem).DBSearch.IsActive);
 			closeListAction = new ControllerAction(this, ActionNameCategory.CloseList, "Close List",
 				UnloadList, () => CurrentList != null);
 			deleteSearchAction = new ControllerAction(this, ActionNameCategory.DeleteSearch, "Delete Search",
-				DeleteSearch, () => CurrentSearch != null);
+				DeleteSearch, () => CurrentApplicationItem is CVSearch);
 			closeAllSearchesAction = new ControllerAction(this, ActionNameCategory.CloseAllSearches, "Close All Searches",
 				UnloadAllSearches);
 			commitDataAction = new ControllerAction(this, ActionNameCategory.CommitData, "Commit",
@@ -768,12 +768,16 @@ namespace PrivaLia.AppUICommon.Controllers
 		}
 
 		/// <summary>
-		/// Closes the current search.
+		/// Closes the search the user picked (in the catalog or the navigation panel).
 		/// </summary>
 		public virtual void UnloadSearch()
 		{
-			CloseNavItem(CurrentSearch);
-			CurrentSearch = null;
+			CVSearch search = (CVSearch)CurrentApplicationItem;
+			CloseNavItem(search);
+			if (CurrentSearch != null && CurrentSearch.DBSearch == search.DBSearch)
+			{
+				CurrentSearch = null;
+			}
 		}
 
 		/// <summary>
@@ -879,10 +883,10 @@ namespace PrivaLia.AppUICommon.Controllers
 
 		private void DeleteSearch()
 		{
-			DBNavItem search = CurrentSearch.DBSearch;
-			CVEngine.Instance.DeleteSearch(search.Name);
+			string name = ((CVSearch)CurrentApplicationItem).Name;
+			CVEngine.Instance.DeleteSearch(name);
+			DBNavItemCollection.Remove(DBNavItemCollection[name]);
 			UnloadSearch();
-			DBNavItemCollection.Remove(search);
 		}
 
 		private void RejectChanges()

@@ -16,6 +16,7 @@ using PrivaLia.AppSpec.Settings;
 using PrivaLia.Config;
 using PrivaLia.DB.Core;
 using PrivaLia.DB.Schema.DB;
+using PrivaLia.Security;
 using PrivaLia.Utility;
 
 namespace PrivaLia.AppServer
@@ -277,11 +278,12 @@ namespace PrivaLia.AppServer
 		}
 
 		/// <summary>
-		/// Stores the search in Searches.xml, replacing the one of that name; the caller becomes its owner.
+		/// Stores the search in Searches.xml, replacing the one of that name; the caller becomes its owner. The owner,
+		/// and every user when it is public, may read it. Returns its record id.
 		/// </summary>
-		public void SaveSearch(DBSearch search)
+		public long SaveSearch(DBSearch search)
 		{
-			Call("SaveSearch " + search.Name, true, user =>
+			return Call("SaveSearch " + search.Name, true, user =>
 			{
 				DBNavItem stored = store.Searches[search.Name];
 				long id = 0;
@@ -295,7 +297,15 @@ namespace PrivaLia.AppServer
 				store.Searches.Remove(stored);
 				store.Searches.Add(search);
 				store.SaveSearches();
-				return true;
+				foreach (EffectiveUser other in store.Users)
+				{
+					if ((other == user || search.IsPublic) && !other.EffectiveObjectRights.GetRights(search.AppSpecId).CanRead)
+					{
+						other.EffectiveObjectRights[search.AppSpecId] = new AccessRights(true, other == user);
+						store.SaveUser(other);
+					}
+				}
+				return search.AppSpecId;
 			});
 		}
 

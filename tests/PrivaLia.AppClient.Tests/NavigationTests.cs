@@ -66,6 +66,10 @@ namespace PrivaLia.AppClient.Tests
 				});
 				desktop.WaitFor(a => Drive.Control<ListBox>(Find.Form<MainForm>().NavPanel).Items.Cast<object>().Any(i => i.ToString().StartsWith("Ben")));
 				Assert.Contains("Name=\"Ben\"", File.ReadAllText(Path.Combine(session.Server.StoreFolder, "Searches.xml")));
+				// The catalog lists the (private) search; its owner may read it also after a restart.
+				Assert.Contains("All Navigation/All Searches/Ben", desktop.Ui(a => Catalog.Paths()));
+				long id = desktop.Ui(a => PrivaLiaAppClient.AppClientDataController.DBNavItemCollection["Ben"].AppSpecId);
+				Assert.Matches("key=\"" + id + "\">\\s*<value canRead=\"true\"", File.ReadAllText(Path.Combine(session.Server.StoreFolder, "Users", "demo.xml")));
 
 				// The bookmark drives the context back to Ann; the data context panel shows it.
 				desktop.Ui(a =>

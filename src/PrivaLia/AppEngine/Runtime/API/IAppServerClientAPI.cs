@@ -171,9 +171,10 @@ namespace PrivaLia.AppEngine.Runtime.API
 
 		/// <summary>
 		/// Session: stores the search under its name, replacing the search of that name; the caller becomes its
-		/// Owner. GetDBSearches hands a private search (IsPublic false) to its owner only.
+		/// Owner. GetDBSearches hands a private search (IsPublic false) to its owner only. Returns its record id
+		/// (AppSpecId), which the owner, and every user when it is public, may read.
 		/// </summary>
-		void SaveSearch(DBSearch search);
+		long SaveSearch(DBSearch search);
 
 		/// <summary>
 		/// Session: deletes the search of that name.

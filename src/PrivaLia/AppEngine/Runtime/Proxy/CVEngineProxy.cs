@@ -343,7 +343,8 @@ namespace PrivaLia.AppEngine.Runtime.Proxy
 
 		internal override void SaveSearch(DBSearch search)
 		{
-			Call(api => { api.SaveSearch(search); return true; }, true);
+			search.AppSpecId = Call(api => api.SaveSearch(search), true);
+			CurrentUser.EffectiveObjectRights[search.AppSpecId] = new PrivaLia.Security.AccessRights(true, true);
 		}
 
 		internal override void DeleteSearch(string searchName)

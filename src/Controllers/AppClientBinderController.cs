@@ -238,10 +238,10 @@ namespace PrivaLia.AppClient.Controllers
                 return string.Empty;
             }
 
-            // If the chosen name is already used by a loaded snapshot, the name is changed with
-            // StringUtil.IncrementStr4 until it is unique. This keeps snapshotList keys distinct,
-            // because ListDictionary.Add throws on a duplicate key.
-            while (snapshotList.Contains(newSnapshotName))
+            // If the chosen name is already used by a loaded or a stored snapshot, the name is changed
+            // with StringUtil.IncrementStr4 until it is unique. This keeps snapshotList keys distinct,
+            // because ListDictionary.Add throws on a duplicate key, and keeps stored bookmarks.
+            while (snapshotList.Contains(newSnapshotName) || PrivaLiaAppClient.UserBookmarks.Bookmarks.ContainsKey(newSnapshotName))
             {
                 newSnapshotName = StringUtil.IncrementStr4(newSnapshotName);
             }
@@ -811,9 +811,10 @@ namespace PrivaLia.AppClient.Controllers
                             CurrentBinder.Name));
                         return;
                     }
-                    // A new-window open or a ConfigBinderURL open adds a window and never replaces
-                    // the existing ones, so those two statuses skip the close-all step.
+                    // A new-window open (normal, on top or modal) or a ConfigBinderURL open adds a window
+                    // and never replaces the existing ones, so those statuses skip the close-all step.
                     if (PrivaLiaAppClient.UISettings.BinderManagementMode == WindowManagementMode.SingleWindow
+                        && status != BinderManagementStatus.Normal && status != BinderManagementStatus.NewWindow
                         && status != BinderManagementStatus.OpenBinderNewWindow
                         && status != BinderManagementStatus.ConfigBinderURL
                         && !IsCurrentBinderLoaded())

@@ -127,6 +127,10 @@ namespace PrivaLia.AppClient.Tests
 				desktop.Ui(a => Drive.OpenFromCatalog("Main/Codes"));
 				Assert.Null(desktop.Ui(a => Find.Form<AppClientBinderForm>()?.Text));
 				Assert.Equal(new[] { "Codes" }, desktop.Ui(a => WindowMenu(null)).Intersect(new[] { "People", "Codes" }));
+				// A binder opened in a new window leaves the main window's binder open.
+				desktop.Ui(a => OpenInNewWindow("Main/People", Keys.None));
+				desktop.WaitFor(WindowShowsAnn);
+				Assert.Equal("Codes: Common / ACT", desktop.Ui(a => Shown(Find.Form<MainForm>(), "GNCommonCode")));
 			}
 		}
 
@@ -266,6 +270,10 @@ namespace PrivaLia.AppClient.Tests
 				// The new bookmark is the current one: Close Bookmark closes it.
 				desktop.Ui(a => PrivaLiaAppClient.AppClientBinderController.CloseSnapshotAction.Invoke());
 				Assert.EndsWith(";Binder Name: Ann / Ann Muster", desktop.Ui(a => Shown(Find.Form<MainForm>(), "PersonName")));
+				// The name of the stored, closed Ann1 is not given again.
+				Bookmark(desktop, "Ann1");
+				Assert.EndsWith(";Binder Name: Ann,Ann2 / Ann Muster", desktop.Ui(a => Shown(Find.Form<MainForm>(), "PersonName")));
+				desktop.Ui(a => PrivaLiaAppClient.AppClientBinderController.CloseSnapshotAction.Invoke());
 				desktop.Ui(a => OnNode("All Navigation/All Bookmarks/Ann1", PrivaLiaAppClient.UserPrefsController.AddToFavoritesAction));
 				desktop.Ui(a => Drive.OpenFromCatalog("Shorcuts/Ann1"));
 				Assert.EndsWith(";Binder Name: Ann,Ann1 / Ann Muster", desktop.Ui(a => Shown(Find.Form<MainForm>(), "PersonName")));

@@ -125,13 +125,14 @@ namespace PrivaLia.AppClient.Tests
 					typeof(TreeViewAdv).GetMethod("EndEdit", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(tree, new object[] { true });
 				});
 				Assert.Contains("ObjectName=\"Ages\"", StoredReports(session));
+				Assert.Equal("Ages", desktop.Ui(a => Find.Form<MainForm>().ActiveMdiChild.Text));
 
 				desktop.Ui(a => PrivaLiaAppClient.AppClientBinderController.ShareReportAction.Invoke());
 				Assert.Contains("IsShared=\"true\"", StoredReports(session));
 
 				desktop.Ui(a => { Find.Form<MainForm>().BeginInvoke(new Action(PrivaLiaAppClient.AppClientBinderController.DeleteReportAction.Invoke)); });
 				desktop.WaitFor(a => System.Windows.Forms.Application.OpenForms.Cast<Form>().Any(f => f.GetType().Name == "MessageBoxForm"));
-				desktop.Ui(a => System.Windows.Forms.Application.OpenForms.Cast<Form>().First(f => f.GetType().Name == "MessageBoxForm").DialogResult = DialogResult.Yes);
+				Assert.Contains("(Ages)", desktop.Ui(a => Drive.CloseMessageBox(DialogResult.Yes)));
 				desktop.WaitFor(a => !Catalog.Paths().Contains("Reports/My Reports/Ages"));
 				Assert.DoesNotContain("Ages", StoredReports(session));
 			}

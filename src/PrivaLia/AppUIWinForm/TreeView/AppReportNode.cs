@@ -98,6 +98,14 @@ namespace PrivaLia.AppUIWinForm.TreeView
 			try
 			{
 				CVEngine.Instance.GetAppObjectProvider().Save(reportSpec, new AppSpecChangeInfo(CVEngine.Instance.CurrentUser.Name, "Renaming from Desktop"));
+				// The report's binder takes its name from the spec; its open window shows the new name too.
+				foreach (System.Windows.Forms.Form form in System.Windows.Forms.Application.OpenForms)
+				{
+					if (form is BinderPanel && ((BinderPanel)form).Binder.RecordId == reportSpec.AppSpecification.RecordId)
+					{
+						form.Text = reportSpec.AppSpecification.ObjectName;
+					}
+				}
 				return true;
 			}
 			catch (Exception ex)

@@ -27,6 +27,15 @@ namespace PrivaLia.AppUICommon.Application.Binders
 		}
 
 		/// <summary>
+		/// The report's name, also after a rename.
+		/// </summary>
+		public override string Name
+		{
+			get { return reportSpec == null ? base.Name : reportSpec.AppSpecification.ObjectName; }
+			set { base.Name = value; }
+		}
+
+		/// <summary>
 		/// The report's specification.
 		/// </summary>
 		public ReportSpec ReportSpec

@@ -37,6 +37,7 @@ namespace PrivaLia.AppClient.Tests
 				DataTests.ClickMenu(desktop, "viewParentBarItem", "Navigation");
 				desktop.Ui(a => Drive.Control<DataGridView>(Find.Form<MainForm>().NavPanel).Rows[0].Cells["Value"].Value = "Ben Meier");
 				DataTests.Xdotool(desktop, "keydown ctrl");
+				desktop.WaitFor(a => Control.ModifierKeys == Keys.Control);
 				desktop.Ui(a => SearchButton("Search").PerformClick());
 				Process.Start("xdotool", "keyup ctrl").WaitForExit();
 				Assert.Equal("Ben Meier", desktop.Ui(a => Person("Name")));
@@ -51,6 +52,7 @@ namespace PrivaLia.AppClient.Tests
 					fields.SelectedIndex = fields.Items.Cast<PrivaLia.AppSpec.NameAndDescription>().ToList().FindIndex(i => i.Name == "Notes");
 					f.AcceptButton.PerformClick();
 				});
+				desktop.WaitFor(a => !System.Windows.Forms.Application.OpenForms.Cast<Form>().Any(f => f.Text == "Select Field"));
 				Assert.Equal(new[] { "Name = Ben Meier", "Age = 17", "Notes = " }, desktop.Ui(a => PrivaLiaAppClient.AppClientDataController.CurrentSearch.DBSearch.Criteria
 					.Select(c => c.FieldName + " " + c.Operation + " " + c.Value).ToArray()));
 
@@ -64,6 +66,10 @@ namespace PrivaLia.AppClient.Tests
 				});
 				desktop.WaitFor(a => Drive.Control<ListBox>(Find.Form<MainForm>().NavPanel).Items.Cast<object>().Any(i => i.ToString().StartsWith("Ben")));
 				Assert.Contains("Name=\"Ben\"", File.ReadAllText(Path.Combine(session.Server.StoreFolder, "Searches.xml")));
+				// The catalog lists the (private) search; its owner may read it also after a restart.
+				Assert.Contains("All Navigation/All Searches/Ben", desktop.Ui(a => Catalog.Paths()));
+				long id = desktop.Ui(a => PrivaLiaAppClient.AppClientDataController.DBNavItemCollection["Ben"].AppSpecId);
+				Assert.Matches("key=\"" + id + "\">\\s*<value canRead=\"true\"", File.ReadAllText(Path.Combine(session.Server.StoreFolder, "Users", "demo.xml")));
 
 				// The bookmark drives the context back to Ann; the data context panel shows it.
 				desktop.Ui(a =>

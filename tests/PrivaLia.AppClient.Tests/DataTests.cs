@@ -210,6 +210,41 @@ namespace PrivaLia.AppClient.Tests
 		}
 
 		[Fact]
+		public void ASheetShownAgainShowsTheCurrentRecordAndNeitherASearchNorLeavingItsFieldsChangesOne()
+		{
+			using (var session = Session.Start())
+			{
+				Desktop desktop = session.Desktop;
+				OpenPeople(session);
+				ClickMenu(desktop, "viewParentBarItem", "Navigation");
+				desktop.Ui(a =>
+				{
+					ListBox searches = Drive.Control<ListBox>(Find.Form<MainForm>().NavPanel);
+					searches.SelectedIndex = searches.FindString("Adults");
+					Input.Raise(searches, "DoubleClick", System.EventArgs.Empty);
+				});
+				// Carla (52) is found on the Person sheet, then Ann again (18 and over) on the Common Codes sheet.
+				foreach (string age in new[] { "50", "18" })
+				{
+					desktop.Ui(a =>
+					{
+						Drive.Control<DataGridView>(Find.Form<MainForm>().NavPanel).Rows[0].Cells["Value"].Value = a;
+						Drive.Control<Button>(Find.Form<MainForm>().NavPanel, b => b.Text == "Search").PerformClick();
+						((PrivaLia.AppUIWinForm.BinderPanel)Find.Form<MainForm>().MdiChildren[0]).TabControl.SelectedIndex = 1;
+					}, age);
+				}
+				desktop.Ui(a => ((PrivaLia.AppUIWinForm.BinderPanel)Find.Form<MainForm>().MdiChildren[0]).TabControl.SelectedIndex = 0);
+				Assert.Equal("Ann Muster", Field(desktop, "PersonName"));
+				foreach (string box in new[] { "PersonName", "PersonAge", "PersonNotes", "PersonName" })
+				{
+					Focus(desktop, box);
+				}
+				desktop.Ui(a => PrivaLiaAppClient.AppClientMainFormController.TogglePendingDataAction.Invoke());
+				Assert.Equal("", Pending(desktop));
+			}
+		}
+
+		[Fact]
 		public void AutoCommitRunsByTimerAndOnLeavingTheBinder()
 		{
 			using (var session = Session.Start())

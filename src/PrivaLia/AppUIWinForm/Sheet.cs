@@ -302,17 +302,20 @@ namespace PrivaLia.AppUIWinForm
 		}
 
 		/// <summary>
-		/// Binds the controls to the sheet's context (their help going to the binder controller's help
-		/// handler unless InitializeControls gave one) and shows its current records on the first
-		/// call; loadInitialContext also loads the records of tables that have none yet.
+		/// Shows the sheet's current records; on the first call it first binds the controls to the sheet's
+		/// context (their help going to the binder controller's help handler unless InitializeControls gave
+		/// one) and follows its context changes; loadInitialContext also loads the records of tables that
+		/// have none yet.
 		/// </summary>
 		public virtual void Initialize(bool loadInitialContext)
 		{
 			if (initialized)
 			{
+				RefreshBoundControls(this, null);
 				return;
 			}
 			initialized = true;
+			RegisterContextChangeHandler();
 			if (updateHelpEventHandler == null && BinderController != null)
 			{
 				InitializeControls(BinderController.UpdateHelpEventHandler, uiActivityCompletedHandler);

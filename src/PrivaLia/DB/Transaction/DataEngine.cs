@@ -147,8 +147,7 @@ namespace PrivaLia.DB.Transaction
 				progress(this, new ProgressChangedEventArgs(0, tableName));
 			}
 			DataSet rows = PrivaLia.AppEngine.Runtime.CVEngine.Instance.FillData(tableName, whereClause);
-			rows.AcceptChanges();
-			formsDS.Merge(rows, true, MissingSchemaAction.Ignore);
+			MergeServerRows(rows);
 			EventHandler complete = FillDataCompleteEvent;
 			if (complete != null)
 			{
@@ -175,14 +174,29 @@ namespace PrivaLia.DB.Transaction
 				progress(this, new ProgressChangedEventArgs(0, search.Name));
 			}
 			DataSet rows = PrivaLia.AppEngine.Runtime.CVEngine.Instance.FillSearchData(search, blanksAllowedInSql);
-			rows.AcceptChanges();
-			formsDS.Merge(rows, true, MissingSchemaAction.Ignore);
+			MergeServerRows(rows);
 			EventHandler complete = FillSearchDataCompleteEvent;
 			if (complete != null)
 			{
 				complete(this, EventArgs.Empty);
 			}
 			return rows;
+		}
+
+		/// <summary>Takes the server's rows into FormsDS: the rows already there take the server's values, those
+		/// with pending changes keep them over the server's.</summary>
+		private void MergeServerRows(DataSet rows)
+		{
+			rows.AcceptChanges();
+			List<DataRow> unchanged = new List<DataRow>();
+			foreach (DataTable table in formsDS.Tables)
+			{
+				unchanged.AddRange(table.Select(null, null, DataViewRowState.Unchanged));
+			}
+			// The merge leaves every row already there Modified (under Mono even when equal), with its own
+			// values as current ones: those that had no changes go back to the server's.
+			formsDS.Merge(rows, true, MissingSchemaAction.Ignore);
+			unchanged.ForEach(row => row.RejectChanges());
 		}
 
 		/// <summary>Sends the pending changes to the server and takes in its answer: stored rows get the server's

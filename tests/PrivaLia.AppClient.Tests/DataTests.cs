@@ -108,6 +108,22 @@ namespace PrivaLia.AppClient.Tests
 			}, new[] { control, item });
 		}
 
+		/// <summary>Right-clicks the control through the X server and clicks the item of the menu that opens (later: it may open a
+		/// modal dialog); the control's own menu must be the one shown.</summary>
+		internal static void RightClickMenu(Desktop desktop, string control, string item)
+		{
+			string window = desktop.Ui(a =>
+			{
+				Control owner = Drive.AnyControl<Control>(c => c.Name == (string)a);
+				return owner.Handle + " " + owner.Width / 2 + " " + owner.Height / 2;
+			}, control);
+			Xdotool(desktop, "mousemove --window " + window + " click 3");
+			desktop.WaitFor(a => Drive.AnyControl<Control>(c => c.Name == (string)a).ContextMenuStrip.Visible, control, 5000);
+			Assert.False(desktop.Ui(a => Find.Field<ContextMenuStrip>(PrivaLiaAppClient.GetActiveSheet().SheetMenu, "menuStrip")?.Visible ?? false), "the sheet menu opened too");
+			desktop.Ui(a => Drive.AnyControl<Control>(c => c.Name == (string)a).ContextMenuStrip.Close(), control);
+			MenuLater(desktop, control, item);
+		}
+
 		/// <summary>Waits for the open form whose text starts so, and returns its type name.</summary>
 		internal static string WaitForForm(Desktop desktop, string text)
 		{
@@ -325,7 +341,7 @@ namespace PrivaLia.AppClient.Tests
 			using (var session = Session.Start())
 			{
 				OpenPeople(session);
-				MenuLater(session.Desktop, "PersonAge", "Calculator");
+				RightClickMenu(session.Desktop, "PersonAge", "Calculator");
 				session.Desktop.WaitFor(a => Find.Field<Control>(PrivaLiaAppClient.AppClientDataController, "appCalculator").Visible);
 				session.Desktop.Ui(a =>
 				{
@@ -339,7 +355,7 @@ namespace PrivaLia.AppClient.Tests
 				Assert.Equal(42, session.Desktop.Ui(a => PrivaLiaAppClient.AppClientDataController.FormsDS.Tables["Person"].Rows[0]["Age"]));
 
 				Type(session.Desktop, "PersonNotes", "Likes Italain food");
-				MenuLater(session.Desktop, "PersonNotes", "Spell Check");
+				RightClickMenu(session.Desktop, "PersonNotes", "Spell Check");
 				WaitForForm(session.Desktop, "Spell Check");
 				session.Desktop.Ui(a =>
 				{
@@ -360,7 +376,7 @@ namespace PrivaLia.AppClient.Tests
 			{
 				OpenPeople(session);
 				session.Desktop.Ui(a => ((PrivaLia.AppUIWinForm.BinderPanel)Find.Form<MainForm>().MdiChildren[0]).TabControl.SelectedIndex = 1);
-				MenuLater(session.Desktop, "GNCommonGrid", "Sort...");
+				RightClickMenu(session.Desktop, "GNCommonGrid", "Sort...");
 				WaitForForm(session.Desktop, "Sort GNCommon");
 				session.Desktop.Ui(a =>
 				{

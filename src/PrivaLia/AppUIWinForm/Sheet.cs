@@ -649,6 +649,8 @@ namespace PrivaLia.AppUIWinForm
 			}
 			if (menu.Items.Count > 0)
 			{
+				// Mono's TextBox shows its own menu instead of the strip while it has one.
+				control.ContextMenu = null;
 				control.ContextMenuStrip = menu;
 			}
 		}

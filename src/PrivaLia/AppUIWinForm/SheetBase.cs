@@ -9,8 +9,8 @@ using Syncfusion.Windows.Forms.Tools.XPMenus;
 namespace PrivaLia.AppUIWinForm
 {
 	/// <summary>
-	/// A sheet: one page of a binder, shown on a sheet tab. Right-clicking anywhere on it shows the
-	/// sheet menu.
+	/// A sheet: one page of a binder, shown on a sheet tab. Right-clicking anywhere on it, except on a text
+	/// box or a control with a menu of its own, shows the sheet menu.
 	/// </summary>
 	public class SheetBase : UserControl
 	{
@@ -188,7 +188,7 @@ namespace PrivaLia.AppUIWinForm
 
 		private void OnChildMouseUp(object sender, MouseEventArgs e)
 		{
-			if (e.Button == MouseButtons.Right && !(sender is TextBoxBase))
+			if (e.Button == MouseButtons.Right && !(sender is TextBoxBase) && ((Control)sender).ContextMenuStrip == null)
 			{
 				ShowSheetMenu((Control)sender, e.Location);
 			}

@@ -1,4 +1,5 @@
 // Stand-in for the customer application assembly PrivaLia.Application.dll: the common codes sheet.
+using System.Drawing;
 using System.Windows.Forms;
 using PrivaLia.AppUIWinForm;
 
@@ -12,6 +13,7 @@ namespace PrivaLia.AppClient
 		public Sheet_Common()
 		{
 			Name = "Common";
+			Size = new Size(444, 208);
 			Controls.Add(new Label { Text = "Code", Left = 12, Top = 16, Width = 80 });
 			Controls.Add(new BoundTextBox("GNCommon", "Code") { Left = 100, Top = 12 });
 			Controls.Add(new Label { Text = "Description", Left = 12, Top = 46, Width = 80 });

@@ -1,4 +1,5 @@
 // Stand-in for the customer application assembly PrivaLia.Application.dll: the person sheet.
+using System.Drawing;
 using System.Windows.Forms;
 using PrivaLia.AppUIWinForm;
 
@@ -12,6 +13,7 @@ namespace PrivaLia.AppClient
 		public Sheet_Person()
 		{
 			Name = "Person";
+			Size = new Size(352, 104);
 			AddField("Name", "Person", "Name", 0);
 			AddField("Age", "Person", "Age", 1);
 			AddField("Notes", "Person", "Notes", 2);

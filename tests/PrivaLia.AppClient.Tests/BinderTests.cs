@@ -58,6 +58,14 @@ namespace PrivaLia.AppClient.Tests
 			return items.Select(i => i.Text).ToArray();
 		}
 
+		/// <summary>The names of the binder window's sheets that do not show all their controls (a grid all its columns).</summary>
+		private static string[] NotWhole(BinderPanel panel)
+		{
+			return panel.TabControl.TabPages.Cast<SheetTabPage>().Select(p => p.Sheet).Where(s =>
+				s.Controls.Cast<Control>().Any(c => c.Right > s.ClientSize.Width || c.Bottom > s.ClientSize.Height ||
+					(c is DataGridView && ((DataGridView)c).DisplayedColumnCount(false) < ((DataGridView)c).ColumnCount))).Select(s => s.Name).ToArray();
+		}
+
 		/// <summary>Right-clicks the active sheet and returns the sheet menu shown.</summary>
 		internal static ContextMenuStrip SheetMenu()
 		{
@@ -75,6 +83,10 @@ namespace PrivaLia.AppClient.Tests
 				desktop.Ui(a => Drive.OpenFromCatalog("Main/People"));
 				Assert.StartsWith("People: Person,Common,", desktop.Ui(a => Shown(Find.Form<MainForm>(), "PersonName")));
 				Assert.EndsWith(" / Ann Muster", desktop.Ui(a => Shown(Find.Form<MainForm>(), "PersonName")));
+
+				// Every sheet, the report's too, is as large as its controls need.
+				desktop.Ui(a => Find.Form<MainForm>().MdiChildren.OfType<BinderPanel>().First().TabControl.SelectedIndex = 2);
+				Assert.Empty(desktop.Ui(a => NotWhole(Find.Form<MainForm>().MdiChildren.OfType<BinderPanel>().First())));
 
 				// The user clicks the Common Codes tab: its rows load, the title follows.
 				desktop.Ui(a => Find.Form<MainForm>().MdiChildren.OfType<BinderPanel>().First().TabControl.SelectedIndex = 1);

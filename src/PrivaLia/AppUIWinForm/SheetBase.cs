@@ -21,11 +21,12 @@ namespace PrivaLia.AppUIWinForm
 		private bool showSheetTabOnlyWhenActive;
 
 		/// <summary>
-		/// Creates an empty sheet.
+		/// Creates an empty sheet, of a size that shows controls filling it (a designed sheet sets its own).
 		/// </summary>
 		public SheetBase()
 		{
 			AutoScroll = true;
+			Size = new Size(560, 380);
 		}
 
 		/// <summary>

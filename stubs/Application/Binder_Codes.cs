@@ -14,7 +14,7 @@ namespace PrivaLia.AppUICommon.Binders
 		{
 			ObjectName = "Codes";
 			Description = "The common codes";
-			SheetList.Add(new CVSheet { RecordId = 8, Name = "Common Codes", ObjectName = "Common", ClassName = "PrivaLia.AppClient.Sheet_Common" });
+			SheetList.Add(new CVSheet { RecordId = 4, Name = "Common Codes", ObjectName = "Common", ClassName = "PrivaLia.AppClient.Sheet_Common" });
 		}
 	}
 }

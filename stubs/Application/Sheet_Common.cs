@@ -13,6 +13,7 @@ namespace PrivaLia.AppClient
 		public Sheet_Common()
 		{
 			Name = "Common";
+			RecordId = 4;
 			Size = new Size(444, 208);
 			Controls.Add(new Label { Text = "Code", Left = 12, Top = 16, Width = 80 });
 			Controls.Add(new BoundTextBox("GNCommon", "Code") { Left = 100, Top = 12 });

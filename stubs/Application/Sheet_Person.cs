@@ -6,14 +6,16 @@ using PrivaLia.AppUIWinForm;
 namespace PrivaLia.AppClient
 {
 	/// <summary>
-	/// Shows and edits one Person row.
+	/// Shows and edits one Person row; recommends the Adults search.
 	/// </summary>
 	public class Sheet_Person : Sheet
 	{
 		public Sheet_Person()
 		{
 			Name = "Person";
+			RecordId = 3;
 			Size = new Size(352, 104);
+			RecommendedSearches.Add("Adults");
 			AddField("Name", "Person", "Name", 0);
 			AddField("Age", "Person", "Age", 1);
 			AddField("Notes", "Person", "Notes", 2);

@@ -275,7 +275,7 @@ namespace PrivaLia.AppClient.Tests
 				});
 				Assert.Equal(new[] { "Ann", "Ann1" }, navigation.Take(2));
 
-				// The People binder's Person sheet lists them as well; the catalog shows them, and its recommended search, first.
+				// The People binder's Person sheet lists them as well; the catalog shows them atop All Navigation.
 				desktop.Ui(a => WindowMenu("People"));
 				Assert.Equal(new[] { "Ann", "Ann1" }, desktop.Ui(a =>
 				{
@@ -284,7 +284,7 @@ namespace PrivaLia.AppClient.Tests
 					return strip.Items.OfType<ToolStripMenuItem>().First(i => i.Text == "Navigation").DropDownItems.Cast<ToolStripItem>().Select(i => i.Text).Take(2).OrderBy(t => t).ToArray();
 				}));
 				Assert.Subset(new System.Collections.Generic.HashSet<string>(desktop.Ui(a => Catalog.Paths())),
-					new System.Collections.Generic.HashSet<string> { "All Navigation/Adults", "All Navigation/Ann", "All Navigation/Ann1" });
+					new System.Collections.Generic.HashSet<string> { "All Navigation/Ann", "All Navigation/Ann1" });
 				desktop.Ui(a => WindowMenu("Binder Name"));
 
 				// The new bookmark is the current one: Close Bookmark closes it.

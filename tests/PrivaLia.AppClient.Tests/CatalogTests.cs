@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using PrivaLia.AppClient.Tests.Support;
 using Xunit;
@@ -49,7 +50,8 @@ namespace PrivaLia.AppClient.Tests
 					Input.Click("Main/People");
 				});
 				Assert.StartsWith("DEMO - PrivaLia People (Person)", desktop.Ui(a => Find.Form<MainForm>().Text));
-				Assert.Contains("All Navigation/Related Searches/Adults", desktop.Ui(a => Catalog.Paths()));
+				// The Person sheet recommends the Adults search: it shows atop All Navigation, above the Related group.
+				Assert.Equal(new[] { "All Navigation/Adults", "All Navigation/Related Searches" }, desktop.Ui(a => Catalog.Paths()).Where(p => p.StartsWith("All Navigation/")).Take(2));
 
 				// The related searches go when the last binder closes.
 				desktop.Ui(a => PrivaLiaAppClient.AppClientBinderController.CloseBinderAction.Invoke());

@@ -66,6 +66,16 @@ namespace PrivaLia.AppClient.Tests
 					(c is DataGridView && ((DataGridView)c).DisplayedColumnCount(false) < ((DataGridView)c).ColumnCount))).Select(s => s.Name).ToArray();
 		}
 
+		/// <summary>The number of dark pixels in the area of the image (every second pixel counted).</summary>
+		private static int Dark(System.Drawing.Bitmap image, System.Drawing.Rectangle area)
+		{
+			int dark = 0;
+			for (int x = area.Left; x < area.Right; x += 2)
+				for (int y = area.Top; y < area.Bottom; y += 2)
+					dark += image.GetPixel(x, y).GetBrightness() < 0.5 ? 1 : 0;
+			return dark;
+		}
+
 		/// <summary>Right-clicks the active sheet and returns the sheet menu shown.</summary>
 		internal static ContextMenuStrip SheetMenu()
 		{
@@ -214,11 +224,7 @@ namespace PrivaLia.AppClient.Tests
 					return System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.Text.StartsWith("Print Preview - ")).Select(f =>
 					{
 						var image = (System.Drawing.Bitmap)f.Controls.OfType<PictureBox>().First().Image;
-						int dark = 0;
-						for (int x = 0; x < image.Width; x += 2)
-							for (int y = 0; y < image.Height; y += 2)
-								dark += image.GetPixel(x, y).GetBrightness() < 0.5 ? 1 : 0;
-						return f.Text + " " + f.Controls.Count + " " + dark;
+						return f.Text + " " + f.Controls.Count + " " + Dark(image, new System.Drawing.Rectangle(System.Drawing.Point.Empty, image.Size));
 					}).ToArray();
 				});
 				Assert.Equal(5, pages.Length);
@@ -227,6 +233,20 @@ namespace PrivaLia.AppClient.Tests
 				Assert.True(dark(pages[0]) > dark(pages[2]), "the blank form leaves the data out");
 				Assert.Equal(dark(pages[0]), dark(pages[3]));
 				Assert.Equal(dark(pages[2]), dark(pages[4]));
+				// Print All prints the sheets not shown yet with their data: the codes grid with its rows, the report with its records.
+				int[] unshown = desktop.Ui(a =>
+				{
+					var images = System.Windows.Forms.Application.OpenForms.Cast<Form>().First(f => f.Text == "Print Preview - People")
+						.Controls.OfType<PictureBox>().Select(p => (System.Drawing.Bitmap)p.Image).ToArray();
+					// The pages are drawn at (100, 100), unscaled: the grids' insides (without their borders) hold the rows' text.
+					System.Drawing.Rectangle codes = Drive.AnyControl<AppGrid>().Bounds, report = Drive.AnyControl<DataGridView>(g => g.Parent is ReportSheet).Bounds;
+					codes.Offset(100, 100);
+					report.Offset(100, 100);
+					codes.Inflate(-3, -3);
+					report.Inflate(-3, -3);
+					return new[] { Dark(images[1], codes), Dark(images[2], report) };
+				});
+				Assert.DoesNotContain(0, unshown);
 				Assert.Equal("Ann Muster", desktop.Ui(a => Drive.AnyControl<TextBox>(t => t.Name == "PersonName").Text));
 
 				desktop.Ui(a => { Find.Form<MainForm>().BeginInvoke(new Action(() => PrivaLiaAppClient.AppClientBinderController.PrintSetupAction.Invoke())); });

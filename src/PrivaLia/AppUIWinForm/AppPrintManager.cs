@@ -160,6 +160,11 @@ namespace PrivaLia.AppUIWinForm
 
 		private static void DrawSheet(SheetBase sheet, Graphics graphics, Rectangle bounds, bool blank)
 		{
+			if (sheet is Sheet)
+			{
+				// A sheet not shown yet gets its data as showing it does.
+				((Sheet)sheet).Initialize(true);
+			}
 			int width = Math.Max(sheet.ColWidthOnHorizontalAlignment, 1);
 			int height = Math.Max(sheet.GetTaskBarBoxChildrenHeight(), 1);
 			float scale = Math.Min(1f, Math.Min((float)bounds.Width / width, (float)bounds.Height / height));
@@ -171,14 +176,31 @@ namespace PrivaLia.AppUIWinForm
 		}
 
 		/// <summary>
-		/// Draws the controls as a form: labels as text, other controls framed with their text (a
-		/// blank form leaves the bound fields empty).
+		/// Draws the controls as a form: labels as text, grids as they show, other controls framed with
+		/// their text (a blank form leaves the bound fields empty).
 		/// </summary>
 		private static void DrawControls(Control parent, Graphics graphics, bool blank)
 		{
 			foreach (Control control in parent.Controls)
 			{
 				Rectangle box = control.Bounds;
+				if ((control is AppGrid || control is DataGridView) && !(blank && control is IBindable))
+				{
+					DataGridView grid = control as DataGridView;
+					if (grid != null && grid.ColumnCount == 0)
+					{
+						// Under Mono a grid given its data source before its parent, and never shown, binds when given it again.
+						object source = grid.DataSource;
+						grid.DataSource = null;
+						grid.DataSource = source;
+					}
+					using (Bitmap image = new Bitmap(Math.Max(box.Width, 1), Math.Max(box.Height, 1)))
+					{
+						control.DrawToBitmap(image, new Rectangle(Point.Empty, image.Size));
+						graphics.DrawImage(image, box);
+					}
+					continue;
+				}
 				if (!(control is Label))
 				{
 					graphics.DrawRectangle(Pens.Gray, box);

@@ -1,6 +1,7 @@
 // Stand-in for the customer application assembly PrivaLia.Application.dll: the person sheet.
 using System;
 using System.ComponentModel;
+using System.Drawing;
 using System.Windows.Forms;
 using PrivaLia.AppEngine.DocumentManagement;
 using PrivaLia.AppUIWinForm;
@@ -9,14 +10,17 @@ using PrivaLia.Utility;
 namespace PrivaLia.AppClient
 {
 	/// <summary>
-	/// Shows and edits one Person row; its documents field is viewed, added, cleared and copied through the sheet's
-	/// document management controller.
+	/// Shows and edits one Person row; recommends the Adults search. Its documents field is viewed, added, cleared and
+	/// copied through the sheet's document management controller.
 	/// </summary>
 	public class Sheet_Person : Sheet
 	{
 		public Sheet_Person()
 		{
 			Name = "Person";
+			RecordId = 3;
+			Size = new Size(432, 168);
+			RecommendedSearches.Add("Adults");
 			AddField("Name", "Person", "Name", 0);
 			AddField("Age", "Person", "Age", 1);
 			AddField("Notes", "Person", "Notes", 2);

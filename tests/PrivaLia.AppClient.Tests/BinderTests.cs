@@ -58,6 +58,24 @@ namespace PrivaLia.AppClient.Tests
 			return items.Select(i => i.Text).ToArray();
 		}
 
+		/// <summary>The names of the binder window's sheets that do not show all their controls (a grid all its columns).</summary>
+		private static string[] NotWhole(BinderPanel panel)
+		{
+			return panel.TabControl.TabPages.Cast<SheetTabPage>().Select(p => p.Sheet).Where(s =>
+				s.Controls.Cast<Control>().Any(c => c.Right > s.ClientSize.Width || c.Bottom > s.ClientSize.Height ||
+					(c is DataGridView && ((DataGridView)c).DisplayedColumnCount(false) < ((DataGridView)c).ColumnCount))).Select(s => s.Name).ToArray();
+		}
+
+		/// <summary>The number of dark pixels in the area of the image (every second pixel counted).</summary>
+		private static int Dark(System.Drawing.Bitmap image, System.Drawing.Rectangle area)
+		{
+			int dark = 0;
+			for (int x = area.Left; x < area.Right; x += 2)
+				for (int y = area.Top; y < area.Bottom; y += 2)
+					dark += image.GetPixel(x, y).GetBrightness() < 0.5 ? 1 : 0;
+			return dark;
+		}
+
 		/// <summary>Right-clicks the active sheet and returns the sheet menu shown.</summary>
 		internal static ContextMenuStrip SheetMenu()
 		{
@@ -75,6 +93,10 @@ namespace PrivaLia.AppClient.Tests
 				desktop.Ui(a => Drive.OpenFromCatalog("Main/People"));
 				Assert.StartsWith("People: Person,Common,", desktop.Ui(a => Shown(Find.Form<MainForm>(), "PersonName")));
 				Assert.EndsWith(" / Ann Muster", desktop.Ui(a => Shown(Find.Form<MainForm>(), "PersonName")));
+
+				// Every sheet, the report's too, is as large as its controls need.
+				desktop.Ui(a => Find.Form<MainForm>().MdiChildren.OfType<BinderPanel>().First().TabControl.SelectedIndex = 2);
+				Assert.Empty(desktop.Ui(a => NotWhole(Find.Form<MainForm>().MdiChildren.OfType<BinderPanel>().First())));
 
 				// The user clicks the Common Codes tab: its rows load, the title follows.
 				desktop.Ui(a => Find.Form<MainForm>().MdiChildren.OfType<BinderPanel>().First().TabControl.SelectedIndex = 1);
@@ -206,11 +228,7 @@ namespace PrivaLia.AppClient.Tests
 					return System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.Text.StartsWith("Print Preview - ")).Select(f =>
 					{
 						var image = (System.Drawing.Bitmap)f.Controls.OfType<PictureBox>().First().Image;
-						int dark = 0;
-						for (int x = 0; x < image.Width; x += 2)
-							for (int y = 0; y < image.Height; y += 2)
-								dark += image.GetPixel(x, y).GetBrightness() < 0.5 ? 1 : 0;
-						return f.Text + " " + f.Controls.Count + " " + dark;
+						return f.Text + " " + f.Controls.Count + " " + Dark(image, new System.Drawing.Rectangle(System.Drawing.Point.Empty, image.Size));
 					}).ToArray();
 				});
 				Assert.Equal(5, pages.Length);
@@ -219,6 +237,20 @@ namespace PrivaLia.AppClient.Tests
 				Assert.True(dark(pages[0]) > dark(pages[2]), "the blank form leaves the data out");
 				Assert.Equal(dark(pages[0]), dark(pages[3]));
 				Assert.Equal(dark(pages[2]), dark(pages[4]));
+				// Print All prints the sheets not shown yet with their data: the codes grid with its rows, the report with its records.
+				int[] unshown = desktop.Ui(a =>
+				{
+					var images = System.Windows.Forms.Application.OpenForms.Cast<Form>().First(f => f.Text == "Print Preview - People")
+						.Controls.OfType<PictureBox>().Select(p => (System.Drawing.Bitmap)p.Image).ToArray();
+					// The pages are drawn at (100, 100), unscaled: the grids' insides (without their borders) hold the rows' text.
+					System.Drawing.Rectangle codes = Drive.AnyControl<AppGrid>().Bounds, report = Drive.AnyControl<DataGridView>(g => g.Parent is ReportSheet).Bounds;
+					codes.Offset(100, 100);
+					report.Offset(100, 100);
+					codes.Inflate(-3, -3);
+					report.Inflate(-3, -3);
+					return new[] { Dark(images[1], codes), Dark(images[2], report) };
+				});
+				Assert.DoesNotContain(0, unshown);
 				Assert.Equal("Ann Muster", desktop.Ui(a => Drive.AnyControl<TextBox>(t => t.Name == "PersonName").Text));
 
 				desktop.Ui(a => { Find.Form<MainForm>().BeginInvoke(new Action(() => PrivaLiaAppClient.AppClientBinderController.PrintSetupAction.Invoke())); });
@@ -266,6 +298,18 @@ namespace PrivaLia.AppClient.Tests
 					return strip.Items.OfType<ToolStripMenuItem>().First(i => i.Text == "Navigation").DropDownItems.Cast<ToolStripItem>().Select(i => i.Text).ToArray();
 				});
 				Assert.Equal(new[] { "Ann", "Ann1" }, navigation.Take(2));
+
+				// The People binder's Person sheet lists them as well; the catalog shows them atop All Navigation.
+				desktop.Ui(a => WindowMenu("People"));
+				Assert.Equal(new[] { "Ann", "Ann1" }, desktop.Ui(a =>
+				{
+					ContextMenuStrip strip = SheetMenu();
+					strip.Close();
+					return strip.Items.OfType<ToolStripMenuItem>().First(i => i.Text == "Navigation").DropDownItems.Cast<ToolStripItem>().Select(i => i.Text).Take(2).OrderBy(t => t).ToArray();
+				}));
+				Assert.Subset(new System.Collections.Generic.HashSet<string>(desktop.Ui(a => Catalog.Paths())),
+					new System.Collections.Generic.HashSet<string> { "All Navigation/Ann", "All Navigation/Ann1" });
+				desktop.Ui(a => WindowMenu("Binder Name"));
 
 				// The new bookmark is the current one: Close Bookmark closes it.
 				desktop.Ui(a => PrivaLiaAppClient.AppClientBinderController.CloseSnapshotAction.Invoke());

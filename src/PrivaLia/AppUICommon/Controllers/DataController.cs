@@ -351,6 +351,13 @@ namespace PrivaLia.AppUICommon.Controllers
 		/// </summary>
 		public void CommitData(bool synchronous)
 		{
+			// The focused field or grid writes the value it is editing first (Mono's ContainerControl.Validate does nothing).
+			Control focused = GetCurrentControl();
+			ContainerControl sheet = focused == null ? null : focused.GetContainerControl() as ContainerControl;
+			if (sheet != null)
+			{
+				sheet.ValidateChildren();
+			}
 			DataSetCV pending = dataEngine.GetPendingData();
 			for (int i = 0; pending != null && CVEngine.Instance.RulesEngine != null && i < pending.Tables.Count; i++)
 			{

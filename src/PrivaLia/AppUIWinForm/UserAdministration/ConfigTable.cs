@@ -1,3 +1,6 @@
+using System;
+using System.Data;
+using System.Linq;
 using System.Windows.Forms;
 using PrivaLia.AppEngine.Runtime;
 using PrivaLia.DB.Transaction;
@@ -22,13 +25,61 @@ namespace PrivaLia.AppUIWinForm.UserAdministration
 			{
 				engine.FillData(tableName, string.Empty);
 			}
-			sheet.Controls.Add(new DataGridView
+			bool canModify = CVEngine.Instance.CurrentUser.EffectiveObjectRights.GetRights(sheet.RecordId).CanModify;
+			sheet.Controls.Add(new ConfigGrid
 			{
 				Name = tableName,
 				Dock = DockStyle.Fill,
 				DataSource = engine.FormsDS.Tables[tableName],
-				ReadOnly = !CVEngine.Instance.CurrentUser.EffectiveObjectRights.GetRights(sheet.RecordId).CanModify
+				ReadOnly = !canModify,
+				AllowUserToAddRows = canModify
 			});
+		}
+
+		/// <summary>
+		/// The grid of a configuration table. Mono's grid adds the record of its new row twice over the list, storing an empty
+		/// record and losing the typed one; here entering the new row adds a record to the table, which the grid then edits as
+		/// any other, and a record so added and left blank is taken away again when the grid is validated (it loses the focus,
+		/// or a commit validates it). Validation ends the edit, so that a commit takes it.
+		/// </summary>
+		private sealed class ConfigGrid : DataGridView
+		{
+			private DataRow added;
+			private object[] blank;
+
+			protected override bool SetCurrentCellAddressCore(int columnIndex, int rowIndex, bool setAnchorCellAddress, bool validateCurrentCell, bool throughMouseClick)
+			{
+				if (rowIndex >= 0 && rowIndex == NewRowIndex && IsBlank())
+				{
+					rowIndex--;
+				}
+				else if (rowIndex >= 0 && rowIndex == NewRowIndex)
+				{
+					DataTable table = (DataTable)DataSource;
+					added = table.NewRow();
+					blank = added.ItemArray;
+					table.Rows.Add(added);
+				}
+				return base.SetCurrentCellAddressCore(columnIndex, rowIndex, setAnchorCellAddress, validateCurrentCell, throughMouseClick);
+			}
+
+			protected override void OnValidated(EventArgs e)
+			{
+				if (IsBlank())
+				{
+					CurrentCell = null;
+					added.Delete();
+				}
+				BindingContext[DataSource].EndCurrentEdit();
+				base.OnValidated(e);
+			}
+
+			/// <summary>Ends the cell's edit; true when the record the grid added is still blank.</summary>
+			private bool IsBlank()
+			{
+				EndEdit();
+				return added != null && added.RowState == DataRowState.Added && added.ItemArray.SequenceEqual(blank);
+			}
 		}
 	}
 }

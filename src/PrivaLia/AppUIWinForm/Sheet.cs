@@ -547,9 +547,14 @@ namespace PrivaLia.AppUIWinForm
 		{
 			Control control = (Control)sender;
 			IBindable bindable = (IBindable)control;
-			if (string.IsNullOrEmpty(bindable.TableName) || string.IsNullOrEmpty(bindable.FieldName) ||
-				sheetContext.GetCurrentRow(bindable.TableName) == null)
+			if (string.IsNullOrEmpty(bindable.TableName) || string.IsNullOrEmpty(bindable.FieldName))
 			{
+				return;
+			}
+			if (sheetContext.GetCurrentRow(bindable.TableName) == null)
+			{
+				// Without a current record the value has nowhere to go: the control shows the empty field again.
+				SetControlValueText(control, string.Empty);
 				return;
 			}
 			string stored = sheetContext.DBGetStr(bindable.TableName, bindable.FieldName);

@@ -8,12 +8,16 @@ namespace PrivaLia.DB.Core
 	/// <summary>
 	/// The framework's data set: forms data, context and search results, sent to and from the server.
 	/// It keeps a current row per table (the first row until a position is set); positions stay on this side of the wire.
+	/// A current row stays current while rows before it come and go; once it is gone, the row at its position (or the last) is.
 	/// </summary>
 	[Serializable]
 	public class DataSetCV : DataSet
 	{
 		[NonSerialized]
 		private Dictionary<string, int> positions;
+
+		[NonSerialized]
+		private Dictionary<string, DataRow> currentRows;
 
 		/// <summary>Creates an empty data set.</summary>
 		public DataSetCV()
@@ -37,6 +41,11 @@ namespace PrivaLia.DB.Core
 			get { return positions ?? (positions = new Dictionary<string, int>(StringComparer.OrdinalIgnoreCase)); }
 		}
 
+		private Dictionary<string, DataRow> CurrentRows
+		{
+			get { return currentRows ?? (currentRows = new Dictionary<string, DataRow>(StringComparer.OrdinalIgnoreCase)); }
+		}
+
 		/// <summary>Makes the row at position the table's current row.</summary>
 		public void SetPosition(string tableName, int position)
 		{
@@ -50,6 +59,7 @@ namespace PrivaLia.DB.Core
 				throw new ArgumentOutOfRangeException("position");
 			}
 			Positions[table.TableName] = position;
+			CurrentRows[table.TableName] = table.Rows[position];
 		}
 
 		/// <summary>The table's current row; null when the table is empty, unknown or the row is deleted.</summary>
@@ -60,12 +70,13 @@ namespace PrivaLia.DB.Core
 				return null;
 			}
 			DataTable table = Tables[tableName];
-			int position;
-			if (!Positions.TryGetValue(table.TableName, out position))
+			DataRow row;
+			if (!CurrentRows.TryGetValue(table.TableName, out row) || row.Table != table || row.RowState == DataRowState.Detached)
 			{
-				position = 0;
+				int position;
+				Positions.TryGetValue(table.TableName, out position);
+				row = table.Rows.Count > 0 ? table.Rows[Math.Min(position, table.Rows.Count - 1)] : null;
 			}
-			DataRow row = position < table.Rows.Count ? table.Rows[position] : null;
 			return row == null || row.RowState == DataRowState.Deleted ? null : row;
 		}
 

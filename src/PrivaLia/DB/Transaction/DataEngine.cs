@@ -40,6 +40,20 @@ namespace PrivaLia.DB.Transaction
 		/// <summary>Raised as a search progresses (percent done).</summary>
 		public event ProgressChangedEventHandler FillSearchDataProgressChangedEvent;
 
+		/// <summary>Creates the data store; a row that changes in it raises UpdatePendingDataEvent.</summary>
+		public DataEngine()
+		{
+			formsDS.Tables.CollectionChanged += (sender, e) =>
+			{
+				DataTable table = e.Element as DataTable;
+				if (e.Action == CollectionChangeAction.Add && table != null)
+				{
+					table.RowChanged += OnRowChanged;
+					table.RowDeleted += OnRowChanged;
+				}
+			};
+		}
+
 		/// <summary>The data the sheets show and edit.</summary>
 		public DataSetCV FormsDS
 		{
@@ -278,6 +292,15 @@ namespace PrivaLia.DB.Transaction
 				}
 			}
 			row.AcceptChanges();
+		}
+
+		private void OnRowChanged(object sender, DataRowChangeEventArgs e)
+		{
+			// Rows read from the server arrive unchanged; an accepted row is reported by the commit that accepts it.
+			if (e.Action != DataRowAction.Commit && (e.Row.RowState != DataRowState.Unchanged || e.Action == DataRowAction.Rollback))
+			{
+				OnUpdatePendingData(new PendingDataEventArgs(!formsDS.HasChanges()));
+			}
 		}
 
 		/// <summary>Raises UpdatePendingDataEvent.</summary>

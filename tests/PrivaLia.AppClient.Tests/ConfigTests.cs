@@ -33,15 +33,41 @@ namespace PrivaLia.AppClient.Tests
 				});
 				Assert.Equal("Application:GNAppConfig=support@example.org;Letters:GNLetter=PersonLetter.rtf;Holidays:GNHoliday=National Day;Attributes:GNAttribute=Details;Resource Groups:GNResourceGroup=demo;", shown);
 
-				session.Desktop.Ui(a =>
+				// The user types into the holiday's cell and commits from the sheet menu while the cell is still being edited.
+				Desktop desktop = session.Desktop;
+				desktop.Ui(a => Drive.AnyControl<BinderPanel>().TabControl.SelectedIndex = 2);
+				desktop.Ui(a =>
 				{
 					DataGridView grid = Drive.AnyControl<DataGridView>(g => g.Name == "GNHoliday");
-					grid.Rows[0].Cells["Description"].Value = "Swiss National Day";
-					grid.BindingContext[grid.DataSource].EndCurrentEdit();
-					PrivaLiaAppClient.AppClientDataController.CommitDataAction.Invoke();
+					grid.Focus();
+					grid.CurrentCell = grid.Rows[0].Cells["Description"];
 				});
-				Assert.Contains("<Description>Swiss National Day</Description>", File.ReadAllText(Path.Combine(session.Server.StoreFolder, "Data.xml")));
+				DataTests.Xdotool(desktop, "key ctrl type --delay 50 \"Swiss National Day\"");
+				DataTests.CommitFromSheetMenu(desktop);
+				Assert.Contains("<Description>Swiss National Day</Description>", DataTests.Store(session));
+
+				// A new row takes the typed value, the blank one the grid then offers is not stored; Delete on the row deletes it.
+				DataTests.Xdotool(desktop, "key Down type --delay 50 \"New Year\"");
+				DataTests.Xdotool(desktop, "key Return");
+				DataTests.CommitFromSheetMenu(desktop);
+				Assert.Equal(new[] { "Swiss National Day", "New Year" }, Holidays(session));
+				int[] header = desktop.Ui(a =>
+				{
+					DataGridView grid = Drive.AnyControl<DataGridView>(g => g.Name == "GNHoliday");
+					System.Drawing.Rectangle cell = grid.GetCellDisplayRectangle(-1, 1, false);
+					System.Drawing.Point point = grid.PointToScreen(new System.Drawing.Point(cell.X + 5, cell.Y + cell.Height / 2));
+					return new[] { point.X, point.Y };
+				});
+				DataTests.Xdotool(desktop, "mousemove " + header[0] + " " + header[1] + " click 1 sleep 0.5 key Delete");
+				DataTests.CommitFromSheetMenu(desktop);
+				Assert.Equal(new[] { "Swiss National Day" }, Holidays(session));
 			}
+		}
+
+		/// <summary>The descriptions of the holidays the server stores (blank for none).</summary>
+		private static string[] Holidays(Session session)
+		{
+			return System.Xml.Linq.XDocument.Parse(DataTests.Store(session)).Descendants("GNHoliday").Select(e => (string)e.Element("Description") ?? "").ToArray();
 		}
 	
 		/// <summary>Runs the map action later (it opens a modal dialog); 0 Add Map Reference, 1 New Map, 2 Remove Map, 3 Map Properties.</summary>

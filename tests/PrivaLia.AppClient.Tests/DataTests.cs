@@ -96,6 +96,17 @@ namespace PrivaLia.AppClient.Tests
 			}, new[] { menu, text });
 		}
 
+		/// <summary>Commits from the active sheet's menu.</summary>
+		internal static void CommitFromSheetMenu(Desktop desktop)
+		{
+			desktop.Ui(a =>
+			{
+				ContextMenuStrip strip = BinderTests.SheetMenu();
+				strip.Items.Cast<ToolStripItem>().First(i => i.Text == "Commit").PerformClick();
+				strip.Close();
+			});
+		}
+
 		/// <summary>Clicks the item of the control's context menu later (it may open a modal dialog).</summary>
 		internal static void MenuLater(Desktop desktop, string control, string item)
 		{
@@ -183,17 +194,20 @@ namespace PrivaLia.AppClient.Tests
 			using (var session = Session.Start())
 			{
 				OpenPeople(session);
-				Type(session.Desktop, "PersonName", "Ann Example");
-				session.Desktop.Ui(a => PrivaLiaAppClient.AppClientMainFormController.TogglePendingDataAction.Invoke());
-				Assert.Equal("Modified Person 1", Pending(session.Desktop));
-
-				session.Desktop.Ui(a => PrivaLiaAppClient.AppClientDataController.CommitDataAction.Invoke());
+				ClickMenu(session.Desktop, "viewParentBarItem", "Pending Data");
+				// Typed and committed from the sheet menu while the box still has the focus.
+				Keys(session.Desktop, "PersonName", "ctrl+a");
+				Xdotool(session.Desktop, "type --delay 50 \"Ann Example\"");
+				CommitFromSheetMenu(session.Desktop);
 				Assert.Contains("<Name>Ann Example</Name>", Store(session));
 				Assert.Equal("", Pending(session.Desktop));
 
+				// The open pending data tab follows the edits.
 				Type(session.Desktop, "PersonNotes", "Rejected");
+				Assert.Equal("Modified Person 1", Pending(session.Desktop));
 				session.Desktop.Ui(a => PrivaLiaAppClient.AppClientDataController.RejectChangesAction.Invoke());
 				Assert.Equal("Prefers e-mail", Field(session.Desktop, "PersonNotes"));
+				Assert.Equal("", Pending(session.Desktop));
 
 				session.Desktop.Ui(a => PrivaLiaAppClient.AppClientMainFormController.ExitAction.Invoke());
 				session.Desktop.WaitForExit();
@@ -281,6 +295,12 @@ namespace PrivaLia.AppClient.Tests
 				session.Desktop.Ui(a => PrivaLiaAppClient.AppClientDataController.CommitDataAction.Invoke());
 				Assert.Equal(new[] { 0, 3, 0, 0 }, new[] { 4, 5, 6, 7 }.Select(id => StoredAddresses(session, id)));
 				Assert.Equal(4, System.Text.RegularExpressions.Regex.Matches(Store(session), "<Name>Carla Rossi</Name>").Count);
+
+				// The commit took the cut record away; the record pasted last is still current, and Alt+D deletes it.
+				Keys(session.Desktop, "PersonName", "alt+d");
+				Assert.Equal("Delete Record: This action will permanently delete Person", CloseMessageBox(session.Desktop, DialogResult.Yes));
+				session.Desktop.WaitFor(a => PrivaLiaAppClient.AppClientDataController.FormsDS.Tables["Person"].Select("Name = 'Carla Rossi'").Length == 3);
+				Assert.Equal(3, System.Text.RegularExpressions.Regex.Matches(Store(session), "<Name>Carla Rossi</Name>").Count);
 			}
 		}
 
@@ -406,8 +426,10 @@ namespace PrivaLia.AppClient.Tests
 			using (var session = Session.Start())
 			{
 				OpenPeople(session);
+				ClickMenu(session.Desktop, "viewParentBarItem", "Pending Data");
 				Keys(session.Desktop, "PersonName", "alt+i");
 				session.Desktop.WaitFor(a => Drive.Control<TextBox>(PrivaLiaAppClient.GetActiveSheet(), b => b.Name == "PersonName").Text == "");
+				Assert.Equal("Added Person 4", Pending(session.Desktop));
 				Type(session.Desktop, "PersonName", "Dora New");
 				session.Desktop.Ui(a => PrivaLiaAppClient.AppClientDataController.CommitDataAction.Invoke());
 				Assert.Contains("<Name>Dora New</Name>", Store(session));
@@ -423,6 +445,7 @@ namespace PrivaLia.AppClient.Tests
 				Keys(session.Desktop, "PersonName", "alt+d");
 				CloseMessageBox(session.Desktop, DialogResult.Yes);
 				Assert.Equal("Delete Failed: Person", CloseMessageBox(session.Desktop, DialogResult.OK));
+				Assert.Equal("", Pending(session.Desktop));
 				Assert.Contains("Carla Rossi", Store(session));
 				Assert.Equal("Carla Rossi", Field(session.Desktop, "PersonName"));
 				Close(session);

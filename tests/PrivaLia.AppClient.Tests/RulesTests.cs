@@ -14,31 +14,35 @@ namespace PrivaLia.AppClient.Tests
 	public class RulesTests
 	{
 		[Fact]
-		public void RulesLoadAtLoginAndAnEntryStopsAtTheBreakpointThenSetsTheNote()
+		public void RulesLoadAtLoginAndEachEntryStopsAtTheBreakpointUntilContinueIsPressedThenSetsTheNote()
 		{
 			using (var session = Session.Start())
 			{
-				Assert.Equal("MinorNote", session.Desktop.Ui(a => PrivaLiaAppClient.AppClientRulesEngineController.RuleSummaries[0].AppObjectName));
-				session.Desktop.Ui(a => Drive.OpenFromCatalog("Main/People"));
-				session.Desktop.WaitFor(a => Drive.AnyControl<TextBox>(t => t.Name == "PersonAge") != null);
-				session.Desktop.Ui(a =>
+				Desktop desktop = session.Desktop;
+				Assert.Equal("MinorNote", desktop.Ui(a => PrivaLiaAppClient.AppClientRulesEngineController.RuleSummaries[0].AppObjectName));
+				DataTests.OpenPeople(session);
+				desktop.WaitFor(a => Drive.AnyControl<TextBox>(t => t.Name == "PersonAge") != null);
+				foreach (string age in new[] { "15", "16" })
 				{
-					TextBox age = Drive.AnyControl<TextBox>(t => t.Name == "PersonAge");
-					age.Text = "15";
-					Sheet sheet = Drive.AnyControl<Sheet>(s => s.Contains(age));
-					age.BeginInvoke(new Action(() => sheet.GetType().BaseType.GetMethod("OnBoundControlValidated", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(sheet, new object[] { age, EventArgs.Empty })));
-				});
-				session.Desktop.WaitFor(a => Find.Form<RulesDebuggerPanel>() != null && Find.Form<RulesDebuggerPanel>().Visible);
-				Assert.Contains("Age=15", session.Desktop.Ui(a => Find.Field<RuleDebuggerForm>(typeof(PrivaLia.AppClient.Controllers.AppClientRulesEngineController), "debuggerForm").DataDumpText));
-				Assert.Equal("Prefers e-mail", session.Desktop.Ui(a => Drive.AnyControl<TextBox>(t => t.Name == "PersonNotes").Text));
+					DataTests.Keys(desktop, "PersonAge", "ctrl+a " + age[0] + " " + age[1] + " Tab");
+					desktop.WaitFor(a => Find.Form<RulesDebuggerPanel>() != null && Find.Form<RulesDebuggerPanel>().Visible);
+					Assert.Contains("Age=" + age, desktop.Ui(a => Find.Field<RuleDebuggerForm>(typeof(PrivaLia.AppClient.Controllers.AppClientRulesEngineController), "debuggerForm").DataDumpText));
+					Assert.Equal(age == "15" ? "Prefers e-mail" : "Minor", desktop.Ui(a => Drive.AnyControl<TextBox>(t => t.Name == "PersonNotes").Text));
 
-				session.Desktop.Ui(a => Find.Form<RulesDebuggerPanel>().OnCloseClick(null, EventArgs.Empty));
-				session.Desktop.WaitFor(a => Drive.AnyControl<TextBox>(t => t.Name == "PersonNotes").Text == "Minor");
-				Assert.Equal("Rule MinorNote applied.", session.Desktop.Ui(a => Find.Field<Label>(Find.Form<MainForm>().StatusBar, "messageLabel").Text));
-				Assert.False(session.Desktop.Ui(a => Find.Form<RulesDebuggerPanel>() != null && Find.Form<RulesDebuggerPanel>().Visible));
+					// The mouse presses Continue.
+					int[] at = desktop.Ui(a =>
+					{
+						Button button = Drive.Control<Button>(Find.Form<RulesDebuggerPanel>(), b => b.Text == "Continue");
+						System.Drawing.Point point = button.PointToScreen(new System.Drawing.Point(button.Width / 2, button.Height / 2));
+						return new[] { point.X, point.Y };
+					});
+					System.Diagnostics.Process.Start("xdotool", "mousemove " + at[0] + " " + at[1] + " click 1").WaitForExit();
+					desktop.WaitFor(a => (Find.Form<RulesDebuggerPanel>() == null || !Find.Form<RulesDebuggerPanel>().Visible) && Drive.AnyControl<TextBox>(t => t.Name == "PersonNotes").Text == "Minor");
+				}
+				Assert.Equal("Rule MinorNote applied.", desktop.Ui(a => Find.Field<Label>(Find.Form<MainForm>().StatusBar, "messageLabel").Text));
 			}
 		}
-	
+
 		/// <summary>Selects the rules tree's node whose text starts with select (none: keep), then clicks the sheet's button later.</summary>
 		private static void Click(Desktop desktop, string button, string select = null)
 		{

@@ -10,7 +10,7 @@ namespace PrivaLia.AppUIWinForm
 	/// Left side of the rules debugger: the rule stopped at, the item evaluated, the engine's
 	/// message about it, and a Continue button.
 	/// </summary>
-	public class RuleDebuggerForm : Form
+	public class RuleDebuggerForm : UserControl
 	{
 		private readonly RulesEngineController rulesEngineController;
 		private readonly System.Windows.Forms.TreeView ruleTree;
@@ -22,9 +22,6 @@ namespace PrivaLia.AppUIWinForm
 		public RuleDebuggerForm(RulesEngineController rulesEngineController, EventHandler onCloseClick)
 		{
 			this.rulesEngineController = rulesEngineController;
-			TopLevel = false;
-			FormBorderStyle = FormBorderStyle.None;
-
 			ruleTree = new System.Windows.Forms.TreeView { Dock = DockStyle.Top, Height = 140, HideSelection = false };
 			dataDumpBox = new TextBox { Dock = DockStyle.Fill, Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Both, WordWrap = false };
 			Button continueButton = new Button { Text = "Continue", Dock = DockStyle.Bottom };
@@ -35,7 +32,6 @@ namespace PrivaLia.AppUIWinForm
 			Controls.Add(dataDumpBox);
 			Controls.Add(ruleTree);
 			Controls.Add(continueButton);
-			Visible = true;
 		}
 
 		/// <summary>

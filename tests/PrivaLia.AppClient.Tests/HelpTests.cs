@@ -39,8 +39,14 @@ namespace PrivaLia.AppClient.Tests
 						Input.Raise(name, "Enter", EventArgs.Empty);
 						name.Text = "Ada Lovelace";
 						Input.Raise(name, "Validated", EventArgs.Empty);
+						// The mouse picks the last event's row in the trace tree.
 						TraceTreeView trace = Find.Field<TraceTreeView>(form.DiagnosticsPanel, "traceTreeView");
-						trace.SelectedNode = trace.Nodes[trace.Nodes.Count - 1];
+						System.Drawing.Point row = new System.Drawing.Point(30, 0);
+						while (trace.PointToNode(row) != trace.Nodes[trace.Nodes.Count - 1] && row.Y < trace.Height)
+						{
+							row.Y++;
+						}
+						Input.Raise(trace, "MouseDown", new MouseEventArgs(MouseButtons.Left, 1, row.X, row.Y, 0));
 						return new[] { form.HelpPanel, form.TechnicalHelpPanel, Find.Field<BrowserPanel>(form.DiagnosticsPanel, "browserPanel") }
 							.Select(p => p.Visible + " " + Find.Field<RichTextBox>(p, "pageBox").Text).ToArray();
 					});

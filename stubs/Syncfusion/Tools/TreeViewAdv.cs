@@ -48,7 +48,6 @@ namespace Syncfusion.Windows.Forms.Tools
 		private bool fullRowSelect;
 		private bool hotTracking;
 		private bool layoutDirty = true;
-		private int initCount;
 
 		// in-place editing
 		private TextBox editor;
@@ -376,11 +375,10 @@ namespace Syncfusion.Windows.Forms.Tools
 		}
 
 		/// <summary>
-		/// Starts a batch of changes: layout waits until <see cref="EndInit"/>.
+		/// Starts a batch of changes; the rows keep showing the nodes meanwhile (a caller may never end it).
 		/// </summary>
 		public void BeginInit()
 		{
-			initCount++;
 		}
 
 		/// <summary>
@@ -388,10 +386,6 @@ namespace Syncfusion.Windows.Forms.Tools
 		/// </summary>
 		public void EndInit()
 		{
-			if (initCount > 0)
-			{
-				initCount--;
-			}
 			OnNodesChanged();
 		}
 
@@ -515,7 +509,7 @@ namespace Syncfusion.Windows.Forms.Tools
 
 		private void EnsureLayout()
 		{
-			if (!layoutDirty || initCount > 0)
+			if (!layoutDirty)
 			{
 				return;
 			}

@@ -70,7 +70,8 @@ namespace PrivaLia.AppClient.Tests
 				"https://help.privalia.example/HelpHomePage.html", "https://help.privalia.example/PrivaLiaWebSite.html",
 				"https://help.privalia.example/PrivaLiaSupportSite.html", "mailto:support@vendor.example", "http://www.vendor.example"
 			};
-			foreach (string url in urls)
+			// No program opens the support site here.
+			foreach (string url in urls.Where(u => !u.Contains("Support")))
 			{
 				// The shell finds what it is handed on the PATH: here a script that notes what it was asked to open.
 				Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(shell, url)));
@@ -84,17 +85,26 @@ namespace PrivaLia.AppClient.Tests
 				using (var session = Session.Start())
 				{
 					Desktop d = session.Desktop;
-					Assert.Equal("False True", d.Ui(a =>
+					// PrivaLia Help shows the hidden, then the auto-hidden help panel.
+					Assert.Equal("False True False True", d.Ui(a =>
 					{
 						MainForm form = Find.Form<MainForm>();
+						Find.Field<ToolStripMenuItem>(form, "toggleHelpPanelMenuItem").PerformClick();
+						string shown = form.IsHelpPanelVisible.ToString();
+						Find.Field<ToolStripMenuItem>(form, "helpPrivaLiaBarItem").PerformClick();
+						shown += " " + form.IsHelpPanelVisible;
 						Find.Field<DockingManager>(form, "dockingManager").SetAutoHideMode(form.HelpPanel, true);
-						string hidden = form.IsHelpPanelVisible.ToString();
-						foreach (string item in new[] { "helpPrivaLiaBarItem", "helpHomePageBarItem", "privaLiaWebSiteBarItem", "privaLiaSupportSiteBarItem" })
+						shown += " " + form.IsHelpPanelVisible;
+						foreach (string item in new[] { "helpPrivaLiaBarItem", "helpHomePageBarItem", "privaLiaWebSiteBarItem" })
 						{
 							Find.Field<ToolStripMenuItem>(form, item).PerformClick();
 						}
-						return hidden + " " + form.IsHelpPanelVisible;
+						return shown + " " + form.IsHelpPanelVisible;
 					}));
+
+					// The support site fails to open: the error shows (as the error option says) and the desktop goes on.
+					d.Ui(a => ToolsTests.Later(Find.Field<ToolStripMenuItem>(Find.Form<MainForm>(), "privaLiaSupportSiteBarItem").PerformClick));
+					Assert.Equal("An unexpected error has occurred: Error Details\n\nCannot find the specified file", DataTests.CloseMessageBox(d, DialogResult.OK).Replace("\r", ""));
 
 					d.Ui(a => ToolsTests.Later(Find.Field<ToolStripMenuItem>(Find.Form<MainForm>(), "privaLiaTestConnectionPerformance").PerformClick));
 					d.WaitFor(a => Find.Form<TestConnectionPerformance>() != null && Find.Field<Button>(Find.Form<TestConnectionPerformance>(), "buttonTest").Enabled);
@@ -117,7 +127,7 @@ namespace PrivaLia.AppClient.Tests
 					Assert.Matches(@"(?s)^Desktop version: \d+\.\d+\.\d+\|.*\rDEMO \(127\.0\.0\.1:" + session.Server.Port + @"\)\|$", about);
 					d.WaitFor(a => Find.Form<AboutDialog>() == null);
 				}
-				Assert.Equal(urls.Select(u => Path.Combine(shell, u)).OrderBy(u => u), File.ReadAllLines(Path.Combine(shell, "opened")).OrderBy(u => u));
+				Assert.Equal(urls.Where(u => !u.Contains("Support")).Select(u => Path.Combine(shell, u)).OrderBy(u => u), File.ReadAllLines(Path.Combine(shell, "opened")).OrderBy(u => u));
 			}
 			finally
 			{

@@ -236,7 +236,7 @@ namespace PrivaLia.AppUICommon.Actions
 			if (CanInvoke())
 			{
 				totalInvocations++;
-				DoAction();
+				Run(DoAction);
 			}
 		}
 
@@ -248,7 +248,7 @@ namespace PrivaLia.AppUICommon.Actions
 			if (CanInvoke())
 			{
 				totalInvocations++;
-				DoAction(value);
+				Run(() => DoAction(value));
 			}
 		}
 
@@ -290,6 +290,22 @@ namespace PrivaLia.AppUICommon.Actions
 			if (handler != null)
 			{
 				handler(this, new UpdateHelpEventArgs(UpdateHelpEventArgs.HelpType.ActionHelp, Text, HelpText));
+			}
+		}
+
+		/// <summary>
+		/// Runs what the action does; a failure is logged and notified (shown as the user's error option
+		/// says) and the program goes on.
+		/// </summary>
+		private static void Run(System.Action doAction)
+		{
+			try
+			{
+				doAction();
+			}
+			catch (Exception e)
+			{
+				PrivaLia.AppUIWinForm.Instrumentation.AppUIWinFormInstrumentor.AppUIWinFormMessages.Error(e);
 			}
 		}
 

@@ -138,6 +138,12 @@ namespace PrivaLia.AppClient.Tests
 					});
 					Assert.Equal("disconnected", desktop.Ui(a => Connection()));
 					Assert.False(desktop.Ui(a => PrivaLiaAppClient.UISettings.ShowConnectedStateIndicator));
+
+					// Offline stays offline whatever asks for the server, here Help > Test Connection Performance.
+					desktop.Ui(a => ToolsTests.Later(Find.Field<ToolStripMenuItem>(Find.Form<MainForm>(), "privaLiaTestConnectionPerformance").PerformClick));
+					desktop.WaitFor(a => Find.Form<UI.TestConnectionPerformance>() != null && Find.Field<Button>(Find.Form<UI.TestConnectionPerformance>(), "buttonTest").Enabled);
+					Assert.Equal("Fail disconnected", desktop.Ui(a => Find.Field<Label>(Find.Form<UI.TestConnectionPerformance>(), "labelTimeSpanTestOne").Text + " " + Connection()));
+					desktop.Ui(a => Find.Form<UI.TestConnectionPerformance>().Close());
 					desktop.Ui(a => Item("Tools", "Connected").PerformClick());
 					Assert.Equal("connected", desktop.Ui(a => Connection()));
 				}

@@ -100,7 +100,7 @@ namespace PrivaLia.AppEngine.Runtime
 
 		/// <summary>
 		/// True while the user works offline: the state stays Disconnected until the user goes back
-		/// online or a call needs the server.
+		/// online.
 		/// </summary>
 		public bool Offline
 		{
@@ -222,14 +222,12 @@ namespace PrivaLia.AppEngine.Runtime
 
 		/// <summary>
 		/// Asks the server whether it answers and updates the state; when the server in use does not
-		/// answer, the other configured servers are tried.
+		/// answer, the other configured servers are tried. False while the user works offline.
 		/// </summary>
 		public bool CheckConnected()
 		{
-			if (appServerClientAPI == null)
+			if (appServerClientAPI == null || offline)
 				return false;
-
-			offline = false;
 
 			if (Ping())
 			{

@@ -194,6 +194,8 @@ namespace PrivaLia.AppClient.Tests
 				{
 					Input.Click("Main/People");
 					Docking().SetAutoHideMode(Find.Form<MainForm>().HelpPanel, true);
+					// The dashboard is refused (no right): People stays the current binder.
+					Item("View", "Dashboard").PerformClick();
 					Input.Press(Keys.Alt | Keys.Shift | Keys.C);
 				});
 				Assert.Contains("Current Binder: People", desktop.Ui(a => Clipboard.GetText()));

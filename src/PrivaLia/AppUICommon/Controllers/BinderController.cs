@@ -442,8 +442,14 @@ namespace PrivaLia.AppUICommon.Controllers
 
 		private void OpenDashboardBinder()
 		{
+			CVBinder binder = CurrentBinder;
 			CurrentBinder = dashboardBinder;
 			LoadCurrentBinder(BinderManagementStatus.OpenBinder);
+			if (!IsDashboardVisible())
+			{
+				// refused (no right or licence): the binder worked on stays current
+				CurrentBinder = binder;
+			}
 		}
 
 		private void OpenSysConfigBinder()

@@ -59,15 +59,11 @@ namespace PrivaLia.AppClient.UI
         {
             base.OnShown(e);
 
-            // Paints the labels now, because the sleep below holds the UI thread and no paint
-            // messages are handled until it returns.
-            Refresh();
-
             // The user cannot close the window during this wait, since the form has no control
-            // box.
-            Thread.Sleep( SLEEP_PERIOD );
-
-            Close();
+            // box. The dialog's own loop paints the labels meanwhile.
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = SLEEP_PERIOD };
+            timer.Tick += delegate { timer.Stop(); Close(); };
+            timer.Start();
         }
 
         protected override void Dispose(bool disposing)

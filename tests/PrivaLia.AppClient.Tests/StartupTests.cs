@@ -150,6 +150,29 @@ namespace PrivaLia.AppClient.Tests
 				});
 				Assert.Equal("Desktop version: " + version.ToString(3), about[0]);
 				Assert.Equal(version.Revision != 0, about[1].Length > 0);
+
+				// The notice a non-release build shows at login (on its own thread) has its labels on the screen.
+				session.Desktop.Ui(a => new System.Threading.Thread(() => new NonReleaseVersion().ShowDialog()).Start());
+				session.Desktop.WaitFor(a =>
+				{
+					NonReleaseVersion notice = Find.Form<NonReleaseVersion>();
+					if (notice == null || !notice.Visible)
+					{
+						return false;
+					}
+					System.Drawing.Rectangle bounds = notice.Bounds;
+					using (System.Drawing.Bitmap shot = new System.Drawing.Bitmap(bounds.Width, bounds.Height))
+					{
+						System.Drawing.Graphics.FromImage(shot).CopyFromScreen(bounds.Location, System.Drawing.Point.Empty, bounds.Size);
+						int dark = 0;
+						for (int i = 0; i < shot.Width * shot.Height; i++)
+						{
+							dark += shot.GetPixel(i % shot.Width, i / shot.Width).GetBrightness() < 0.3 ? 1 : 0;
+						}
+						return dark > 50;
+					}
+				}, timeoutMs: 8000);
+				session.Desktop.WaitFor(a => Find.Form<NonReleaseVersion>() == null);
 			}
 		}
 

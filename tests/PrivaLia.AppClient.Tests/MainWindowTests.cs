@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 using PrivaLia.AppClient.Tests.Support;
 using PrivaLia.AppUIWinForm;
@@ -166,6 +167,8 @@ namespace PrivaLia.AppClient.Tests
 					Input.Raise(tasks, "SelectionChangeCommitted", EventArgs.Empty);
 					return panel.Visible && panel.Parent.Dock == DockStyle.Left;
 				}));
+				// The panel shows the task picked, and no box that nothing fills.
+				Assert.Equal(new[] { "T-7" }, desktop.Ui(a => Array.ConvertAll(Find.Field<TaskNotesPanel>(Find.Form<MainForm>(), "taskNotesPanel").Controls.Cast<Control>().ToArray(), c => c.Text)));
 				desktop.Ui(a => PrivaLiaAppClient.AppClientMainFormController.ExitAction.Invoke());
 				desktop.WaitForExit();
 				Assert.Contains("currentTaskID=\"T-7\"", System.IO.File.ReadAllText(System.IO.Path.Combine(server.StoreFolder, "Users", "demo.xml")));

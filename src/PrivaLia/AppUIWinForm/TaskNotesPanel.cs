@@ -11,7 +11,6 @@ namespace PrivaLia.AppUIWinForm
 	{
 		private readonly RecentTaskNumbers recentTaskNumbers;
 		private readonly ComboBox taskBox;
-		private readonly TextBox notesBox;
 
 		/// <summary>
 		/// Creates the panel over the user's recent tasks.
@@ -24,8 +23,6 @@ namespace PrivaLia.AppUIWinForm
 			}
 			this.recentTaskNumbers = recentTaskNumbers;
 			taskBox = new ComboBox { Dock = DockStyle.Top, DropDownStyle = ComboBoxStyle.DropDownList };
-			notesBox = new TextBox { Dock = DockStyle.Fill, Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Vertical };
-			Controls.Add(notesBox);
 			Controls.Add(taskBox);
 			taskBox.DropDown += (sender, e) => FillTasks();
 			taskBox.SelectionChangeCommitted += OnTaskSelected;
@@ -48,7 +45,6 @@ namespace PrivaLia.AppUIWinForm
 
 		private void OnTaskSelected(object sender, System.EventArgs e)
 		{
-			notesBox.Clear();
 			// The chosen task becomes the one the user's changes are recorded under.
 			recentTaskNumbers.CurrentTaskID = (string)taskBox.SelectedItem;
 		}

@@ -16,6 +16,8 @@ namespace PrivaLia.AppClient.Tests
 			using (var session = Session.Start())
 			{
 				Desktop desktop = session.Desktop;
+				// The toolbar shows its actions' state without the mouse passing over it.
+				Assert.Equal("False False True", desktop.Ui(a => Button("Update Application").Enabled + " " + Button("Print").Enabled + " " + ((ToolStripButton)Button("Help Panel")).Checked));
 				Assert.Contains("Navigation", desktop.Ui(a => Open("View")));
 				desktop.Ui(a =>
 				{
@@ -42,6 +44,7 @@ namespace PrivaLia.AppClient.Tests
 					Control age = sheet.Controls[3];
 					age.Select();
 				});
+				desktop.WaitFor(a => Button("Print").Enabled);
 				Assert.Contains("People (checked)", desktop.Ui(a => Open("Window")));
 				Assert.Equal(new[] { "Bookmark", "Add To Favorites", "Field Search", "New Criteria", "Adults" }, desktop.Ui(a => Open("Navigation")));
 				Assert.Contains("Add Records/Add Record", desktop.Ui(a => Open("Data")));

@@ -4,8 +4,8 @@ using System.Windows.Forms;
 namespace PrivaLia.AppUIWinForm
 {
 	/// <summary>
-	/// Tool strip whose action buttons refresh their state from their actions whenever the pointer
-	/// enters the strip.
+	/// Tool strip whose action buttons refresh their state from their actions whenever the program
+	/// goes idle, so that they show it as menu items do when their menu opens.
 	/// </summary>
 	public class AppToolStrip : ToolStrip
 	{
@@ -40,12 +40,30 @@ namespace PrivaLia.AppUIWinForm
 		}
 
 		/// <summary>
-		/// Refreshes the buttons before the user can click one.
+		/// Starts refreshing the buttons whenever the program goes idle.
 		/// </summary>
-		protected override void OnMouseEnter(System.EventArgs e)
+		protected override void OnHandleCreated(EventArgs e)
 		{
-			base.OnMouseEnter(e);
-			DetermineState();
+			base.OnHandleCreated(e);
+			System.Windows.Forms.Application.Idle += OnIdle;
+		}
+
+		/// <summary>
+		/// Stops refreshing the buttons.
+		/// </summary>
+		protected override void OnHandleDestroyed(EventArgs e)
+		{
+			System.Windows.Forms.Application.Idle -= OnIdle;
+			base.OnHandleDestroyed(e);
+		}
+
+		private void OnIdle(object sender, EventArgs e)
+		{
+			// Mono raises Idle for every thread's message loop: only the strip's own thread refreshes.
+			if (!InvokeRequired)
+			{
+				DetermineState();
+			}
 		}
 	}
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 using PrivaLia.AppClient.Tests.Support;
 using PrivaLia.AppUIWinForm;
@@ -15,6 +16,8 @@ namespace PrivaLia.AppClient.Tests
 			using (var session = Session.Start())
 			{
 				Desktop desktop = session.Desktop;
+				// The toolbar shows its actions' state without the mouse passing over it.
+				Assert.Equal("False False True", desktop.Ui(a => Button("Update Application").Enabled + " " + Button("Print").Enabled + " " + ((ToolStripButton)Button("Help Panel")).Checked));
 				Assert.Contains("Navigation", desktop.Ui(a => Open("View")));
 				desktop.Ui(a =>
 				{
@@ -41,6 +44,7 @@ namespace PrivaLia.AppClient.Tests
 					Control age = sheet.Controls[3];
 					age.Select();
 				});
+				desktop.WaitFor(a => Button("Print").Enabled);
 				Assert.Contains("People (checked)", desktop.Ui(a => Open("Window")));
 				Assert.Equal(new[] { "Bookmark", "Add To Favorites", "Field Search", "New Criteria", "Adults" }, desktop.Ui(a => Open("Navigation")));
 				Assert.Contains("Add Records/Add Record", desktop.Ui(a => Open("Data")));
@@ -138,6 +142,12 @@ namespace PrivaLia.AppClient.Tests
 					});
 					Assert.Equal("disconnected", desktop.Ui(a => Connection()));
 					Assert.False(desktop.Ui(a => PrivaLiaAppClient.UISettings.ShowConnectedStateIndicator));
+
+					// Offline stays offline whatever asks for the server, here Help > Test Connection Performance.
+					desktop.Ui(a => ToolsTests.Later(Find.Field<ToolStripMenuItem>(Find.Form<MainForm>(), "privaLiaTestConnectionPerformance").PerformClick));
+					desktop.WaitFor(a => Find.Form<UI.TestConnectionPerformance>() != null && Find.Field<Button>(Find.Form<UI.TestConnectionPerformance>(), "buttonTest").Enabled);
+					Assert.Equal("Fail disconnected", desktop.Ui(a => Find.Field<Label>(Find.Form<UI.TestConnectionPerformance>(), "labelTimeSpanTestOne").Text + " " + Connection()));
+					desktop.Ui(a => Find.Form<UI.TestConnectionPerformance>().Close());
 					desktop.Ui(a => Item("Tools", "Connected").PerformClick());
 					Assert.Equal("connected", desktop.Ui(a => Connection()));
 				}
@@ -160,6 +170,8 @@ namespace PrivaLia.AppClient.Tests
 					Input.Raise(tasks, "SelectionChangeCommitted", EventArgs.Empty);
 					return panel.Visible && panel.Parent.Dock == DockStyle.Left;
 				}));
+				// The panel shows the task picked, and no box that nothing fills.
+				Assert.Equal(new[] { "T-7" }, desktop.Ui(a => Array.ConvertAll(Find.Field<TaskNotesPanel>(Find.Form<MainForm>(), "taskNotesPanel").Controls.Cast<Control>().ToArray(), c => c.Text)));
 				desktop.Ui(a => PrivaLiaAppClient.AppClientMainFormController.ExitAction.Invoke());
 				desktop.WaitForExit();
 				Assert.Contains("currentTaskID=\"T-7\"", System.IO.File.ReadAllText(System.IO.Path.Combine(server.StoreFolder, "Users", "demo.xml")));
@@ -188,6 +200,8 @@ namespace PrivaLia.AppClient.Tests
 				{
 					Input.Click("Main/People");
 					Docking().SetAutoHideMode(Find.Form<MainForm>().HelpPanel, true);
+					// The dashboard is refused (no right): People stays the current binder.
+					Item("View", "Dashboard").PerformClick();
 					Input.Press(Keys.Alt | Keys.Shift | Keys.C);
 				});
 				Assert.Contains("Current Binder: People", desktop.Ui(a => Clipboard.GetText()));

@@ -146,15 +146,16 @@ namespace PrivaLia.AppClient.Automation
 
     private void ClosePipe()
     {
-      if (pipeServer != null)
+      // Stop and the worker both close the pipe: only the one that takes it from the field closes it.
+      NamedPipeServerStream pipe = Interlocked.Exchange(ref pipeServer, null);
+
+      if (pipe != null)
       {
-        if (pipeServer.IsConnected)
-          pipeServer.Disconnect();
+        if (pipe.IsConnected)
+          pipe.Disconnect();
 
-        pipeServer.Close();
-        pipeServer.Dispose();
-
-        pipeServer = null;
+        pipe.Close();
+        pipe.Dispose();
       }
     }
 

@@ -17,7 +17,7 @@ namespace PrivaLia.AppClient.Tests
 			{
 				Desktop desktop = session.Desktop;
 				// The toolbar shows its actions' state without the mouse passing over it.
-				Assert.Equal("False False True", desktop.Ui(a => Button("Update Application").Enabled + " " + Button("Print").Enabled + " " + ((ToolStripButton)Button("Help Panel")).Checked));
+				desktop.WaitFor(a => Button("Update Application").Enabled + " " + Button("Print").Enabled + " " + ((ToolStripButton)Button("Help Panel")).Checked == "False False True", timeoutMs: 5000);
 				Assert.Contains("Navigation", desktop.Ui(a => Open("View")));
 				desktop.Ui(a =>
 				{

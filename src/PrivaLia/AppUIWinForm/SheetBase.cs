@@ -26,7 +26,7 @@ namespace PrivaLia.AppUIWinForm
 		public SheetBase()
 		{
 			AutoScroll = true;
-			Size = new Size(560, 380);
+			Size = new Size(680, 380);
 		}
 
 		/// <summary>

@@ -259,6 +259,12 @@ namespace PrivaLia.AppClient.UI.AppClientCatalogUI {
                         node.Remove();
                     }
                 }
+                // A recommended search atop All Navigation goes once it is deleted.
+                foreach(TreeNodeAdv node in allNavigationNode.Nodes) {
+                    if(node is AppSearchNode && PrivaLiaAppClient.AppClientDataController.DBNavItemCollection[node.Text] == null) {
+                        node.Remove();
+                    }
+                }
             }
             LoadSearchItems();
             LoadSnapshotItems();

@@ -228,10 +228,13 @@ namespace PrivaLia.AppEngine.Runtime.Proxy
 
 		/// <summary>
 		/// Asks the server which components are newer than the dates in parameters; a newer schema is
-		/// stored in the user's cache. Returns the application files that are newer.
+		/// stored in the user's cache. Returns the application files that are newer; null while the user works offline.
 		/// </summary>
 		public override List<SerializableFile> CheckForApplicationUpdates(ref ApplicationUpdateParameters parameters)
 		{
+			// While the user works offline the periodic checks wait for the way back online.
+			if (connectionManager.Offline)
+				return null;
 			IAppServerClientAPI api = PrepareCall(true);
 			List<SerializableFile> files;
 			try
@@ -269,11 +272,11 @@ namespace PrivaLia.AppEngine.Runtime.Proxy
 		}
 
 		/// <summary>
-		/// The messages sent to the user since the last call; null or empty when none.
+		/// The messages sent to the user since the last call; null or empty when none (or while the user works offline).
 		/// </summary>
 		public override string CheckForMessages()
 		{
-			return Call(api => api.CheckForMessages(), true);
+			return connectionManager.Offline ? null : Call(api => api.CheckForMessages(), true);
 		}
 
 		/// <summary>

@@ -182,11 +182,11 @@ namespace PrivaLia.AppClient.Tests
 				desktop.WaitFor(a => DataTests.Box("PersonDocuments").Text == "Documents/Report_Persons.pdf");
 				Assert.True(File.Exists(Path.Combine(documents, "Report_Persons.pdf")));
 				DataTests.Toolbar(desktop, "Letter");
-				Assert.StartsWith("Letter: The expression Letter failed", DataTests.CloseMessageBox(desktop, DialogResult.OK));
+				Assert.Contains("The expression Letter failed", DataTests.CloseMessageBox(desktop, DialogResult.OK));
 				Assert.Equal("Documents/Letter1.pdf", DataTests.Field(desktop, "PersonDocuments"));
 				Assert.StartsWith("%PDF", File.ReadAllText(Path.Combine(documents, "Letter1.pdf")));
 				DataTests.Toolbar(desktop, "Word");
-				Assert.StartsWith("Word: The expression WordLetter failed", DataTests.CloseMessageBox(desktop, DialogResult.OK));
+				Assert.Contains("The expression WordLetter failed", DataTests.CloseMessageBox(desktop, DialogResult.OK));
 				Assert.Contains("Dear Ann Muster", desktop.Ui(a => File.ReadAllText(PrivaLiaAppClient.AppClientDocumentManagementController.GetFilePath(DataTests.Box("PersonDocuments").Text))));
 				DataTests.Toolbar(desktop, "Sign");
 				Answer(desktop, "MessageBoxForm", f => f.DialogResult = DialogResult.OK);

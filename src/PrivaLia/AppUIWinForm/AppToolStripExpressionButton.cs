@@ -25,7 +25,7 @@ namespace PrivaLia.AppUIWinForm
 		}
 
 		/// <summary>
-		/// Runs the button's expression (its name) among the application's rules expressions; its failure is shown.
+		/// Runs the button's expression (its name) among the application's rules expressions; its failure is notified (shown as the user's error option says).
 		/// </summary>
 		protected override void OnClick(System.EventArgs e)
 		{
@@ -38,9 +38,9 @@ namespace PrivaLia.AppUIWinForm
 			{
 				dataController.FireExpression(Name, ExpressionCategory.Rules, null, false, true, this);
 			}
-			catch (PrivaLia.Utility.PrivaLiaException ex)
+			catch (Exception ex)
 			{
-				MessageBox.Show(ex.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
+				Instrumentation.AppUIWinFormInstrumentor.AppUIWinFormMessages.Error(ex);
 			}
 		}
 	}

@@ -175,8 +175,9 @@ namespace PrivaLia.AppClient.Tests
 			return System.Xml.Linq.XDocument.Load(Path.Combine(session.Server.StoreFolder, "Data.xml")).Descendants("PersonAddress").Count(e => (int)e.Element("PersonID") == personId);
 		}
 
-		/// <summary>Closes the other windows, then the main window, and waits for the desktop's exit. (After modal dialogs, under
-		/// Mono the session's Dispose, Application.Exit, may leave the message loop running behind the connection popup.)</summary>
+		/// <summary>Closes the other windows, then, once no dialog's loop runs (it would take the main loop's quit), the main window,
+		/// and waits for the desktop's exit. (After modal dialogs, under Mono the session's Dispose, Application.Exit, may leave
+		/// the message loop running behind the connection popup.)</summary>
 		internal static void Close(Desktop desktop)
 		{
 			desktop.Ui(a =>
@@ -185,8 +186,9 @@ namespace PrivaLia.AppClient.Tests
 				{
 					form.Close();
 				}
-				Find.Form<MainForm>().Close();
 			});
+			desktop.WaitFor(a => !System.Windows.Forms.Application.OpenForms.Cast<Form>().Any(f => f.Modal));
+			desktop.Ui(a => Find.Form<MainForm>().Close());
 			desktop.WaitForExit();
 		}
 

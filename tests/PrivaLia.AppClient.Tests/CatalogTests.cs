@@ -249,7 +249,7 @@ namespace PrivaLia.AppClient.Tests
 			return result;
 		}
 
-		private static ToolStripMenuItem MenuItem(string text)
+		internal static ToolStripMenuItem MenuItem(string text)
 		{
 			return (ToolStripMenuItem)Array.Find(MenuItems(), item => item.Text == text);
 		}

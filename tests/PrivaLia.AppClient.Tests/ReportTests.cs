@@ -117,15 +117,21 @@ namespace PrivaLia.AppClient.Tests
 				Select(desktop, "Reports/My Reports/PersonsByAge", true);
 				desktop.WaitFor(a => PrivaLiaAppClient.GetActiveSheet() is PrivaLia.AppUIWinForm.Reports.SSRSReportSheet && PrivaLiaAppClient.GetActiveSheet().Controls.Count == 1);
 
-				desktop.Ui(a =>
+				// Rename Report from the node's menu, the new name typed into the node and Enter pressed.
+				string renamed = desktop.Ui(a =>
 				{
-					PrivaLiaAppClient.AppClientBinderController.RenameReportAction.Invoke();
-					var tree = Find.Form<MainForm>().AppTreeView;
-					tree.Controls.OfType<TextBox>().First().Text = "Ages";
-					typeof(TreeViewAdv).GetMethod("EndEdit", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(tree, new object[] { true });
+					Input.Click("Reports/My Reports/PersonsByAge", MouseButtons.Right);
+					CatalogTests.MenuItem("Rename Report").PerformClick();
+					MainForm form = Find.Form<MainForm>();
+					TextBox editor = form.AppTreeView.Controls.OfType<TextBox>().First();
+					editor.Text = "Ages";
+					Input.Raise(editor, "KeyDown", new KeyEventArgs(Keys.Enter));
+					return form.ActiveMdiChild.Text + " " + ((BinderPanel)form.ActiveMdiChild).TabControl.SelectedTab.Text + " "
+						+ Find.Field<RichTextBox>(form.HelpPanel, "pageBox").Text;
 				});
 				Assert.Contains("ObjectName=\"Ages\"", StoredReports(session));
-				Assert.Equal("Ages", desktop.Ui(a => Find.Form<MainForm>().ActiveMdiChild.Text));
+				Assert.Matches("(?s)^Ages Ages .*Ages.*Sheets.*Ages", renamed);
+				Assert.DoesNotContain("PersonsByAge", renamed);
 
 				desktop.Ui(a => PrivaLiaAppClient.AppClientBinderController.ShareReportAction.Invoke());
 				Assert.Contains("IsShared=\"true\"", StoredReports(session));

@@ -5,6 +5,8 @@ using PrivaLia.AppSpec.Reports;
 using PrivaLia.AppUICommon;
 using PrivaLia.AppUICommon.Actions;
 using PrivaLia.AppUICommon.Application.Binders;
+using PrivaLia.AppUICommon.Controllers;
+using PrivaLia.Utility.EventArgs;
 using Syncfusion.Windows.Forms.Tools;
 
 namespace PrivaLia.AppUIWinForm.TreeView
@@ -98,13 +100,27 @@ namespace PrivaLia.AppUIWinForm.TreeView
 			try
 			{
 				CVEngine.Instance.GetAppObjectProvider().Save(reportSpec, new AppSpecChangeInfo(CVEngine.Instance.CurrentUser.Name, "Renaming from Desktop"));
-				// The report's binder takes its name from the spec; its open window shows the new name too.
+				// The report's binder takes its name from the spec; its sheet, its open window and sheet tab,
+				// and the help panel show the new name too.
+				string newName = reportSpec.AppSpecification.ObjectName;
+				((CVBinder)CVApplicationItem).SheetList.ForEach(sheet => sheet.Name = newName);
 				foreach (System.Windows.Forms.Form form in System.Windows.Forms.Application.OpenForms)
 				{
-					if (form is BinderPanel && ((BinderPanel)form).Binder.RecordId == reportSpec.AppSpecification.RecordId)
+					BinderPanel panel = form as BinderPanel;
+					if (panel != null && panel.Binder.RecordId == reportSpec.AppSpecification.RecordId)
 					{
-						form.Text = reportSpec.AppSpecification.ObjectName;
+						panel.Text = newName;
+						panel.Binder.CVBinder.SheetList.ForEach(sheet => sheet.Name = newName);
+						foreach (SheetTabPage page in panel.TabControl.TabPages)
+						{
+							page.Text = page.Sheet.Name = newName;
+						}
 					}
+				}
+				BinderController controller = action.Controller as BinderController;
+				if (controller != null && controller.UpdateHelpEventHandler != null)
+				{
+					controller.UpdateHelpEventHandler(CVApplicationItem, new UpdateHelpEventArgs(UpdateHelpEventArgs.HelpType.Binder));
 				}
 				return true;
 			}

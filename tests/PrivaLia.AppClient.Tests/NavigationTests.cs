@@ -55,6 +55,14 @@ namespace PrivaLia.AppClient.Tests
 				desktop.WaitFor(a => !System.Windows.Forms.Application.OpenForms.Cast<Form>().Any(f => f.Text == "Select Field"));
 				Assert.Equal(new[] { "Name = Ben Meier", "Age = 17", "Notes = " }, desktop.Ui(a => PrivaLiaAppClient.AppClientDataController.CurrentSearch.DBSearch.Criteria
 					.Select(c => c.FieldName + " " + c.Operation + " " + c.Value).ToArray()));
+				// A value the server refuses is reported, and the client goes on.
+				desktop.Ui(a =>
+				{
+					Drive.Control<DataGridView>(Find.Form<MainForm>().NavPanel).Rows[1].Cells["Value"].Value = "old";
+					Find.Form<MainForm>().BeginInvoke(new MethodInvoker(SearchButton("Search").PerformClick));
+				});
+				Assert.Contains("\"old\" is not a value for Person.Age", DataTests.CloseMessageBox(desktop, DialogResult.OK));
+				desktop.Ui(a => Drive.Control<DataGridView>(Find.Form<MainForm>().NavPanel).Rows[1].Cells["Value"].Value = "17");
 
 				// Save (the Save Search dialog): the server stores it under the given name and the panel lists it.
 				desktop.Ui(a => { Find.Form<MainForm>().BeginInvoke(new MethodInvoker(SearchButton("Save").PerformClick)); });

@@ -315,7 +315,18 @@ namespace PrivaLia.AppUIWinForm.Navigation
 		private static Button SearchButton(string text, EventHandler click)
 		{
 			Button button = new Button { Text = text, AutoSize = true };
-			button.Click += click;
+			// A refused search or save is reported as a failing action is, and the client goes on.
+			button.Click += (sender, e) =>
+			{
+				try
+				{
+					click(sender, e);
+				}
+				catch (Exception ex)
+				{
+					Instrumentation.AppUIWinFormInstrumentor.AppUIWinFormMessages.Error(ex);
+				}
+			};
 			return button;
 		}
 

@@ -64,7 +64,9 @@ namespace PrivaLia.AppServer
 
 			XElement server = XDocument.Load(PathOf("Server.xml")).Root;
 			EnvironmentSettings = (EnvironmentSettings)ReadSetting(server, "EnvironmentSettings", typeof(EnvironmentSettings));
-			DocumentManagementSettings = (DocumentManagementSettings)ReadSetting(server, "DocumentManagementSettings", typeof(DocumentManagementSettings));
+			XElement documents = server.Element("DocumentManagementSettings");
+			bool laserfiche = documents != null && (string)documents.Attribute("DocumentManagementType") == "Laserfiche";
+			DocumentManagementSettings = (DocumentManagementSettings)ReadSetting(server, "DocumentManagementSettings", laserfiche ? typeof(LaserficheSettings) : typeof(DocumentManagementSettings));
 			XElement options = server.Element("Options") ?? new XElement("Options");
 			LdapEnabled = (bool?)options.Attribute("ldapEnabled") ?? false;
 			RepositoryEnabled = (bool?)options.Attribute("repositoryEnabled") ?? false;

@@ -203,6 +203,8 @@ namespace PrivaLia.AppClient.Tests
 					MenuItem("Add To Favorites").PerformClick();
 					Input.Click("All Navigation/All Searches/Adults");
 				});
+				// Opening a search keeps the sheet's Related group.
+				Assert.Contains("All Navigation/Related Searches/Ann", desktop.Ui(a => Catalog.Paths()));
 				// A field search is the current search; a group offers no bookmark or search items.
 				DataTests.Focus(desktop, "PersonName");
 				DataTests.ClickMenu(desktop, "navParentBarItem", "Field Search");

@@ -46,22 +46,31 @@ namespace PrivaLia.AppClient.Tests
 				DataTests.CommitFromSheetMenu(desktop);
 				Assert.Contains("<Description>Swiss National Day</Description>", DataTests.Store(session));
 
-				// A new row takes the typed value, the blank one the grid then offers is not stored; Delete on the row deletes it.
+				// A new row takes the typed value, the blank one the grid then offers is not stored; Delete on a row, the last one
+				// being typed into included, deletes it and nothing else.
 				DataTests.Xdotool(desktop, "key Down type --delay 50 \"New Year\"");
-				DataTests.Xdotool(desktop, "key Return");
+				DataTests.Xdotool(desktop, "key Return type --delay 50 \"Easter\"");
+				DeleteRow(desktop, "GNHoliday", 2);
 				DataTests.CommitFromSheetMenu(desktop);
 				Assert.Equal(new[] { "Swiss National Day", "New Year" }, Holidays(session));
-				int[] header = desktop.Ui(a =>
-				{
-					DataGridView grid = Drive.AnyControl<DataGridView>(g => g.Name == "GNHoliday");
-					System.Drawing.Rectangle cell = grid.GetCellDisplayRectangle(-1, 1, false);
-					System.Drawing.Point point = grid.PointToScreen(new System.Drawing.Point(cell.X + 5, cell.Y + cell.Height / 2));
-					return new[] { point.X, point.Y };
-				});
-				DataTests.Xdotool(desktop, "mousemove " + header[0] + " " + header[1] + " click 1 sleep 0.5 key Delete");
+				DeleteRow(desktop, "GNHoliday", 1);
 				DataTests.CommitFromSheetMenu(desktop);
 				Assert.Equal(new[] { "Swiss National Day" }, Holidays(session));
 			}
+		}
+
+		/// <summary>Clicks the row's header in the grid and presses Delete.</summary>
+		private static void DeleteRow(Desktop desktop, string gridName, int row)
+		{
+			int[] header = desktop.Ui(a =>
+			{
+				object[] p = (object[])a;
+				DataGridView grid = Drive.AnyControl<DataGridView>(g => g.Name == (string)p[0]);
+				System.Drawing.Rectangle cell = grid.GetCellDisplayRectangle(-1, (int)p[1], false);
+				System.Drawing.Point point = grid.PointToScreen(new System.Drawing.Point(cell.X + 5, cell.Y + cell.Height / 2));
+				return new[] { point.X, point.Y };
+			}, new object[] { gridName, row });
+			DataTests.Xdotool(desktop, "mousemove " + header[0] + " " + header[1] + " click 1 sleep 0.5 key Delete");
 		}
 
 		/// <summary>The descriptions of the holidays the server stores (blank for none).</summary>
@@ -92,7 +101,7 @@ namespace PrivaLia.AppClient.Tests
 		public void AMapUserOpensMapsFromTheMapsGroupAndItsMenuAddsShowsAndRemovesMapReferences()
 		{
 			Desktop.ResetMachineState();
-			using (var server = AppServerProcess.Start())
+			using (var server = CustomServer.Start(CustomServer.FreePort(), "Users/mapper.xml", "\"-6\"><value canRead=\"true\" canModify=\"true\"", "\"-6\"><value canRead=\"true\" canModify=\"false\""))
 			using (var desktop = Desktop.Start("/host:127.0.0.1", "/port:" + server.Port, "/firstuse"))
 			{
 				Session.LogIn(desktop, "mapper", "Map2026!");
@@ -125,6 +134,13 @@ namespace PrivaLia.AppClient.Tests
 				Answer(desktop, "MessageBoxForm", a => Drive.CloseMessageBox(DialogResult.Yes));
 				desktop.WaitFor(a => !Catalog.Paths().Contains("Show All Maps/Roads"));
 				Assert.DoesNotContain("Roads", File.ReadAllText(Path.Combine(server.StoreFolder, "AppObjects.xml")));
+
+				// Without the sheet's modify right (here Letters) a configuration grid deletes no row either.
+				desktop.Ui(a => Drive.OpenFromCatalog("Configuration/User Administration"));
+				desktop.WaitFor(a => Drive.AnyControl<BinderPanel>() != null);
+				desktop.Ui(a => Drive.AnyControl<BinderPanel>().TabControl.SelectedIndex = 1);
+				DeleteRow(desktop, "GNLetter", 0);
+				Assert.Equal(1, desktop.Ui(a => Drive.AnyControl<DataGridView>(g => g.Name == "GNLetter").Rows.Count));
 			}
 		}
 	}

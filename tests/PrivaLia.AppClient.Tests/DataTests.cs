@@ -385,6 +385,7 @@ namespace PrivaLia.AppClient.Tests
 				});
 				Assert.Equal("Spelling: The spelling check is complete.", CloseMessageBox(session.Desktop, DialogResult.OK));
 				Assert.Equal("Likes Italian food", Field(session.Desktop, "PersonNotes"));
+				session.Desktop.WaitFor(a => "Likes Italian food".Equals(PrivaLiaAppClient.AppClientDataController.FormsDS.GetCurrentRow("Person")["Notes"]));
 				Close(session.Desktop);
 			}
 		}
@@ -435,6 +436,7 @@ namespace PrivaLia.AppClient.Tests
 			int port = CustomServer.FreePort();
 			Desktop.ResetMachineState();
 			using (AppServerProcess server = CustomServer.Start(port, "Server.xml", "repositoryEnabled=\"false\"", "repositoryEnabled=\"true\"",
+				"Server.xml", "\"None\"", "\"Laserfiche\" ServerName=\"lf\" DatabaseName=\"Repo\" UseWindowsAuthentication=\"true\"",
 				"Users/mapper.xml", "currentTaskID=\"\"", "currentTaskID=\"T-7\""))
 			using (Desktop desktop = Desktop.Start("/host:127.0.0.1", "/port:" + port, "/firstuse"))
 			{
@@ -452,7 +454,12 @@ namespace PrivaLia.AppClient.Tests
 				desktop.WaitFor(a => !System.Windows.Forms.Application.OpenForms.Cast<Form>().Any(f => f.Text.StartsWith("Data Context")));
 				Assert.Equal("Ann Muster", Field(desktop, "PersonName"));
 
-				// Details: the attribute fields, then each one's value among the common codes.
+				// Details: the attribute fields, then each one's value among the common codes; none chosen leaves the field.
+				Toolbar(desktop, "Details");
+				OnForm(desktop, "Set Attribute Fields of Person", f => f.AcceptButton.PerformClick());
+				OnForm(desktop, "Notes of Ann Muster", f => f.AcceptButton.PerformClick());
+				desktop.WaitFor(a => !System.Windows.Forms.Application.OpenForms.Cast<Form>().Any(f => f.Text == "Notes of Ann Muster"));
+				Assert.Equal("Prefers e-mail", Field(desktop, "PersonNotes"));
 				Toolbar(desktop, "Details");
 				OnForm(desktop, "Set Attribute Fields of Person", f => f.AcceptButton.PerformClick());
 				OnForm(desktop, "Notes of Ann Muster", f => { f.Controls.OfType<ComboBox>().First().SelectedItem = "Inactive"; f.AcceptButton.PerformClick(); });
@@ -475,6 +482,11 @@ namespace PrivaLia.AppClient.Tests
 				desktop.WaitFor(a => PrivaLiaAppClient.AppClientDataController.FormsDS.GetCurrentRow("Activity") != null);
 				Assert.Equal("3 NOANS Line busy", desktop.Ui(a => string.Join(" ", new[] { "PersonID", "Outcome", "Comments" }
 					.Select(c => PrivaLiaAppClient.AppClientDataController.FormsDS.GetCurrentRow("Activity")[c]))));
+
+				// With Laserfiche as the server's repository, View shows a document by its id in the Laserfiche client.
+				Type(desktop, "PersonDocuments", "42");
+				desktop.Ui(a => Drive.Control<Button>(PrivaLiaAppClient.GetActiveSheet(), b => b.Text == "View").PerformClick());
+				Assert.Equal(42, desktop.Ui(a => new LFIMAGEENABLE80Lib.ImageEnableClass().GetSelectedItemID(1, 1)));
 				Close(desktop);
 			}
 		}
@@ -507,6 +519,20 @@ namespace PrivaLia.AppClient.Tests
 				Assert.Equal("", Pending(session.Desktop));
 				Assert.Contains("Carla Rossi", Store(session));
 				Assert.Equal("Carla Rossi", Field(session.Desktop, "PersonName"));
+
+				// A new record deleted while its Name box has the focus takes its typed name with it.
+				string names = session.Desktop.Ui(a => string.Join("|", PrivaLiaAppClient.AppClientDataController.FormsDS.Tables["Person"].Select().Select(r => r["Name"])));
+				Keys(session.Desktop, "PersonName", "alt+i");
+				session.Desktop.WaitFor(a => Box("PersonName").Text == "");
+				Xdotool(session.Desktop, "key Escape");
+				Focus(session.Desktop, "PersonName");
+				Xdotool(session.Desktop, "type --delay 50 \"Yuri Gagarin\"");
+				Xdotool(session.Desktop, "key alt+d");
+				CloseMessageBox(session.Desktop, DialogResult.Yes);
+				session.Desktop.WaitFor(a => Box("PersonName").Text != "Yuri Gagarin");
+				Assert.Equal(names, session.Desktop.Ui(a => string.Join("|", PrivaLiaAppClient.AppClientDataController.FormsDS.Tables["Person"].Select().Select(r => r["Name"]))));
+				Assert.Equal("", Pending(session.Desktop));
+				Assert.DoesNotContain("Yuri Gagarin", Store(session));
 				Close(session.Desktop);
 			}
 		}

@@ -101,6 +101,12 @@ namespace PrivaLia.AppClient.Tests
 						}
 						return shown + " " + form.IsHelpPanelVisible;
 					}));
+					// Activated, it stays out with the focus elsewhere, until the user clicks elsewhere.
+					long tree = d.Ui(a => { Find.Form<MainForm>().AppTreeView.Focus(); return Find.Form<MainForm>().AppTreeView.Handle.ToInt64(); });
+					System.Threading.Thread.Sleep(1500);
+					Assert.True(d.Ui(a => Find.Form<MainForm>().IsHelpPanelVisible));
+					DataTests.Xdotool(d, "mousemove --window " + tree + " 30 300 click 1");
+					d.WaitFor(a => !Find.Form<MainForm>().IsHelpPanelVisible);
 
 					// The support site fails to open: the error shows (as the error option says) and the desktop goes on.
 					d.Ui(a => ToolsTests.Later(Find.Field<ToolStripMenuItem>(Find.Form<MainForm>(), "privaLiaSupportSiteBarItem").PerformClick));

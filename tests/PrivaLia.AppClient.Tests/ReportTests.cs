@@ -228,7 +228,7 @@ namespace PrivaLia.AppClient.Tests
 				Answer(desktop, "NagMessageBox", Yes);
 				desktop.WaitFor(a => DataTests.Box("PersonDocuments").Text == string.Empty);
 
-				// By the environment's repository the document is shown in its viewer: Stellent, Fortis, Laserfiche by id.
+				// By the environment's repository the document is shown in its viewer: Stellent, Fortis (Laserfiche: DataTests).
 				DataTests.Type(desktop, "PersonDocuments", "42");
 				desktop.Ui(a => PrivaLia.Config.RuntimeSettings.DocumentManagementSettings.DocumentManagementType = PrivaLia.Utility.DocumentManagementType.Stellent);
 				desktop.Ui(a => Drive.ClickLater(PrivaLiaAppClient.GetActiveSheet(), "View"));
@@ -236,12 +236,6 @@ namespace PrivaLia.AppClient.Tests
 				desktop.Ui(a => PrivaLia.Config.RuntimeSettings.DocumentManagementSettings.DocumentManagementType = PrivaLia.Utility.DocumentManagementType.Fortis);
 				desktop.Ui(a => Drive.ClickLater(PrivaLiaAppClient.GetActiveSheet(), "View"));
 				Answer(desktop, "FortisViewer", f => f.Close());
-				desktop.Ui(a =>
-				{
-					PrivaLia.Config.RuntimeSettings.DocumentManagementSettings = new PrivaLia.AppSpec.Settings.LaserficheSettings { DatabaseName = "Repo", ServerName = "lf", UseWindowsAuthentication = true };
-					Drive.Control<Button>(PrivaLiaAppClient.GetActiveSheet(), b => b.Text == "View").PerformClick();
-				});
-				Assert.Equal(42, desktop.Ui(a => new LFIMAGEENABLE80Lib.ImageEnableClass().GetSelectedItemID(1, 1)));
 				DataTests.Close(desktop);
 			}
 		}

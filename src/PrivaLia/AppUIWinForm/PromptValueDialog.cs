@@ -73,7 +73,11 @@ namespace PrivaLia.AppUIWinForm
 		private void OnOk(object sender, System.EventArgs e)
 		{
 			object value;
-			if (valueType == typeof(string))
+			if (valueBox.Text.Length == 0)
+			{
+				dataValue = null;
+			}
+			else if (valueType == typeof(string))
 			{
 				dataValue = valueBox.Text;
 			}

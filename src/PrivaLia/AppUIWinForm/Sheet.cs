@@ -652,7 +652,12 @@ namespace PrivaLia.AppUIWinForm
 			}
 			if (control is ISpellCheckable)
 			{
-				menu.Items.Add("Spell Check", null, (sender, e) => dataController.SpellCheckControl((ISpellCheckable)control));
+				menu.Items.Add("Spell Check", null, (sender, e) =>
+				{
+					dataController.SpellCheckControl((ISpellCheckable)control);
+					// The box may never have had the focus: its correction is kept as a typed one is.
+					OnBoundControlValidated(control, System.EventArgs.Empty);
+				});
 			}
 			if (control is AppGrid)
 			{

@@ -1268,6 +1268,11 @@ namespace PrivaLia.AppClient.UI.AppClientCatalogUI {
             }  else if(sender is DataController) {
                 if(e.Hint == UISettingsEventArgs.UISettingsHint.UserRefreshedNavCatalogs) {
                     LoadNavCatalogGroups(true);
+                    // The refresh emptied the Related group: it is filled again for the current sheet.
+                    var sheet = PrivaLiaAppClient.GetActiveSheet() as Sheet;
+                    if(sheet != null) {
+                        LoadRelatedNavigation(sheet.DBNavItemCollection, sheet.RecommendedSearches, sheet.Name, sheet.RecordId);
+                    }
                 }
             }
         }

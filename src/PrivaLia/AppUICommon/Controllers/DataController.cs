@@ -351,13 +351,28 @@ namespace PrivaLia.AppUICommon.Controllers
 		/// </summary>
 		public void CommitData(bool synchronous)
 		{
-			// The focused field or grid writes the value it is editing first (Mono's ContainerControl.Validate does nothing).
+			EndFocusedEdit();
+			CommitPendingData(synchronous);
+		}
+
+		/// <summary>
+		/// The focused field or grid writes the value it is editing (Mono's ContainerControl.Validate does nothing).
+		/// </summary>
+		private void EndFocusedEdit()
+		{
 			Control focused = GetCurrentControl();
 			ContainerControl sheet = focused == null ? null : focused.GetContainerControl() as ContainerControl;
 			if (sheet != null)
 			{
 				sheet.ValidateChildren();
 			}
+		}
+
+		/// <summary>
+		/// Runs the BeforeCommit rules of the pending tables, then commits them.
+		/// </summary>
+		private void CommitPendingData(bool synchronous)
+		{
 			DataSetCV pending = dataEngine.GetPendingData();
 			for (int i = 0; pending != null && CVEngine.Instance.RulesEngine != null && i < pending.Tables.Count; i++)
 			{
@@ -638,8 +653,10 @@ namespace PrivaLia.AppUICommon.Controllers
 			{
 				return false;
 			}
+			// The field being edited writes its value first: after the delete it would go into the record then current.
+			EndFocusedEdit();
 			row.Delete();
-			CommitData(true);
+			CommitPendingData(true);
 			bool deleted = row.RowState == DataRowState.Detached;
 			if (!deleted)
 			{

@@ -32,7 +32,8 @@ namespace PrivaLia.AppUIWinForm.UserAdministration
 				Dock = DockStyle.Fill,
 				DataSource = engine.FormsDS.Tables[tableName],
 				ReadOnly = !canModify,
-				AllowUserToAddRows = canModify
+				AllowUserToAddRows = canModify,
+				AllowUserToDeleteRows = canModify
 			});
 		}
 
@@ -40,18 +41,28 @@ namespace PrivaLia.AppUIWinForm.UserAdministration
 		/// The grid of a configuration table. Mono's grid adds the record of its new row twice over the list, storing an empty
 		/// record and losing the typed one; here entering the new row adds a record to the table, which the grid then edits as
 		/// any other, and a record so added and left blank is taken away again when the grid is validated (it loses the focus,
-		/// or a commit validates it). Validation ends the edit, so that a commit takes it.
+		/// or a commit validates it). Validation ends the edit, so that a commit takes it. A row deleted by the user moves the
+		/// grid onto the row before it, not onto the new row.
 		/// </summary>
 		private sealed class ConfigGrid : DataGridView
 		{
 			private DataRow added;
 			private object[] blank;
+			private bool deleting;
+
+			protected override void OnKeyDown(KeyEventArgs e)
+			{
+				deleting = e.KeyCode == Keys.Delete;
+				base.OnKeyDown(e);
+				deleting = false;
+			}
 
 			protected override bool SetCurrentCellAddressCore(int columnIndex, int rowIndex, bool setAnchorCellAddress, bool validateCurrentCell, bool throughMouseClick)
 			{
-				if (rowIndex >= 0 && rowIndex == NewRowIndex && IsBlank())
+				if (rowIndex >= 0 && rowIndex == NewRowIndex && (deleting || IsBlank()))
 				{
-					rowIndex--;
+					// Off the last row, deleted (here still in the grid) or added and left blank.
+					rowIndex -= deleting ? 2 : 1;
 				}
 				else if (rowIndex >= 0 && rowIndex == NewRowIndex)
 				{

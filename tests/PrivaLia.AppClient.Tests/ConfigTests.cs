@@ -56,21 +56,44 @@ namespace PrivaLia.AppClient.Tests
 				DeleteRow(desktop, "GNHoliday", 1);
 				DataTests.CommitFromSheetMenu(desktop);
 				Assert.Equal(new[] { "Swiss National Day" }, Holidays(session));
+
+				// In the last row, the headers of the last two rows are shift-clicked: Delete deletes both.
+				Click(desktop, "GNHoliday", 2, 1, "", "type --delay 50 \"Easter\"");
+				DataTests.Xdotool(desktop, "key Return type --delay 50 \"Whitsun\"");
+				DataTests.CommitFromSheetMenu(desktop);
+				Click(desktop, "GNHoliday", -1, 1, "", "");
+				Click(desktop, "GNHoliday", -1, 2, "keydown shift", "keyup shift key Delete");
+				DataTests.CommitFromSheetMenu(desktop);
+				Assert.Equal(new[] { "Swiss National Day" }, Holidays(session));
+
+				// A table left with no rows takes a typed first row.
+				DeleteRow(desktop, "GNHoliday", 0);
+				DataTests.CommitFromSheetMenu(desktop);
+				Assert.Empty(Holidays(session));
+				Click(desktop, "GNHoliday", 2, 0, "", "type --delay 50 \"Spring\"");
+				DataTests.CommitFromSheetMenu(desktop);
+				Assert.Equal(new[] { "Spring" }, Holidays(session));
 			}
 		}
 
 		/// <summary>Clicks the row's header in the grid and presses Delete.</summary>
 		private static void DeleteRow(Desktop desktop, string gridName, int row)
 		{
-			int[] header = desktop.Ui(a =>
+			Click(desktop, gridName, -1, row, "", "key Delete");
+		}
+
+		/// <summary>Runs the xdotool commands before, clicks the grid's cell (column -1: the row's header), then runs those after.</summary>
+		private static void Click(Desktop desktop, string gridName, int column, int row, string before, string after)
+		{
+			int[] cell = desktop.Ui(a =>
 			{
 				object[] p = (object[])a;
 				DataGridView grid = Drive.AnyControl<DataGridView>(g => g.Name == (string)p[0]);
-				System.Drawing.Rectangle cell = grid.GetCellDisplayRectangle(-1, (int)p[1], false);
-				System.Drawing.Point point = grid.PointToScreen(new System.Drawing.Point(cell.X + 5, cell.Y + cell.Height / 2));
+				System.Drawing.Rectangle bounds = grid.GetCellDisplayRectangle((int)p[1], (int)p[2], false);
+				System.Drawing.Point point = grid.PointToScreen(new System.Drawing.Point(bounds.X + 5, bounds.Y + bounds.Height / 2));
 				return new[] { point.X, point.Y };
-			}, new object[] { gridName, row });
-			DataTests.Xdotool(desktop, "mousemove " + header[0] + " " + header[1] + " click 1 sleep 0.5 key Delete");
+			}, new object[] { gridName, column, row });
+			DataTests.Xdotool(desktop, before + " mousemove " + cell[0] + " " + cell[1] + " click 1 sleep 0.5 " + after);
 		}
 
 		/// <summary>The descriptions of the holidays the server stores (blank for none).</summary>

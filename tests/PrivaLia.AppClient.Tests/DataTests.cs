@@ -361,6 +361,9 @@ namespace PrivaLia.AppClient.Tests
 			using (var session = Session.Start())
 			{
 				OpenPeople(session);
+				// Text being typed into Notes stays while the calculator changes Age, and a commit stores it.
+				string notes = session.Desktop.Ui(a => Box("PersonNotes").Handle.ToString());
+				Xdotool(session.Desktop, "mousemove --window " + notes + " 20 5 click 1 key ctrl+a type --delay 50 \"Night owl\"");
 				RightClickMenu(session.Desktop, "PersonAge", "Calculator");
 				session.Desktop.WaitFor(a => Find.Field<Control>(PrivaLiaAppClient.AppClientDataController, "appCalculator").Visible);
 				session.Desktop.Ui(a =>
@@ -373,6 +376,9 @@ namespace PrivaLia.AppClient.Tests
 				});
 				Assert.Equal("42", Field(session.Desktop, "PersonAge"));
 				Assert.Equal(42, session.Desktop.Ui(a => PrivaLiaAppClient.AppClientDataController.FormsDS.Tables["Person"].Rows[0]["Age"]));
+				Assert.Equal("Night owl", Field(session.Desktop, "PersonNotes"));
+				CommitFromSheetMenu(session.Desktop);
+				Assert.Contains("<Age>42</Age>\n    <Notes>Night owl</Notes>", Store(session).Replace("\r", ""));
 
 				Type(session.Desktop, "PersonNotes", "Likes Italain food");
 				RightClickMenu(session.Desktop, "PersonNotes", "Spell Check");

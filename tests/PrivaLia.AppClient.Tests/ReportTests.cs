@@ -228,6 +228,12 @@ namespace PrivaLia.AppClient.Tests
 				Answer(desktop, "NagMessageBox", Yes);
 				desktop.WaitFor(a => DataTests.Box("PersonDocuments").Text == string.Empty);
 
+				// Without its file in the store, Copy To... says so and copies nothing.
+				DataTests.Type(desktop, "PersonDocuments", "Documents/missing-scan.pdf");
+				string copyTo = desktop.Ui(a => Drive.Control<Button>(PrivaLiaAppClient.GetActiveSheet(), b => b.Text == "Copy To...").Handle.ToString());
+				DataTests.Xdotool(desktop, "mousemove --window " + copyTo + " 10 10 click 1");
+				Assert.Contains("The document has no file.", DataTests.CloseMessageBox(desktop, DialogResult.OK));
+
 				// By the environment's repository the document is shown in its viewer: Stellent, Fortis (Laserfiche: DataTests).
 				DataTests.Type(desktop, "PersonDocuments", "42");
 				desktop.Ui(a => PrivaLia.Config.RuntimeSettings.DocumentManagementSettings.DocumentManagementType = PrivaLia.Utility.DocumentManagementType.Stellent);

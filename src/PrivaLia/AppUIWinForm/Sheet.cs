@@ -697,11 +697,15 @@ namespace PrivaLia.AppUIWinForm
 		{
 			if (e.Row == sheetContext.GetCurrentRow(e.Row.Table.TableName))
 			{
-				RefreshBoundControls(this, null);
+				RefreshBoundControls(this, null, e.Column);
 			}
 		}
 
-		private void RefreshBoundControls(Control parent, string omittedTable)
+		/// <summary>
+		/// Shows the current records' values in the bound controls but those of the omitted table; given the field that
+		/// changed, only its controls, so that a field being typed into keeps its text.
+		/// </summary>
+		private void RefreshBoundControls(Control parent, string omittedTable, DataColumn changed = null)
 		{
 			foreach (Control control in parent.Controls)
 			{
@@ -711,11 +715,13 @@ namespace PrivaLia.AppUIWinForm
 					((AppGrid)control).ShowRows(sheetContext.DataSet.Tables[bindable.TableName]);
 				}
 				if (bindable != null && !string.IsNullOrEmpty(bindable.TableName) && !string.IsNullOrEmpty(bindable.FieldName) &&
-					!string.Equals(bindable.TableName, omittedTable, StringComparison.OrdinalIgnoreCase))
+					!string.Equals(bindable.TableName, omittedTable, StringComparison.OrdinalIgnoreCase) && (changed == null ||
+					string.Equals(bindable.TableName, changed.Table.TableName, StringComparison.OrdinalIgnoreCase) &&
+					string.Equals(bindable.FieldName, changed.ColumnName, StringComparison.OrdinalIgnoreCase)))
 				{
 					SetControlValueText(control, sheetContext.DBGetStr(bindable.TableName, bindable.FieldName));
 				}
-				RefreshBoundControls(control, omittedTable);
+				RefreshBoundControls(control, omittedTable, changed);
 			}
 		}
 	}

@@ -256,10 +256,15 @@ namespace PrivaLia.AppUICommon.Controllers
 		}
 
 		/// <summary>
-		/// Copies the stored document to a folder the user picks; the copy's path, empty on cancel.
+		/// Copies the stored document to a folder the user picks; the copy's path, empty on cancel or without a document.
 		/// </summary>
 		public string CopyDocumentTo(string relativePath, string initialDir)
 		{
+			if (!StringEval.HasValue(relativePath) || !File.Exists(CVDataProvider.GetFilePath(relativePath)))
+			{
+				WarnUser("The document has no file.");
+				return string.Empty;
+			}
 			string folder = SelectFolder(initialDir);
 			if (folder.Length == 0)
 				return folder;

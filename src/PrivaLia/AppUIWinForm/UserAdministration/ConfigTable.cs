@@ -53,7 +53,17 @@ namespace PrivaLia.AppUIWinForm.UserAdministration
 			protected override void OnKeyDown(KeyEventArgs e)
 			{
 				deleting = e.KeyCode == Keys.Delete;
-				base.OnKeyDown(e);
+				// Mono's grid loses its selection when the current row goes, amid its deletes: several rows go one at a time.
+				DataGridViewRow[] rows = deleting && SelectedRows.Count > 1 ? SelectedRows.Cast<DataGridViewRow>().ToArray() : new DataGridViewRow[] { null };
+				foreach (DataGridViewRow row in rows)
+				{
+					if (row != null)
+					{
+						ClearSelection();
+						row.Selected = true;
+					}
+					base.OnKeyDown(e);
+				}
 				deleting = false;
 			}
 
@@ -69,7 +79,10 @@ namespace PrivaLia.AppUIWinForm.UserAdministration
 					DataTable table = (DataTable)DataSource;
 					added = table.NewRow();
 					blank = added.ItemArray;
+					// Mono's grid does not show a record added to an empty list: the table is bound again around it.
+					DataSource = rowIndex == 0 ? null : table;
 					table.Rows.Add(added);
+					DataSource = table;
 				}
 				return base.SetCurrentCellAddressCore(columnIndex, rowIndex, setAnchorCellAddress, validateCurrentCell, throughMouseClick);
 			}

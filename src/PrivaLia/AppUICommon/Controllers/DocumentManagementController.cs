@@ -260,7 +260,8 @@ namespace PrivaLia.AppUICommon.Controllers
 		/// </summary>
 		public string CopyDocumentTo(string relativePath, string initialDir)
 		{
-			if (!StringEval.HasValue(relativePath) || !File.Exists(CVDataProvider.GetFilePath(relativePath)))
+			string source = StringEval.HasValue(relativePath) ? CVDataProvider.GetFilePath(relativePath) : string.Empty;
+			if (!File.Exists(source))
 			{
 				WarnUser("The document has no file.");
 				return string.Empty;
@@ -269,7 +270,7 @@ namespace PrivaLia.AppUICommon.Controllers
 			if (folder.Length == 0)
 				return folder;
 			string target = Path.Combine(folder, Path.GetFileName(relativePath));
-			File.Copy(CVDataProvider.GetFilePath(relativePath), target, true);
+			File.Copy(source, target, true);
 			return target;
 		}
 

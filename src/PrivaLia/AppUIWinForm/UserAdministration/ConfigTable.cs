@@ -53,15 +53,18 @@ namespace PrivaLia.AppUIWinForm.UserAdministration
 			protected override void OnKeyDown(KeyEventArgs e)
 			{
 				deleting = e.KeyCode == Keys.Delete;
-				// Mono's grid loses its selection when the current row goes, amid its deletes: several rows go one at a time.
-				DataGridViewRow[] rows = deleting && SelectedRows.Count > 1 ? SelectedRows.Cast<DataGridViewRow>().ToArray() : new DataGridViewRow[] { null };
-				foreach (DataGridViewRow row in rows)
+				if (deleting && SelectedRows.Count > 1)
 				{
-					if (row != null)
+					// Mono's grid loses its selection when the current row goes, amid its deletes: several rows go one at a time.
+					foreach (DataGridViewRow row in SelectedRows.Cast<DataGridViewRow>().ToArray())
 					{
 						ClearSelection();
 						row.Selected = true;
+						base.OnKeyDown(e);
 					}
+				}
+				else
+				{
 					base.OnKeyDown(e);
 				}
 				deleting = false;

@@ -222,7 +222,7 @@ namespace PrivaLia.AppClient
 							SSRSReportSheet reportSheet = new SSRSReportSheet();
 							reportSheet.Name = sheetData.Name;
 							reportSheet.ReportSpecification = reportBinder.ReportSpec;
-							reportSheet.BinderClassName = sheetData.ClassName;
+							reportSheet.BinderClassName = currentBinder.ClassName;
 							reportSheet.ReportType = reportBinder.ReportSpec.ReportType;
 							reportSheet.BinderDisplayName = currentBinder.Name;
 
@@ -342,15 +342,21 @@ namespace PrivaLia.AppClient
 		}
 		
 		/// <summary>
-		/// Copies the elements of the dictionary to a one-dimensional System.Array object, starting at the specified index in the array object.
+		/// Copies the sheets of the dictionary's binders to a one-dimensional array, starting at the specified index in the array.
 		/// </summary>
 		/// <param name="sheetArray"></param>
 		/// <param name="index"></param>
 		public void CopyTo(Sheet[] sheetArray, int index)
 		{
-			// Copies the dictionary's values; the array must be large enough to hold them from
-			// index on.
-			base.CopyTo(sheetArray, index);
+			// The dictionary's values are binders; the array must be large enough to hold their
+			// sheets from index on.
+			foreach (Binder binder in this.Values)
+			{
+				foreach (Sheet sheet in binder.Sheets)
+				{
+					sheetArray[index++] = sheet;
+				}
+			}
 		}
 	}
 }

@@ -376,7 +376,8 @@ namespace PrivaLia.AppClient
                         string.Format("Binder using AppSpec recordId {0} was null in AppClientTabbedManager.LoadBinder method",
                                       recordId));
                     // The early return still passes through finally, so the commit state is
-                    // restored.
+                    // restored; the layout is resumed here.
+                    ResumeLayout();
                     return;
                 }
 
@@ -477,6 +478,8 @@ namespace PrivaLia.AppClient
                 }
                 AppUIWinFormInstrumentor.AppUIWinFormMessages.Error(
                     string.Format("{0} {1}", e.Message, stackMessage));
+                // A failed load does not leave the layout suspended.
+                ResumeLayout();
             }
             finally
             {

@@ -26,7 +26,7 @@ namespace PrivaLia.AppClient
         #region private
         /// <summary>
         /// The separate window that last received a drag or was last shown non-modally;
-        /// LoadInExisting loads into its tabbed manager and does nothing while it is null.
+        /// LoadInExisting loads into its tabbed manager and does nothing while it is null or closed.
         /// </summary>
         private AppClientBinderForm currentForm;
 
@@ -193,11 +193,11 @@ namespace PrivaLia.AppClient
 
         private void OnFormClosing(object sender, FormClosingEventArgs e)
         {
-            // Cancelling here does not stop the rest of the handler: the invocation count is still
-            // raised and the binders are still unloaded.
+            // Without the right to close binders the window stays open with its binders.
             if (!PrivaLiaAppClient.AppClientBinderController.CloseBinderAction.HasPermission)
             {
                 e.Cancel = true;
+                return;
             }
 
             PrivaLiaAppClient.AppClientBinderController.CloseBinderAction.TotalInvocations += 1;
@@ -382,7 +382,7 @@ namespace PrivaLia.AppClient
 
         private void LoadBinderInExistingWindow(long recordId, string selectedSheet)
         {
-            if (currentForm != null)
+            if (currentForm != null && !currentForm.IsDisposed)
             {
                 currentForm.BinderTabbedManager.LoadBinder(recordId, selectedSheet);
             }

@@ -502,9 +502,10 @@ namespace PrivaLia.AppClient.Controllers
         /// </summary>
         /// <param name="tableName">Table to delete the record from</param>
         /// <param name="enforceRecordSecurity">1 to check the record is within the record security range</param>
-        /// <returns>Always false</returns>
+        /// <returns>True when the record was deleted</returns>
         public override bool DeleteRecord(string tableName, bool enforceRecordSecurity)
         {
+            bool result = false;
             // The wait cursor spans the confirmation prompt and the failure message as well as the
             // delete itself.
             using (new WaitCursorCV())
@@ -513,7 +514,7 @@ namespace PrivaLia.AppClient.Controllers
                                     Resource.String("DataController.DeleteRecord.Caption"),
                                     MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
                 {
-                    bool result = base.DeleteRecord(tableName, enforceRecordSecurity);
+                    result = base.DeleteRecord(tableName, enforceRecordSecurity);
                     if (!result)
                     {
                         MessageBox.Show(Resource.String("DataController.DeleteRecordFailed.Text", tableName),
@@ -522,9 +523,8 @@ namespace PrivaLia.AppClient.Controllers
                     }
                 }
             }
-            // The delete result is never returned, so callers always get false. A failure reaches
-            // the user only through the message box.
-            return false;
+            // A failure also reaches the user through the message box.
+            return result;
         }
 
         /// <summary>
@@ -1235,6 +1235,7 @@ namespace PrivaLia.AppClient.Controllers
                 form.Text = String.Format("{0} ({1})", Resource.String("DataContextBox.Text"), dataViewContext.ExpressionName);
 
                 DialogResult result = form.ShowDialog();
+                form.Dispose();
 
                 // Only Abort stops the caller. OK, Cancel or closing the form all let it proceed.
                 if (result == DialogResult.Abort)

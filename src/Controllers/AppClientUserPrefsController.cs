@@ -175,6 +175,7 @@ namespace PrivaLia.AppClient.Controllers
             PrivaLia.AppClient.UI.ChangePasswordDlg dlg = new PrivaLia.AppClient.UI.ChangePasswordDlg();
             // Shown modally; the call returns only after the dialog closes.
             dlg.ShowDialog();
+            dlg.Dispose();
         }
         #endregion
     }

@@ -34,6 +34,14 @@ namespace PrivaLia.AppClient
 	{
 		private ApplicationUpdateParameters updateParameters = new ApplicationUpdateParameters();
 		/// <summary>
+		/// Held while the buffer is filled (timer thread) and while it is applied (UI thread).
+		/// </summary>
+		private readonly object updateLock = new object();
+		/// <summary>
+		/// 1 while a timer check runs: a tick that comes meanwhile is skipped.
+		/// </summary>
+		private int checkRunning;
+		/// <summary>
 		/// 600000 ms is 10 minutes. This only sets the spacing of update checks; the timer itself
 		/// fires on the message interval.
 		/// </summary>
@@ -137,92 +145,97 @@ namespace PrivaLia.AppClient
 
 			// Evaluated again after the forced check above, so settings fetched by that call are
 			// applied here.
-			if (IsUpdateAvailable)
+			// The timer's check fills the buffer on another thread: it waits while the buffer is applied
+			// and cleared, so nothing it fetches is cleared unapplied.
+			lock (updateLock)
 			{
-				if (forceUpdate || expressionUpdateAvailable)
+				if (IsUpdateAvailable)
 				{
-					CVEngine.Instance.GetExpressionsAssembly(true);
-					expressionUpdateAvailable = false;
-					updateParameters.expressionDllModified = CVEngine.Instance.ExpressionLibraryDate;
-				}
+					if (forceUpdate || expressionUpdateAvailable)
+					{
+						CVEngine.Instance.GetExpressionsAssembly(true);
+						expressionUpdateAvailable = false;
+						updateParameters.expressionDllModified = CVEngine.Instance.ExpressionLibraryDate;
+					}
 
-				if (forceUpdate || applicationUpdateAvailable)
-				{
-					CVEngine.Instance.GetApplicationAssembly(true);
-					PrivaLiaAppClient.UpdateHostsAndPortsConfig();
-					applicationUpdateAvailable = false;
-					updateParameters.applicationDllModified = CVEngine.Instance.ApplicationLibraryDate;
-					// notify the UI so that the new assembly is loaded and used
-					PrivaLiaAppClient.AppClientMainFormController.UpdateClientAppComponents();
-				}
+					if (forceUpdate || applicationUpdateAvailable)
+					{
+						CVEngine.Instance.GetApplicationAssembly(true);
+						PrivaLiaAppClient.UpdateHostsAndPortsConfig();
+						applicationUpdateAvailable = false;
+						updateParameters.applicationDllModified = CVEngine.Instance.ApplicationLibraryDate;
+						// notify the UI so that the new assembly is loaded and used
+						PrivaLiaAppClient.AppClientMainFormController.UpdateClientAppComponents();
+					}
 
-				// A schema change or clearData drops all cached data, because cached rows may no
-				// longer fit the new schema. The holiday table is then fetched again.
-				if (updateParameters.schema != null || clearData)
-				{
-					// clear all the data
-					PrivaLiaAppClient.AppClientDataController.DataEngine.ClearData(true);
-					// fetch the holiday table data
-					PrivaLiaAppClient.AppClientDataController.FetchHolidayTableData();
-				}
+					// A schema change or clearData drops all cached data, because cached rows may no
+					// longer fit the new schema. The holiday table is then fetched again.
+					if (updateParameters.schema != null || clearData)
+					{
+						// clear all the data
+						PrivaLiaAppClient.AppClientDataController.DataEngine.ClearData(true);
+						// fetch the holiday table data
+						PrivaLiaAppClient.AppClientDataController.FetchHolidayTableData();
+					}
 
-				// copy from the fetched updated parameters into the schema for the client
-				if (updateParameters.schema != null)
-				{
-					SchemaManager.Schema = CVEngine.Instance.Cache.GetDBSchema();
-				}
-
-				if (updateParameters.user != null)
-				{
-					// save user settings
-					long regionId;
-					// The current user's settings are saved before the object is replaced by the
-					// one from the server.
-					CVEngine.Instance.SaveUserSettings(CVEngine.Instance.CurrentUser, string.Empty, out regionId, string.Empty);
-					// copy the user changes
-					CVEngine.Instance.CurrentUser = updateParameters.user;
-				}
-				// DB Searches are handled in a seperate call b/c we want to keep the currently open forms if
-				// only the searches were updated
-				if (updateParameters.searches != null)
-				{
 					// copy from the fetched updated parameters into the schema for the client
-					PrivaLiaAppClient.AppClientDataController.DBNavItemCollection = updateParameters.searches;
-				}
+					if (updateParameters.schema != null)
+					{
+						SchemaManager.Schema = CVEngine.Instance.Cache.GetDBSchema();
+					}
 
-				if (updateParameters.rules != null)
-				{
-					// copy from the fetched updated parameters into the rules engine for the client
-					CVEngine.Instance.RulesEngine.Initialize(updateParameters.rulesDate,
-						updateParameters.rules, updateParameters.conditions, updateParameters.outcomes);
-				}
+					if (updateParameters.user != null)
+					{
+						// save user settings
+						long regionId;
+						// The current user's settings are saved before the object is replaced by the
+						// one from the server.
+						CVEngine.Instance.SaveUserSettings(CVEngine.Instance.CurrentUser, string.Empty, out regionId, string.Empty);
+						// copy the user changes
+						CVEngine.Instance.CurrentUser = updateParameters.user;
+					}
+					// DB Searches are handled in a seperate call b/c we want to keep the currently open forms if
+					// only the searches were updated
+					if (updateParameters.searches != null)
+					{
+						// copy from the fetched updated parameters into the schema for the client
+						PrivaLiaAppClient.AppClientDataController.DBNavItemCollection = updateParameters.searches;
+					}
 
-				if (updateParameters.applicationSettings != null)
-				{
-					// copy from the fetched updated parameters into the client app settings
-					CVEngine.Instance.ApplicationSettings = updateParameters.applicationSettings;
-				}
+					if (updateParameters.rules != null)
+					{
+						// copy from the fetched updated parameters into the rules engine for the client
+						CVEngine.Instance.RulesEngine.Initialize(updateParameters.rulesDate,
+							updateParameters.rules, updateParameters.conditions, updateParameters.outcomes);
+					}
 
-				// clear out the new settings in case there was an error updating the DLL's
-				// if they aren't cleared out here, next time the selected settings won't
-				// be merged into the client.
-				updateParameters.user = null;
-				// Every buffered field is nulled so IsUpdateAvailable goes false. The dates stay,
-				// so the next check compares against the applied versions.
-				updateParameters.rules = null;
-				updateParameters.conditions = null;
-				updateParameters.outcomes = null;
-				updateParameters.searches = null;
-				updateParameters.applicationSettings = null;
-				updateParameters.schema = null;
+					if (updateParameters.applicationSettings != null)
+					{
+						// copy from the fetched updated parameters into the client app settings
+						CVEngine.Instance.ApplicationSettings = updateParameters.applicationSettings;
+					}
 
-				// MainForm can be null, for example when no main window exists yet; in that case
-				// the catalog and layout refresh is skipped.
-				if (PrivaLiaAppClient.MainForm != null)
-				{
-					// update the catalog if necesssary
-					PrivaLiaAppClient.MainForm.AppTreeView.InitializeCatalogGroups();
-					PrivaLiaAppClient.LoadApplicationLayout();
+					// clear out the new settings in case there was an error updating the DLL's
+					// if they aren't cleared out here, next time the selected settings won't
+					// be merged into the client.
+					updateParameters.user = null;
+					// Every buffered field is nulled so IsUpdateAvailable goes false. The dates stay,
+					// so the next check compares against the applied versions.
+					updateParameters.rules = null;
+					updateParameters.conditions = null;
+					updateParameters.outcomes = null;
+					updateParameters.searches = null;
+					updateParameters.applicationSettings = null;
+					updateParameters.schema = null;
+
+					// MainForm can be null, for example when no main window exists yet; in that case
+					// the catalog and layout refresh is skipped.
+					if (PrivaLiaAppClient.MainForm != null)
+					{
+						// update the catalog if necesssary
+						PrivaLiaAppClient.MainForm.AppTreeView.InitializeCatalogGroups();
+						PrivaLiaAppClient.LoadApplicationLayout();
+					}
 				}
 			}
 		}
@@ -232,7 +245,7 @@ namespace PrivaLia.AppClient
 			// BUG FIX for 15251 PTS: use actions b/c will be doing spotchecks for binders.
 			PrivaLiaAppClient.AppClientBinderController.CloseAllAction.Invoke();
 			PrivaLiaAppClient.AppClientDataController.CloseAllSearchesAction.Invoke();
-			PrivaLiaAppClient.MainForm.CloseNavPanel();
+			PrivaLiaAppClient.MainForm?.CloseNavPanel();
 		}
 		
 		/// <summary>
@@ -240,6 +253,10 @@ namespace PrivaLia.AppClient
 		/// </summary>
 		private void OnCheckForUpdates(object state)
 		{
+			if (Interlocked.Exchange(ref checkRunning, 1) == 1)
+			{
+				return;
+			}
 			try
 			{
 				// The 10-minute spacing is measured in ticks from the end of the last check, so a
@@ -255,6 +272,10 @@ namespace PrivaLia.AppClient
 			catch ( Exception ex )
 			{
 				AppClientInstrumentor.AppClientMessages.Error( ex );
+			}
+			finally
+			{
+				checkRunning = 0;
 			}
 		}
 
@@ -370,46 +391,50 @@ namespace PrivaLia.AppClient
 					}
 				}
 			}
-			// On the first call everything is copied, including nulls, to seed the dates. After
-			// that, a null component means nothing changed, so the pending buffer is kept.
-			if (firstCall || parameters.rules != null)
+			// The buffer is filled under the lock that UpdateApplication applies it under.
+			lock (updateLock)
 			{
-				// copy the new rules
-				updateParameters.rules = parameters.rules;
-				updateParameters.rulesDate = parameters.rulesDate;
-				updateParameters.outcomes = parameters.outcomes;
-				updateParameters.conditions = parameters.conditions;
-			}
-			if (firstCall || parameters.user != null)
-			{
-				// copy the new user
-				updateParameters.user = parameters.user;
-				updateParameters.userDate = parameters.userDate;
-			}
-			if (firstCall || parameters.searches != null)
-			{
-				// copy the new searches
-				updateParameters.searches = parameters.searches;
-				updateParameters.searchesDate = parameters.searchesDate;
-			}
-			if (firstCall || parameters.schema != null)
-			{
-				// copy the new schema
-				updateParameters.schema = parameters.schema;
-				updateParameters.schemaDate = parameters.schemaDate;
-			}
-			if (firstCall || parameters.applicationSettings != null)
-			{
-				// copy the new app settings
-				updateParameters.applicationSettings = parameters.applicationSettings;
-				updateParameters.applicationSettingsDate = parameters.applicationSettingsDate;
-			}
-			// A startup check with assembliesOnly leaves firstCall set, so the settings dates
-			// still get seeded on the next call.
-			if (!assembliesOnly)
-			{
-				// clear first call flag
-				firstCall = false;
+				// On the first call everything is copied, including nulls, to seed the dates. After
+				// that, a null component means nothing changed, so the pending buffer is kept.
+				if (firstCall || parameters.rules != null)
+				{
+					// copy the new rules
+					updateParameters.rules = parameters.rules;
+					updateParameters.rulesDate = parameters.rulesDate;
+					updateParameters.outcomes = parameters.outcomes;
+					updateParameters.conditions = parameters.conditions;
+				}
+				if (firstCall || parameters.user != null)
+				{
+					// copy the new user
+					updateParameters.user = parameters.user;
+					updateParameters.userDate = parameters.userDate;
+				}
+				if (firstCall || parameters.searches != null)
+				{
+					// copy the new searches
+					updateParameters.searches = parameters.searches;
+					updateParameters.searchesDate = parameters.searchesDate;
+				}
+				if (firstCall || parameters.schema != null)
+				{
+					// copy the new schema
+					updateParameters.schema = parameters.schema;
+					updateParameters.schemaDate = parameters.schemaDate;
+				}
+				if (firstCall || parameters.applicationSettings != null)
+				{
+					// copy the new app settings
+					updateParameters.applicationSettings = parameters.applicationSettings;
+					updateParameters.applicationSettingsDate = parameters.applicationSettingsDate;
+				}
+				// A startup check with assembliesOnly leaves firstCall set, so the settings dates
+				// still get seeded on the next call.
+				if (!assembliesOnly)
+				{
+					// clear first call flag
+					firstCall = false;
+				}
 			}
 		}
 	}

@@ -61,7 +61,7 @@ namespace PrivaLia.AppClient
                     if (type.BaseType == typeof(CVCatalogGroup))
                     {
                         string typeStr = type.ToString();
-                        object newObject = appAssembly.CreateInstance(typeStr);
+                        object newObject = CreateInstance(appAssembly, typeStr);
 
                         // A type that cannot be created is logged and left out, and the scan
                         // continues.
@@ -196,7 +196,7 @@ namespace PrivaLia.AppClient
                 Type appServerSettingsType = appAssembly.GetType("PrivaLia.AppServerSettings");
 
                 PropertyInfo hostNameProp = appServerSettingsType.GetProperty("HostNames");
-                List<string> hostName = hostNameProp.GetValue(appServerSettings, null) as List<string>;
+                List<string> hostName = hostNameProp?.GetValue(appServerSettings, null) as List<string>;
                 if (hostName != null)
                 {
                     for (int i = 0; i < hostName.Count; i++)
@@ -206,7 +206,7 @@ namespace PrivaLia.AppClient
                 }
 
                 PropertyInfo portProp = appServerSettingsType.GetProperty("Ports");
-                List<int> appServerPort = portProp.GetValue(appServerSettings, null) as List<int>;
+                List<int> appServerPort = portProp?.GetValue(appServerSettings, null) as List<int>;
                 if (appServerPort != null)
                 {
                     for (int i = 0; i < appServerPort.Count; i++)
@@ -235,7 +235,7 @@ namespace PrivaLia.AppClient
                     if (type.BaseType == typeof(AppComponents))
                     {
                         string typeStr = type.ToString();
-                        object newObject = appAssembly.CreateInstance(typeStr);
+                        object newObject = CreateInstance(appAssembly, typeStr);
                         if (newObject != null)
                         {
                             appComponents.Add(newObject as AppComponents);
@@ -260,6 +260,22 @@ namespace PrivaLia.AppClient
         #endregion
 
         #region private methods
+
+        /// <summary>
+        /// The new instance of the type, or null when it cannot be created (an abstract type or a
+        /// failing constructor).
+        /// </summary>
+        private static object CreateInstance(Assembly appAssembly, string typeName)
+        {
+            try
+            {
+                return appAssembly.CreateInstance(typeName);
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
 
         /// <summary>
         /// Case-insensitive lookup. Every failure is logged and turned into null, so callers only

@@ -410,12 +410,13 @@ namespace PrivaLia.AppClient
 		/// </summary>
 		public void InitializeAutoCommit()
 		{
-			// The old timer is stopped and both subscriptions are removed before new ones are set
-			// up. This method runs again on every AutoCommit settings change, so without this step
-			// handlers would fire twice.
+			// The old timer is stopped and disposed, and both subscriptions are removed, before new
+			// ones are set up. This method runs again on every AutoCommit settings change, so without
+			// this step handlers would fire twice.
 			if(this.autoCommitTimer != null)
 			{
 				this.autoCommitTimer.Stop();
+				this.autoCommitTimer.Dispose();
 			}
 
 			// Unsubscribing a handler that was never added is a no-op for events, so this is fine
@@ -458,14 +459,17 @@ namespace PrivaLia.AppClient
 
 			try
 			{
-				FileStream stream = CVEngine.Instance.Cache.CreateDockStateStream();
-                if (stream != null)
-                {
-                    AppStateSerializer appStateSerializer = new AppStateSerializer(Syncfusion.Runtime.Serialization.SerializeMode.BinaryFmtStream, stream);
-                    this.dockingManager.SaveDockState(appStateSerializer);
-                    appStateSerializer.PersistNow();
-                    stream.Close();
-                }
+				// The stream is closed when the save fails too.
+				using (FileStream stream = CVEngine.Instance.Cache.CreateDockStateStream())
+				{
+					if (stream != null)
+					{
+						AppStateSerializer appStateSerializer = new AppStateSerializer(Syncfusion.Runtime.Serialization.SerializeMode.BinaryFmtStream, stream);
+						this.dockingManager.SaveDockState(appStateSerializer);
+						appStateSerializer.PersistNow();
+						stream.Close();
+					}
+				}
 			}
 			catch(Exception e)
 			{

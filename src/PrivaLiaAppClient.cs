@@ -523,7 +523,7 @@ namespace PrivaLia.AppClient
 				{
 					string[] hostNamesStr  = hn.Split(',');
 					string[] portsStr = p.Split(',');
-					for (int i = 0; i < hostNamesStr.Length; i++)
+					for (int i = 0; i < hostNamesStr.Length && i < portsStr.Length; i++)
 					{
 						int port;
 						if (int.TryParse(portsStr[i], out port))
@@ -998,7 +998,7 @@ namespace PrivaLia.AppClient
 
 		public static List<NavigationLayoutSetting> GetNavigationLayoutSettings(LayoutState layoutState)
 		{
-			return MainForm.NavPanel.GetNavigationLayoutSettings(UISettings.LayoutState);
+			return MainForm.NavPanel.GetNavigationLayoutSettings(layoutState);
 		}
 
 		public static bool CheckForDesktopUpdate()

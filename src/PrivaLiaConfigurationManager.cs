@@ -154,7 +154,8 @@ namespace PrivaLia.AppClient
                 
                 // Mono's Modified and Minimal modes write only what changed since the last save and
                 // drop every other setting from the file, so the whole configuration is written.
-                configuration.Save(ConfigurationSaveMode.Full);
+                // A configuration that could not be opened (Initialize showed why) is not saved.
+                configuration?.Save(ConfigurationSaveMode.Full);
             }
             catch (ConfigurationErrorsException ex)
             {

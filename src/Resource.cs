@@ -34,10 +34,9 @@ namespace PrivaLia.AppClient
 			if (ResManager == null) InitializeResourceManager();
             
 			string tmp = string.Empty;
-			// Any lookup failure yields an empty string. A missing key can return null from
-			// GetString.
+			// Any lookup failure yields an empty string, a missing key too (GetString gives null).
 			try
-			{ tmp = ResManager.GetString(key, Culture); }
+			{ tmp = ResManager.GetString(key, Culture) ?? string.Empty; }
             catch (Exception e)
 			{ string s = e.Message; }
             

@@ -100,9 +100,12 @@ namespace PrivaLia.AppClient.Automation
           // argument lets up to 254 instances share this name.
           pipeServer = new NamedPipeServerStream(GetPipeName(), PipeDirection.In, 254);
 
-          // Stop may have run between the loop check and here.
+          // Stop may have run between the loop check and here: the new pipe is closed too.
           if (done)
+          {
+            ClosePipe();
             break;
+          }
 
           // Blocks until a client connects. When Stop closes the pipe from another thread, this
           // throws, and that is how the loop ends.
@@ -139,7 +142,15 @@ namespace PrivaLia.AppClient.Automation
         }
         finally
         {
-          ClosePipe();
+          // The worker thread ends the process on an exception it does not catch.
+          try
+          {
+            ClosePipe();
+          }
+          catch (Exception ex)
+          {
+            AppClientInstrumentor.AppClientMessages.Information(ex.Message);
+          }
         }
       }
     }
@@ -205,6 +216,6 @@ namespace PrivaLia.AppClient.Automation
 
     private Form mainForm;
 
-    private bool done;
+    private volatile bool done;
   }
 }

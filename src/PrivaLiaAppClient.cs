@@ -1031,9 +1031,10 @@ namespace PrivaLia.AppClient
 
 						// Open the update dialog
 						DownloadDesktopDialog down = new DownloadDesktopDialog(msiInstallerUrl, Path.Combine(msiLocalInstallDir, msiFile));
-						down.ShowDialog();
+						// A download that failed leaves no installer: the current desktop goes on.
+						desktopUpdateInProgress = down.ShowDialog() == DialogResult.OK;
 						
-						return true;
+						return desktopUpdateInProgress;
 					}
 				}
 			}

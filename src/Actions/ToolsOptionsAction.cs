@@ -22,6 +22,7 @@ namespace PrivaLia.AppClient.Actions
         {
             UserPrefDialog Prefrence = new UserPrefDialog();
             Prefrence.ShowDialog();
+            Prefrence.Dispose();
         }
     }
 }

@@ -197,6 +197,14 @@ namespace PrivaLia.AppClient.UI
 
         private void DownloadCompletedCallback(object sender, AsyncCompletedEventArgs e)
         {
+            ((System.Net.WebClient)sender).Dispose();
+            // A failed download offers nothing to install: the dialog says why and closes as Cancel.
+            if (e.Error != null || e.Cancelled)
+            {
+                MessageBox.Show(this, e.Error != null ? e.Error.Message : "The download was cancelled.", "PrivaLia Updates");
+                this.DialogResult = DialogResult.Cancel;
+                return;
+            }
             this.Text = "Ready to Install";
             copyingFileLbl.Text = string.Format("Download completed.");
             fileCopyProgressBar.Value = fileCopyProgressBar.Maximum;

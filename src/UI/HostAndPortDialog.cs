@@ -166,9 +166,9 @@ namespace PrivaLia.AppClient.UI
       string host = hostNameEdit.Text.Trim();
       string portString = portNumberEdit.Text.Trim();
       int port;
-      // Only a non-blank trimmed host with an integer port is accepted; anything else closes the
-      // dialog as Cancel and leaves both collections untouched.
-      if( !string.IsNullOrEmpty( host ) && int.TryParse( portString, out port ) )
+      // Only a non-blank trimmed host with a port number from 1 to 65535 is accepted; anything else
+      // closes the dialog as Cancel and leaves both collections untouched.
+      if( !string.IsNullOrEmpty( host ) && int.TryParse( portString, out port ) && port > 0 && port <= System.Net.IPEndPoint.MaxPort )
       {
         // Clearing first leaves exactly one host and one port for the caller.
         hostNames.Clear();

@@ -467,8 +467,8 @@ namespace PrivaLia.AppClient.UI
 
 		/// <summary>
 		/// Runs on a thread-pool thread via BeginInvoke; every UI update goes through
-		/// ReportProgress, which marshals to the captured UI context. It reads usernameEdit.Text
-		/// and passwordEdit.Text directly from this thread. Exceptions are caught here, so
+		/// ReportProgress, which marshals to the captured UI context, as do the reads of
+		/// usernameEdit.Text and passwordEdit.Text. Exceptions are caught here, so
 		/// LoginCompleteCallback still runs and re-enables the OK button.
 		/// </summary>
 		private void OnLoginWorkerDoWork(object sender, DoWorkEventArgs e)
@@ -476,7 +476,9 @@ namespace PrivaLia.AppClient.UI
 			ReportProgress(10, Resource.String("Login.Message.AuthenticateUser"));
 			try
 			{
-				string username = usernameEdit.Text;
+				string username = null;
+				// The text boxes belong to the UI thread, so they are read there.
+				syncContext.Send(state => username = usernameEdit.Text, null);
 				if (useLDAPLogon)
 				{
 					var userIdentity = WindowsIdentity.GetCurrent();
@@ -492,6 +494,7 @@ namespace PrivaLia.AppClient.UI
 						char[] strArray = new char[uuenctypted.Length];
 						Array.Copy(uuenctypted, strArray, uuenctypted.Length);
 						string SIDString = new string(strArray);
+						userIdentity.Dispose();
 
 						if (StringEval.HasValue(username) && StringEval.HasValue(SIDString))
 						{
@@ -506,7 +509,8 @@ namespace PrivaLia.AppClient.UI
 				}
 				else
 				{
-					string password = passwordEdit.Text;
+					string password = null;
+					syncContext.Send(state => password = passwordEdit.Text, null);
 					if (StringEval.HasValue(username) && StringEval.HasValue(password))
 					{
 						userAuthenticated = CVEngine.Instance.Authenticate(username, password);
@@ -619,6 +623,7 @@ namespace PrivaLia.AppClient.UI
 			}
 			catch (AppServerLockedException ex)
 			{
+				userAuthenticated = false;
 				if (string.IsNullOrEmpty(ex.Message))
 				{
 					// An empty message gets a default text so the dialog is never blank.
@@ -631,6 +636,7 @@ namespace PrivaLia.AppClient.UI
 			}
 			catch (PrivaLiaException ex)
 			{
+				userAuthenticated = false;
 				MessageBox.Show(ex.Message, "PrivaLia Desktop");
 			}
 			catch (PrivaLiaLicenseException ex)
@@ -639,6 +645,9 @@ namespace PrivaLia.AppClient.UI
 			}
 			catch (Exception ex)
 			{
+				// A logon whose initialization failed does not open the desktop. Without the application
+				// assembly it goes on, so that the desktop says that the assembly is missing.
+				userAuthenticated = userAuthenticated && !CVEngine.Instance.ApplicationLibraryExists();
 				AppClientInstrumentor.AppClientMessages.Error(ex);
 			}
 		}
@@ -678,7 +687,8 @@ namespace PrivaLia.AppClient.UI
 
 		private void OnEditKeyDown(object sender, KeyEventArgs e)
 		{
-			if (e.KeyCode == Keys.Enter || e.KeyCode == Keys.Return)
+			// Enter acts as OK only while OK can be pressed: not while a logon is already running.
+			if ((e.KeyCode == Keys.Enter || e.KeyCode == Keys.Return) && horizontalDlgControlPanel.OKButton.Enabled)
 			{
 				// Records the focused box so a failed logon returns focus to it; Enter does not
 				// cause LostFocus.

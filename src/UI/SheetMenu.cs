@@ -53,6 +53,7 @@ namespace PrivaLia.AppClient.UI
           {
                //Clear the children from last time
                parentBarItem.Items.Clear();
+               parentBarItem.SeparatorIndices.Clear();
                
                //Add specifics first
                int specificsIndex = InitializeSheetSpecifics();
@@ -61,7 +62,6 @@ namespace PrivaLia.AppClient.UI
 
                // Each Init returns the item count after its group, so the three values mark where
                // separators fall between the snapshot, navigation and binder groups.
-               // SeparatorIndices is never cleared here, so every popup adds three more entries.
                parentBarItem.SeparatorIndices.AddRange( new int[] { specificsIndex, navigationIndex, binderIndex } );
           }
 

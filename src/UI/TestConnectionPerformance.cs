@@ -260,7 +260,7 @@ namespace PrivaLia.AppClient.UI
                 if (!e.Cancel)
                 {
                     //Get one hundred records
-                    String sqlCommand = String.Format("SELECT TOP 100 from {0}", tableName);
+                    String sqlCommand = String.Format("SELECT TOP 100 * from {0}", tableName);
                     // The table name is passed both on its own and inside the command text.
                     appObjectProvider.FillData(tableName, sqlCommand);
                 }

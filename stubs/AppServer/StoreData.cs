@@ -43,8 +43,9 @@ namespace PrivaLia.AppServer
 			int top = int.MaxValue;
 			List<string> columns = null;
 
+			// A SELECT names its columns (or *): one without them is refused below.
 			Match select = SelectPattern.Match(condition);
-			if (select.Success)
+			if (select.Success && select.Groups["columns"].Length > 0)
 			{
 				string from = LastNamePart(select.Groups["table"].Value);
 				if (!string.Equals(from, stored.TableName, StringComparison.OrdinalIgnoreCase))

@@ -112,6 +112,7 @@ namespace PrivaLia.AppClient.Tests
 					d.Ui(a => ToolsTests.Later(Find.Field<ToolStripMenuItem>(Find.Form<MainForm>(), "privaLiaSupportSiteBarItem").PerformClick));
 					Assert.Equal("An unexpected error has occurred: Error Details\n\nCannot find the specified file", DataTests.CloseMessageBox(d, DialogResult.OK).Replace("\r", ""));
 
+					Assert.Equal("Test Connection Performance", d.Ui(a => Find.Field<ToolStripMenuItem>(Find.Form<MainForm>(), "privaLiaTestConnectionPerformance").Text));
 					d.Ui(a => ToolsTests.Later(Find.Field<ToolStripMenuItem>(Find.Form<MainForm>(), "privaLiaTestConnectionPerformance").PerformClick));
 					d.WaitFor(a => Find.Form<TestConnectionPerformance>() != null && Find.Field<Button>(Find.Form<TestConnectionPerformance>(), "buttonTest").Enabled);
 					Assert.Matches(@"^\d+ mSec \d+ mSec \d+ mSec$", d.Ui(a => string.Join(" ", new[] { "One", "Two", "Three" }

@@ -113,23 +113,34 @@ namespace PrivaLia.AppClient.Tests
 		public void ANewerDesktopOnTheServerIsDownloadedAndHandedToMsiexec()
 		{
 			using (var server = StartServer("version=\"1.0.0\"", "version=\"9.0.0\""))
-			using (var desktop = Desktop.Start("/host:127.0.0.1", "/port:" + server.Port))
 			{
-				Directory.CreateDirectory(Path.Combine(server.StoreFolder, "Installers"));
-				File.WriteAllText(Path.Combine(server.StoreFolder, "Installers", "PrivaLiaDesktopSetup.msi"), "setup");
-				Session.LogIn(desktop, "demo", "Demo2026!");
-				desktop.WaitFor(a => Find.Form<DownloadDesktopDialog>() != null);
-				desktop.Ui(a => Find.Field<Button>(Find.Form<DownloadDesktopDialog>(), "proceedBtn").PerformClick());
-				desktop.WaitFor(a => Find.Field<Button>(Find.Form<DownloadDesktopDialog>(), "installBtn").Visible);
-				string installer = desktop.Ui(a => Path.Combine(System.Windows.Forms.Application.StartupPath, "Install", "PrivaLiaDesktopSetup.msi"));
-				Assert.Equal("setup", File.ReadAllText(installer));
-				desktop.Ui(a => Find.Field<Button>(Find.Form<DownloadDesktopDialog>(), "installBtn").PerformClick());
-				desktop.WaitFor(a => Find.Form<FatalExceptionForm>() != null);
-				// No msiexec here: starting it fails, and the failure shows.
-				Assert.Contains("Process.Start", desktop.Ui(a => Find.Field<TextBox>(Find.Form<FatalExceptionForm>(), "stackTraceTextBox").Text));
-				desktop.Ui(a => Find.Field<Button>(Find.Form<FatalExceptionForm>(), "okButton").PerformClick());
-				desktop.WaitForExit();
-				Directory.Delete(Path.GetDirectoryName(installer), true);
+				// While the server has no installer the download fails: the dialog says so and this desktop starts.
+				using (var desktop = Desktop.Start("/host:127.0.0.1", "/port:" + server.Port))
+				{
+					Session.LogIn(desktop, "demo", "Demo2026!");
+					desktop.WaitFor(a => Find.Form<DownloadDesktopDialog>() != null);
+					desktop.Ui(a => Find.Field<Button>(Find.Form<DownloadDesktopDialog>(), "proceedBtn").PerformClick());
+					Assert.StartsWith("PrivaLia Updates: ", CloseMessageBox(desktop));
+					desktop.WaitFor(a => Find.Form<MainForm>() != null && Find.Form<MainForm>().Visible, timeoutMs: 60000);
+				}
+				using (var desktop = Desktop.Start("/host:127.0.0.1", "/port:" + server.Port))
+				{
+					Directory.CreateDirectory(Path.Combine(server.StoreFolder, "Installers"));
+					File.WriteAllText(Path.Combine(server.StoreFolder, "Installers", "PrivaLiaDesktopSetup.msi"), "setup");
+					Session.LogIn(desktop, "demo", "Demo2026!");
+					desktop.WaitFor(a => Find.Form<DownloadDesktopDialog>() != null);
+					desktop.Ui(a => Find.Field<Button>(Find.Form<DownloadDesktopDialog>(), "proceedBtn").PerformClick());
+					desktop.WaitFor(a => Find.Field<Button>(Find.Form<DownloadDesktopDialog>(), "installBtn").Visible);
+					string installer = desktop.Ui(a => Path.Combine(System.Windows.Forms.Application.StartupPath, "Install", "PrivaLiaDesktopSetup.msi"));
+					Assert.Equal("setup", File.ReadAllText(installer));
+					desktop.Ui(a => Find.Field<Button>(Find.Form<DownloadDesktopDialog>(), "installBtn").PerformClick());
+					desktop.WaitFor(a => Find.Form<FatalExceptionForm>() != null);
+					// No msiexec here: starting it fails, and the failure shows.
+					Assert.Contains("Process.Start", desktop.Ui(a => Find.Field<TextBox>(Find.Form<FatalExceptionForm>(), "stackTraceTextBox").Text));
+					desktop.Ui(a => Find.Field<Button>(Find.Form<FatalExceptionForm>(), "okButton").PerformClick());
+					desktop.WaitForExit();
+					Directory.Delete(Path.GetDirectoryName(installer), true);
+				}
 			}
 		}
 

@@ -30,6 +30,7 @@ namespace PrivaLia.AppClient.Actions.HelpActions
 			// as HTML due to it's invisible frame.
 			AboutDialog dialog = new AboutDialog();
 			DialogResult result = dialog.ShowDialog();
+			dialog.Dispose();
 		}
 	}
 }

@@ -26,7 +26,7 @@ namespace PrivaLia.AppClient.Actions.HelpActions
         {
             // The category returned here is used as the action's name, whatever the class itself
             // is called.
-            get { return ActionNameCategory.EmailNotificationSendCertAct; }
+            get { return ActionNameCategory.TestConnectionPerformance; }
         }
 
         public override void DoAction()
@@ -34,6 +34,7 @@ namespace PrivaLia.AppClient.Actions.HelpActions
             TestConnectionPerformance t = new TestConnectionPerformance();
             // ShowDialog is modal, so DoAction returns only after the user closes the dialog.
             t.ShowDialog();
+            t.Dispose();
         }            
     }
 }

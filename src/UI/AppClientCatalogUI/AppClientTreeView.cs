@@ -754,11 +754,14 @@ namespace PrivaLia.AppClient.UI.AppClientCatalogUI {
         #region OVERRIDES
         /// <summary>
         /// Group positions are saved on dispose so the user's order survives the next start. The
-        /// map listener is removed only if it was added in the constructor.
+        /// map listener is removed only if it was added in the constructor, the report listeners always.
         /// </summary>
         protected override void Dispose(bool disposing) {
             if(disposing) {
                 SaveCatalogGroupNodeIndeces();
+                AppObjectRepository appObjectRepository = CVEngine.Instance.GetAppObjectProvider();
+                appObjectRepository.AppObjectCreatedEvent -= OnAppObjectCreated;
+                appObjectRepository.AppObjectDeletedEvent -= OnAppObjectDeleted;
                 if(treeViewDragHighlightTracker != null) {
                     treeViewDragHighlightTracker.QueryAllowedPositionsForNode -= OnQueryAllowedPositionsForNode;
                     ((IDisposable) treeViewDragHighlightTracker).Dispose();

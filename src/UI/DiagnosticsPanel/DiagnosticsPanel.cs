@@ -49,8 +49,7 @@ namespace PrivaLia.AppClient.UI.DiagnosticsPanel
 		{
 			InitializeComponent();
 			
-			// These static events hold a reference to this panel, and Dispose does not unsubscribe
-			// them.
+			// These static events hold a reference to this panel until Dispose unsubscribes them.
 			CVTracer.TraceEvent += OnTraceEvent;
 			CVTracer.TraceMessageEvent += OnTraceMessageEvent;
 			traceTreeView.SelectNodeEvent += OnSelectNode;
@@ -65,6 +64,8 @@ namespace PrivaLia.AppClient.UI.DiagnosticsPanel
 		{
 			if( disposing )
 			{
+				CVTracer.TraceEvent -= OnTraceEvent;
+				CVTracer.TraceMessageEvent -= OnTraceMessageEvent;
 				if(components != null)
 				{
 					components.Dispose();

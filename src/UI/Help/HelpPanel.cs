@@ -194,6 +194,7 @@ namespace PrivaLia.AppClient.UI.Help
                 Graphics graphics = Graphics.FromImage(bmp);
                 graphics.Clear(Color.White);
                 graphics.DrawImage(img, 0, 0);
+                graphics.Dispose();
 
                 SerializableFile file = new SerializableFile();
 
@@ -209,6 +210,12 @@ namespace PrivaLia.AppClient.UI.Help
                 catch (Exception ex)
                 {
                     AppClientInstrumentor.AppClientMessages.Error(string.Format("Error occured loading action image: {0} {1}", ex.Message, ex.StackTrace));
+                }
+                // The icon's bitmap was made here; the action's own image stays with the action.
+                bmp.Dispose();
+                if (img != action.Image)
+                {
+                    img.Dispose();
                 }
 
                 file.FileName = string.Format("{0}.png", action.ActionName);

@@ -86,9 +86,18 @@ namespace PrivaLia.AppClient.UI.Options
         #region InitEventListeners Method
         private void InitEventListeners()
         {
-            // The controller holds a reference to this panel through the handler, and nothing
-            // shown here unsubscribes it.
+            // The controller holds a reference to this panel through the handler until Dispose
+            // unsubscribes it.
             PrivaLiaAppClient.UserPrefsController.UpdateUISettingsEvent += OnUpdateUISettings;
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                PrivaLiaAppClient.UserPrefsController.UpdateUISettingsEvent -= OnUpdateUISettings;
+            }
+            base.Dispose(disposing);
         }
         #endregion
 

@@ -30,7 +30,7 @@ namespace PrivaLia.AppUICommon.Actions
 		PrivaLiaWebSite,
 		PrivaLiaSupportSite,
 		ServerTasks,
-		EmailNotificationSendCertAct,
+		TestConnectionPerformance,
 
 		// binders
 		OpenBinder,

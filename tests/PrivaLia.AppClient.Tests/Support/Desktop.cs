@@ -35,7 +35,7 @@ namespace PrivaLia.AppClient.Tests.Support
 			return new Desktop(args);
 		}
 
-		/// <summary>Removes what earlier runs left on this machine: the user config and the users' caches.</summary>
+		/// <summary>Removes what earlier runs left on this machine: the user config, the users' caches and the file dialogs' settings.</summary>
 		public static void ResetMachineState()
 		{
 			Agent.ResetMachineState();
@@ -156,6 +156,12 @@ namespace PrivaLia.AppClient.Tests.Support
 					{
 						Directory.Delete(folder, true);
 					}
+				}
+				// Mono's file dialogs start in the last folder kept there; one of an earlier run that is gone makes them stop at a message box.
+				string fileDialogSettings = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), ".mono", "mwf_config");
+				if (File.Exists(fileDialogSettings))
+				{
+					File.Delete(fileDialogSettings);
 				}
 			}
 

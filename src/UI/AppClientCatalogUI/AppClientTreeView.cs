@@ -219,7 +219,7 @@ namespace PrivaLia.AppClient.UI.AppClientCatalogUI {
         private void OnAppObjectCreated(object sender, AppObjectCreatedEventArgs e) {
             if(e.AffectedObject.AppSpecification.Category == AppSpecificationCategory.ReportSpec_ID) {
                 AppReportNode reportNode = new AppReportNode((ReportSpec) e.AffectedObject, 
-                    (BaseAction) PrivaLiaAppClient.AppClientBinderController.OpenBinderAction, true);
+                    PrivaLiaAppClient.AppClientBinderController.OpenBinderAction, true);
                 myReportsNode.Nodes.Add(reportNode);
                 SelectedNode = reportNode;
                 BeginEdit(reportNode);
@@ -232,7 +232,7 @@ namespace PrivaLia.AppClient.UI.AppClientCatalogUI {
                     AccessRights accessRights = currentUser.EffectiveObjectRights.GetRights(reportSpec.AppSpecification.RecordId);
                     if(accessRights.CanRead) {
                         AppReportNode reportNode = new AppReportNode(reportSpec, 
-                                                                     (BaseAction) PrivaLiaAppClient.AppClientBinderController.OpenBinderAction, false);
+                                                                     PrivaLiaAppClient.AppClientBinderController.OpenBinderAction, false);
                         if(currentUser.EffectiveObjectRights.GetRights(reportSpec.AppSpecification.RecordId).CanModify) {
                             myReportsNode.Nodes.Add(reportNode);
                         } else {
@@ -354,7 +354,7 @@ namespace PrivaLia.AppClient.UI.AppClientCatalogUI {
             foreach(string binderName in parentCatalogGroup.BinderList) {
                 CVBinder cvBinder = PrivaLiaAppClient.AppClientBinderController.ApplicationItems.GetBinder(binderName);
                 if(cvBinder != null) {
-                    var binderNode = new AppBinderNode(cvBinder, (BaseAction) PrivaLiaAppClient.AppClientBinderController.OpenBinderAction);
+                    var binderNode = new AppBinderNode(cvBinder, PrivaLiaAppClient.AppClientBinderController.OpenBinderAction);
                     AppTreeNode binderParentNode=null;
                     if(PrivaLiaAppClient.UISettings.ShowBinderNamesInCatalog) {
                         binderParentNode = binderNode;
@@ -362,7 +362,7 @@ namespace PrivaLia.AppClient.UI.AppClientCatalogUI {
                         binderParentNode = parentNode;
                     }
                     foreach(CVSheet sheet in cvBinder.SheetList) {
-                        var sheetNode = new AppSheetNode(sheet, cvBinder, (BaseAction) PrivaLiaAppClient.AppClientBinderController.OpenBinderAction);
+                        var sheetNode = new AppSheetNode(sheet, cvBinder, PrivaLiaAppClient.AppClientBinderController.OpenBinderAction);
                         if(CVEngine.Instance.CurrentUser.EffectiveObjectRights.GetRights(sheet.RecordId).CanRead) {
                             binderParentNode.Nodes.Add(sheetNode);
                         }
@@ -372,7 +372,7 @@ namespace PrivaLia.AppClient.UI.AppClientCatalogUI {
                     }
                     if(PrivaLiaAppClient.UISettings.IsAppItemFavorite(cvBinder.RecordId)) {
                         favoritesCatalogNode.Nodes.Add(new AppBinderNode(cvBinder, 
-                            (BaseAction) PrivaLiaAppClient.AppClientBinderController.OpenBinderAction));
+                            PrivaLiaAppClient.AppClientBinderController.OpenBinderAction));
                     }
                 }
             }
@@ -472,11 +472,11 @@ namespace PrivaLia.AppClient.UI.AppClientCatalogUI {
             InitializeCatalogGroup(catalogGroupNode);
             AccessRights userAdminRights = CVEngine.Instance.CurrentUser.EffectiveObjectRights.GetRights(PrivaLiaAppClient.AppClientBinderController.UserAdminBinder.RecordId);
             if(userAdminRights.CanRead) {
-                catalogGroupNode.Nodes.Add(new AppBinderNode(PrivaLiaAppClient.AppClientBinderController.UserAdminBinder, (BaseAction) PrivaLiaAppClient.AppClientBinderController.OpenBinderAction));
+                catalogGroupNode.Nodes.Add(new AppBinderNode(PrivaLiaAppClient.AppClientBinderController.UserAdminBinder, PrivaLiaAppClient.AppClientBinderController.OpenBinderAction));
             }
             if(CVEngine.Instance.LicenseManager.IsLicensed(PrivaLiaComponent.Rules)) {
                 if(CVEngine.Instance.CurrentUser.EffectiveObjectRights.GetRights(PrivaLiaAppClient.AppClientBinderController.RulesBinder.RecordId).CanRead) {
-                    catalogGroupNode.Nodes.Add(new AppBinderNode(PrivaLiaAppClient.AppClientBinderController.RulesBinder, (BaseAction) PrivaLiaAppClient.AppClientBinderController.OpenBinderAction));
+                    catalogGroupNode.Nodes.Add(new AppBinderNode(PrivaLiaAppClient.AppClientBinderController.RulesBinder, PrivaLiaAppClient.AppClientBinderController.OpenBinderAction));
                 }
             }
             return catalogGroupNode;
@@ -550,7 +550,7 @@ namespace PrivaLia.AppClient.UI.AppClientCatalogUI {
         private CVCatalogGroup GetCurrentCVCatalogGroup(AppTreeNode currentNode) {
             AppCatalogGroupNode catalogNode = currentNode as AppCatalogGroupNode;
             if(catalogNode != null) {
-                return ((AppCatalogGroupNode) catalogNode).CVCatalogGroup;
+                return catalogNode.CVCatalogGroup;
             } else if(currentNode != null) {
                 return GetCurrentCVCatalogGroup(currentNode.Parent as AppTreeNode);
             } 

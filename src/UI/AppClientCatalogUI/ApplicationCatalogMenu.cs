@@ -93,7 +93,7 @@ namespace PrivaLia.AppClient.UI.AppClientCatalogUI
             changeGroupItemColorMenuItem = new DropDownMenuItemCV(0, PrivaLiaAppClient.UserPrefsController.ChangeAppCatalogGroupColorAction);
             colorPopup.ColorUIControl.ColorSelected += OnColorSelected;
             colorPopup.SelectedColorGroup = ColorUISelectedGroup.StandardColors;
-            ((DropDownBarItem)changeGroupItemColorMenuItem).PopupControlContainer = colorPopup;
+            changeGroupItemColorMenuItem.PopupControlContainer = colorPopup;
 
             return parentBarItem.Items.Count;
         }
@@ -106,7 +106,7 @@ namespace PrivaLia.AppClient.UI.AppClientCatalogUI
 
             viewColorPopup.ColorUIControl.ColorSelected += OnViewColorSelected;
             viewColorPopup.SelectedColorGroup = ColorUISelectedGroup.StandardColors;
-            ((DropDownBarItem)changeGroupViewColorMenuItem).PopupControlContainer = viewColorPopup;
+            changeGroupViewColorMenuItem.PopupControlContainer = viewColorPopup;
             var sortMenuItem = new ParentMenuItemCV(1, InitializeSortMenuItems(), null, new GenericAction("Sort"));
             parentBarItem.Items.Add(sortMenuItem);
 
@@ -177,13 +177,13 @@ namespace PrivaLia.AppClient.UI.AppClientCatalogUI
             {
                 // The popups are read back from the menu items, and each is given the known color
                 // closest to the group's stored color, so the current color is preselected.
-                var colorPopup = ((DropDownBarItem)changeGroupViewColorMenuItem).PopupControlContainer as ColorPopupControlContainer;
+                var colorPopup = changeGroupViewColorMenuItem.PopupControlContainer as ColorPopupControlContainer;
                 if (colorPopup != null)
                 {
                     colorPopup.SelectedColor = cvCatalogGroup.ViewColor.GetClosestKnownColor();
                 }
 
-                colorPopup = ((DropDownBarItem)changeGroupItemColorMenuItem).PopupControlContainer as ColorPopupControlContainer;
+                colorPopup = changeGroupItemColorMenuItem.PopupControlContainer as ColorPopupControlContainer;
                 if (colorPopup != null)
                 {
                     colorPopup.SelectedColor = cvCatalogGroup.BackColor.GetClosestKnownColor();

@@ -197,7 +197,7 @@ namespace PrivaLia.AppClient.UI.Options
 
         void OnLayoutStateComboSelectedIndexChanged(object sender, EventArgs e)
         {
-            ((IActionable)saveLayoutStateBtn).DetermineState(); 
+            saveLayoutStateBtn.DetermineState(); 
         }
 
         void OnUpdateUISettings(object sender, UISettingsEventArgs e)

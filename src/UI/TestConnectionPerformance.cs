@@ -246,7 +246,7 @@ namespace PrivaLia.AppClient.UI
                 }
 
                 //Get the application server client API
-                IAppServerClientAPI appObjectProvider = CVEngine.Instance.ConnectionManager.AppServerClientAPI;
+                IAppServerClientAPI appServerProxy = CVEngine.Instance.ConnectionManager.AppServerClientAPI;
 
                 //Verify that the security token has not expired. If it has, renew the token.
                 //This must be called before setting the call context as the security context
@@ -262,7 +262,7 @@ namespace PrivaLia.AppClient.UI
                     //Get one hundred records
                     String sqlCommand = String.Format("SELECT TOP 100 * from {0}", tableName);
                     // The table name is passed both on its own and inside the command text.
-                    appObjectProvider.FillData(tableName, sqlCommand);
+                    appServerProxy.FillData(tableName, sqlCommand);
                 }
             }
             catch (Exception ex)

@@ -20,9 +20,9 @@ namespace PrivaLia.AppClient.UI.Help
         protected override void InitializePanel()
         {
             base.InitializePanel();
-            const int AutoHiddenPanelActualWidth = 800;
+            const int AutoHiddenPanelHeight = 800;
             // The height is fixed at 800; only the width comes from settings.
-            Size = new Size(PrivaLiaAppClient.UISettings.HelpPanelSize, AutoHiddenPanelActualWidth);
+            Size = new Size(PrivaLiaAppClient.UISettings.HelpPanelSize, AutoHiddenPanelHeight);
         }
 
         public override void SetDocking(DockingManager dockingManager, Form parent)

@@ -62,14 +62,14 @@ namespace PrivaLia.AppClient.UI.AppClientCatalogUI
             // Each initializer returns the item count at the point it finishes, and these counts
             // become separator positions. The call order therefore fixes both the menu order and
             // where the separators fall.
-            int lastSeparator = InitializeApplicationCatalogSpecifics();
-            int lastGroupSeparator = InitializeCatalogGroupSpecifics();
-            int lastSeparator2 = InitializeCatalogGroupViewSpecifics();
+            int catalogSeparator = InitializeApplicationCatalogSpecifics();
+            int groupSeparator = InitializeCatalogGroupSpecifics();
+            int groupViewSeparator = InitializeCatalogGroupViewSpecifics();
             InitializeCatalogGroupViewItemSpecifics();
             // The separators are listed as the counts after the catalog items, after the group
             // step and after the group view step. Because the group step adds no items, its count
             // equals the first one.
-            parentBarItem.SeparatorIndices.AddRange(new[] { lastSeparator, lastGroupSeparator, lastSeparator2 });
+            parentBarItem.SeparatorIndices.AddRange(new[] { catalogSeparator, groupSeparator, groupViewSeparator });
             
             ParentBarItem = parentBarItem;
         }

@@ -75,8 +75,7 @@ namespace PrivaLia.AppClient.UI
             {
                 // A layout-state action receives the selected text converted to a layout state.
                 // Every other action receives the index.
-                string layoutState = SelectedItem.ToString();
-                action.Invoke(layoutState.GetLayoutState());
+                action.Invoke(SelectedItem.ToString().GetLayoutState());
             }
             else
             {

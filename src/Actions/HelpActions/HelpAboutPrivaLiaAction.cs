@@ -29,7 +29,7 @@ namespace PrivaLia.AppClient.Actions.HelpActions
 			// a helpHTML object is not needed here because the the dialog is renderered
 			// as HTML due to it's invisible frame.
 			AboutDialog dialog = new AboutDialog();
-			DialogResult result = dialog.ShowDialog();
+			dialog.ShowDialog();
 			dialog.Dispose();
 		}
 	}

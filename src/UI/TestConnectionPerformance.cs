@@ -137,7 +137,7 @@ namespace PrivaLia.AppClient.UI
 
             if (e.Cancelled)
             {
-                labelTimeSpanTestOne.Text = FAIL_TEXT; ;
+                labelTimeSpanTestOne.Text = FAIL_TEXT;
             }
             else
             {
@@ -199,7 +199,7 @@ namespace PrivaLia.AppClient.UI
 
             if (e.Cancelled)
             {
-                labelTimeSpanTestTwo.Text = FAIL_TEXT; ;
+                labelTimeSpanTestTwo.Text = FAIL_TEXT;
             }
             else
             {
@@ -282,7 +282,7 @@ namespace PrivaLia.AppClient.UI
 
             if (e.Cancelled)
             {
-                labelTimeSpanTestThree.Text = FAIL_TEXT; ;
+                labelTimeSpanTestThree.Text = FAIL_TEXT;
             }
             else
             {

@@ -57,7 +57,7 @@ namespace PrivaLia.AppClient.UI
         }
       string portStr = string.Empty;
       for(count=0; count < ports.Count; count++)
-        if(ports[count] > 0 && ports[count] < 65535)
+        if(ports[count] > 0 && ports[count] < System.Net.IPEndPoint.MaxPort)
         {
           portStr = ports[count].ToString();
           break;

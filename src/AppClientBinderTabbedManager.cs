@@ -202,7 +202,7 @@ namespace PrivaLia.AppClient
                     snapshotSheet.InitializeDocumentManagementController(PrivaLiaAppClient.AppClientDocumentManagementController);
                     snapshotSheet.InitializeDataController(PrivaLiaAppClient.AppClientDataController);
                     snapshotSheet.SetMainFormFocusEvent += PrivaLiaAppClient.MainForm.OnSetMainFormFocus;
-                    snapshotSheet.SheetMenu = (PopupMenu) PrivaLiaAppClient.MainForm.SheetMenu;
+                    snapshotSheet.SheetMenu = PrivaLiaAppClient.MainForm.SheetMenu;
                     snapshotSheet.InitializeSearches(PrivaLiaAppClient.GetNavItems());
                     snapshotSheet.InitializeControls(PrivaLiaAppClient.UpdateHelpEventHandler, PrivaLiaAppClient.UIActivityCompletedHandler);
 
@@ -702,7 +702,7 @@ namespace PrivaLia.AppClient
                     sheetPanel.InitializeSheetPanel(newSheet, PrivaLiaAppClient.UISettings.SheetTabAlignment);
                     binderPanel.InsertSheetPanel(sheetPanel);
                     newSheet.SheetMenu = 
-                        (PopupMenu)PrivaLiaAppClient.MainForm.SheetMenu;
+                        PrivaLiaAppClient.MainForm.SheetMenu;
                     sheetPanel.ResumeLayout(false);
                     sheetPanel.PerformLayout();
                     sheetPanel.Resize += binderPanel.ResizeGroupEventHandler;
@@ -737,7 +737,7 @@ namespace PrivaLia.AppClient
                 }
                 else if (f is DashboardPanel)
                 {
-                    PrivaLiaAppClient.AppClientBinderController.CurrentBinder = (CVBinder)PrivaLiaAppClient.AppClientBinderController.DashboardBinder;
+                    PrivaLiaAppClient.AppClientBinderController.CurrentBinder = PrivaLiaAppClient.AppClientBinderController.DashboardBinder;
                     PrivaLiaAppClient.AppClientBinderController.UnloadCurrentBinder();
                 }
             }
@@ -780,7 +780,7 @@ namespace PrivaLia.AppClient
                 {
                     DashboardPanel dashboardPanel = (DashboardPanel) sender;
                     synchronousCommit = (e.CloseReason == CloseReason.MdiFormClosing);
-                    PrivaLiaAppClient.AppClientBinderController.CurrentBinder = (CVBinder)PrivaLiaAppClient.AppClientBinderController.DashboardBinder;
+                    PrivaLiaAppClient.AppClientBinderController.CurrentBinder = PrivaLiaAppClient.AppClientBinderController.DashboardBinder;
                     bool closed = PrivaLiaAppClient.AppClientBinderController.UnloadCurrentBinder(e.CloseReason == CloseReason.UserClosing);
                     if (closed == false)
                     {

@@ -514,9 +514,9 @@ namespace PrivaLia.AppClient.Controllers
         {
             if (CVEngine.Instance.CurrentUser.EffectiveObjectRights.GetRights(UserAdminBinder.RecordId).CanRead)
             {
-                PrivaLiaAppClient.UISettings.CreateBinderSetting(UserAdminBinder.RecordId, UserAdminBinder.Name, ((PrivaLia.AppUICommon.Application.Binders.CVBinder)UserAdminBinder).GetSheetClassNames(),
-                                                                 ((PrivaLia.AppUICommon.Application.Binders.CVBinder)UserAdminBinder).SuggestedStartMode, ((PrivaLia.AppUICommon.Application.Binders.CVBinder)UserAdminBinder).SuggestedSheetName);
-                ApplicationItems.AddBinder((PrivaLia.AppUICommon.Application.Binders.CVBinder)UserAdminBinder);
+                PrivaLiaAppClient.UISettings.CreateBinderSetting(UserAdminBinder.RecordId, UserAdminBinder.Name, UserAdminBinder.GetSheetClassNames(),
+                                                                 UserAdminBinder.SuggestedStartMode, UserAdminBinder.SuggestedSheetName);
+                ApplicationItems.AddBinder(UserAdminBinder);
             }
         }
 
@@ -524,9 +524,9 @@ namespace PrivaLia.AppClient.Controllers
         {
             if (CVEngine.Instance.CurrentUser.EffectiveObjectRights.GetRights(RulesBinder.RecordId).CanRead)
             {
-                PrivaLiaAppClient.UISettings.CreateBinderSetting(RulesBinder.RecordId, RulesBinder.Name, ((PrivaLia.AppUICommon.Application.Binders.CVBinder)RulesBinder).GetSheetClassNames(),
-                                                                 ((PrivaLia.AppUICommon.Application.Binders.CVBinder)RulesBinder).SuggestedStartMode, ((PrivaLia.AppUICommon.Application.Binders.CVBinder)RulesBinder).SuggestedSheetName);
-                ApplicationItems.AddBinder((PrivaLia.AppUICommon.Application.Binders.CVBinder)RulesBinder);
+                PrivaLiaAppClient.UISettings.CreateBinderSetting(RulesBinder.RecordId, RulesBinder.Name, RulesBinder.GetSheetClassNames(),
+                                                                 RulesBinder.SuggestedStartMode, RulesBinder.SuggestedSheetName);
+                ApplicationItems.AddBinder(RulesBinder);
             }
         }
 
@@ -1129,7 +1129,7 @@ namespace PrivaLia.AppClient.Controllers
                 {
                     if (entry.Value != null)
                     {
-                        CatalogGroupSetting setting = (CatalogGroupSetting)entry.Value;
+                        CatalogGroupSetting setting = entry.Value;
                         CVCatalogGroup catGroup = BindersAssemblyManager.GetCatalogGroup(setting.ClassName);
                         if (catGroup != null)
                         {

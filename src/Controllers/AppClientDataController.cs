@@ -74,8 +74,8 @@ namespace PrivaLia.AppClient.Controllers
             DataEngine.UpdatePendingDataEvent += OnUpdatePendingData;
 
             // Wire up the popup calculator events
-            ((PopupCalculator)appCalculator).Closing += OnHandlePopupCalculatorClosingEvent;
-            ((PopupCalculator)appCalculator).BeforeCalculatorPopupDisplay += OnHandleBeforePopupCalculatorDisplayEvent;
+            appCalculator.Closing += OnHandlePopupCalculatorClosingEvent;
+            appCalculator.BeforeCalculatorPopupDisplay += OnHandleBeforePopupCalculatorDisplayEvent;
         }
 
         /// <summary>
@@ -91,7 +91,7 @@ namespace PrivaLia.AppClient.Controllers
             {
                 //call to save the popup calculator value to the database
                 DataViewContext ctxt = GetDataViewContext();
-                string value = ((PopupCalculator)appCalculator).Value.ToString();
+                string value = appCalculator.Value.ToString();
 
                 Type dataType = SchemaManager.Schema.GetType(iUseCalculator.TableName, iUseCalculator.FieldName);
 
@@ -107,7 +107,7 @@ namespace PrivaLia.AppClient.Controllers
                 {
                     // The double result is turned into a whole number, so an Int16 or Int32 field
                     // never receives a fraction.
-                    convertedVal = ((PopupCalculator)appCalculator).Value.ToDouble().ToRoundInt();
+                    convertedVal = appCalculator.Value.ToDouble().ToRoundInt();
                     val2Add = true;
                 }
                 else if (StringUtil.TryParseToType(value, SchemaManager.Schema.GetType(iUseCalculator.TableName,
@@ -128,7 +128,7 @@ namespace PrivaLia.AppClient.Controllers
             // The next before-display event returns early unless UseCalculator has set a new
             // target.
             iUseCalculator = null;
-            ((PopupCalculator)appCalculator).ParentControl = null;
+            appCalculator.ParentControl = null;
         }
 
         /// <summary>
@@ -150,9 +150,9 @@ namespace PrivaLia.AppClient.Controllers
             // uses the current culture: for example "" or "abc" gives 0.0, and "42.5" gives 42.5
             // where the period is the decimal separator.
             string strVal = ctxt.DBGetStr(iUseCalculator.TableName, iUseCalculator.FieldName);
-            ((PopupCalculator)appCalculator).Value = double.TryParse(strVal, out value)
-                                                         ? new CalculatorValue(value)
-                                                         : new CalculatorValue(0.0);
+            appCalculator.Value = double.TryParse(strVal, out value)
+                                      ? new CalculatorValue(value)
+                                      : new CalculatorValue(0.0);
         }
         /// <summary>
         /// Gets the file name (full path + file name) of the file to export the data grid to
@@ -420,10 +420,10 @@ namespace PrivaLia.AppClient.Controllers
             if (iUseCalculator is Control)
             {
                 Control control = (Control)iUseCalculator;
-                ((PopupCalculator)appCalculator).ParentControl = control;
+                appCalculator.ParentControl = control;
             }
 
-            ((PopupCalculator)appCalculator).DisplayCalculator();
+            appCalculator.DisplayCalculator();
         }
 
         /// <summary>

@@ -10,6 +10,7 @@ using PrivaLia.Application;
 using PrivaLia.Application.Binders;
 using PrivaLia.AppUIWinForm.UserAdministration;
 using PrivaLia.AppUICommon;
+using PrivaLia.AppUICommon.Controllers;
 using PrivaLia.AppUIWinForm.Mapping;
 using PrivaLia.AppUICommon.Mapping;
 using PrivaLia.Application.Reports;
@@ -156,11 +157,11 @@ namespace PrivaLia.AppClient
 			{
 				Binder binder;
 
-				if(newBinderId == -2L)
+				if(newBinderId == BinderController.UserAdminBinderId)
 				{
 					binder = LoadUserAdminBinder(currentBinder);
 				}
-				else if(newBinderId == -3L)
+				else if(newBinderId == BinderController.RulesBinderId)
 				{
 					binder = LoadRulesBinder(currentBinder);
 				}

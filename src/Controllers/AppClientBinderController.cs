@@ -450,7 +450,7 @@ namespace PrivaLia.AppClient.Controllers
         public override bool IsDashboardVisible()
         {
             // Record id -20 is the dashboard binder, as in SetBinderLayoutSettings.
-            return IsBinderLoaded(-20);
+            return IsBinderLoaded(DashboardBinderId);
         }
 
         public string GetFormatText()
@@ -604,11 +604,11 @@ namespace PrivaLia.AppClient.Controllers
 
                 // Record ids -20 and -3 are resolved to the dashboard binder and the rules binder,
                 // which are not looked up by class name.
-                if (setting.RecordId == -20)
+                if (setting.RecordId == DashboardBinderId)
                 {
                     binder = DashboardBinder;
                 }
-                else if (setting.RecordId == -3)
+                else if (setting.RecordId == RulesBinderId)
                 {
                     binder = RulesBinder;
                 }

@@ -78,7 +78,7 @@ namespace PrivaLia.AppClient.Controllers
             if (base.UISettings.LayoutState != LayoutState.Restore)
             {
                 if ((explicitSave && base.UISettings.LayoutState == LayoutState.Maximize) ||
-                    (!explicitSave && (int)base.UISettings.LayoutState >= 3))
+                    (!explicitSave && base.UISettings.LayoutState >= LayoutState.Restore))
                 {
                     
                         // Skipped while a layout is being loaded, so that a half-applied layout is
@@ -101,7 +101,7 @@ namespace PrivaLia.AppClient.Controllers
             if (base.UISettings.LayoutState != LayoutState.Restore)
             {
                 if ((explicitSave && base.UISettings.LayoutState == LayoutState.Maximize) ||
-                    (!explicitSave && (int)base.UISettings.LayoutState >= 3))
+                    (!explicitSave && base.UISettings.LayoutState >= LayoutState.Restore))
                 {
                     if (!PrivaLiaAppClient.LoadingLayoutInProgress)
                     {

@@ -508,8 +508,7 @@ namespace PrivaLia.AppClient
 
         public BinderPanel GetSnapshotBinderPanel()
         {
-            BinderPanel binderPanel = GetBinderPanel(SnapshotBinderRecordId);
-            return binderPanel;
+            return GetBinderPanel(SnapshotBinderRecordId);
         }
 
         private static Binder CreateSnapshotBinder()
@@ -778,7 +777,6 @@ namespace PrivaLia.AppClient
                 }
                 else if (sender is DashboardPanel)
                 {
-                    DashboardPanel dashboardPanel = (DashboardPanel) sender;
                     synchronousCommit = (e.CloseReason == CloseReason.MdiFormClosing);
                     PrivaLiaAppClient.AppClientBinderController.CurrentBinder = PrivaLiaAppClient.AppClientBinderController.DashboardBinder;
                     bool closed = PrivaLiaAppClient.AppClientBinderController.UnloadCurrentBinder(e.CloseReason == CloseReason.UserClosing);

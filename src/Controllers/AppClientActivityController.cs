@@ -22,8 +22,6 @@ namespace PrivaLia.AppClient.Controllers
 	{
     public override string GetComments(PrivaLia.AppEngine.BusinessDomain.Activity activity, string newOutcome)
     {
-      string result = null;
-
       InputCommentDialog dialog = new InputCommentDialog();
 
       // Existing comments are followed by a new line holding the local time in sortable form
@@ -40,9 +38,7 @@ namespace PrivaLia.AppClient.Controllers
       dialog.ShowDialog();
 
       // The dialog's text is returned however the dialog was closed.
-      result = dialog.Comments;
-
-      return result;
+      return dialog.Comments;
     }
 	}
 }

@@ -419,8 +419,7 @@ namespace PrivaLia.AppClient.Controllers
             // already reset it to null.
             if (iUseCalculator is Control)
             {
-                Control control = (Control)iUseCalculator;
-                appCalculator.ParentControl = control;
+                appCalculator.ParentControl = (Control)iUseCalculator;
             }
 
             appCalculator.DisplayCalculator();

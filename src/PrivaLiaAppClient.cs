@@ -342,7 +342,7 @@ namespace PrivaLia.AppClient
 						{
 							FileID fileID = new FileID(msiInstallerUrl);
 							string msiFile = fileID.GetFilePart();
-							System.Diagnostics.Process proc = System.Diagnostics.Process.Start("msiexec.exe",
+							System.Diagnostics.Process.Start("msiexec.exe",
 								string.Format("/i \"{0}\"", Path.Combine(msiLocalInstallDir, msiFile)));
 						}
 						return;	// Exit desktop
@@ -950,7 +950,7 @@ namespace PrivaLia.AppClient
 	            if (UISettings.LayoutState == LayoutState.Dashboard)
 					MainForm.AppTreeView.OpenFavorites();
 	            else if (UISettings.LayoutState == LayoutState.SingleBinder)
-					((BaseAction) AppClientBinderController.OpenDashboardBinderAction).Invoke();
+					AppClientBinderController.OpenDashboardBinderAction.Invoke();
 				else
 				{
 					Binder binder = AppClientBinderController.SetBinderLayoutSettings(UISettings.BinderLayoutSettings);

@@ -76,9 +76,7 @@ namespace PrivaLia.AppClient
                     }
                 }
 
-                CVCatalogGroup[] appCatalogGroups = (CVCatalogGroup[])objects.ToArray(typeof(CVCatalogGroup));
-
-                return appCatalogGroups;
+                return (CVCatalogGroup[])objects.ToArray(typeof(CVCatalogGroup));
             }
             catch (Exception ex)
             {
@@ -173,7 +171,7 @@ namespace PrivaLia.AppClient
         public static CVReport GetReport(string reportClassName)
         {
             AppReportsManager appReportsManager = new AppReportsManager();
-            return (appReportsManager as CVReportsManager).InstantiateReport(reportClassName);
+            return appReportsManager.InstantiateReport(reportClassName);
         }
 
         /// <summary>

@@ -950,7 +950,7 @@ namespace PrivaLia.AppClient
 			this.navForm = new Form()
 			{
 				Size = new System.Drawing.Size(600, 400),
-				MinimumSize = new System.Drawing.Size(200, DelayToClose),
+				MinimumSize = new System.Drawing.Size(200, 100),
 				MinimizeBox = false,
 				MaximizeBox = false,
 				ControlBox = false,
@@ -2107,7 +2107,7 @@ namespace PrivaLia.AppClient
 			// Copy Active Control Data
 			if ((ModifierKeys & Keys.Alt) == Keys.Alt)
 			{
-				if (e.Shift && (int)e.KeyCode == 67)
+				if (e.Shift && e.KeyCode == Keys.C)
 				{
 					PrivaLiaAppClient.CopyContextToClipboard(string.Empty, string.Empty);
 				}

@@ -1,4 +1,5 @@
 using System;
+using PrivaLia.AppUICommon.Controllers;
 
 namespace PrivaLia.AppUICommon.Application.Binders
 {
@@ -11,7 +12,7 @@ namespace PrivaLia.AppUICommon.Application.Binders
 		/// The dashboard binder.
 		/// </summary>
 		public DashboardBinder()
-			: base(-20, "Dashboard", "Dashboard")
+			: base(BinderController.DashboardBinderId, "Dashboard", "Dashboard")
 		{
 		}
 	}

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
+using PrivaLia.AppUICommon.Controllers;
 using Syncfusion.Windows.Forms.Tools;
 
 namespace PrivaLia.AppUIWinForm
@@ -11,7 +12,7 @@ namespace PrivaLia.AppUIWinForm
 	/// </summary>
 	public class BinderTabbedManager : TabbedGroupedMDIManager
 	{
-		private const long DashboardRecordId = -20;
+		private const long DashboardRecordId = BinderController.DashboardBinderId;
 
 		/// <summary>
 		/// The window of the binder (a BinderPanel, or the DashboardPanel for the dashboard binder),

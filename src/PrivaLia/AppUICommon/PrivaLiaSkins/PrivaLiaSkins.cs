@@ -1,4 +1,4 @@
-// HelpAction.cs (first commit) imports this namespace; it holds no types yet. Declaring it here lets
+// HelpAction.cs imports this namespace; it holds no types yet. Declaring it here lets
 // the framework compile that using.
 namespace PrivaLia.AppUICommon.PrivaLiaSkins
 {

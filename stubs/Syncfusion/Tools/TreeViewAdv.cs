@@ -394,7 +394,7 @@ namespace Syncfusion.Windows.Forms.Tools
 		#region Internal hooks (nodes, drag highlight tracker)
 
 		/// <summary>
-		/// A node or the node lists changed: lay out again, drop a selection that left the tree.
+		/// A node or the node lists changed: lay out again and repaint.
 		/// </summary>
 		internal void OnNodesChanged()
 		{

@@ -13,7 +13,7 @@ using Xunit;
 namespace PrivaLia.AppClient.Tests
 {
 	/// <summary>
-	/// Job J5 of JOBS.md: the help, technical help and diagnostics panels and the Help menu.
+	/// The help, technical help and diagnostics panels and the Help menu.
 	/// </summary>
 	public class HelpTests
 	{

@@ -28,8 +28,8 @@ using Xunit;
 namespace PrivaLia.AppClient.Tests
 {
 	/// <summary>
-	/// Jobs J1-J4, J6 and J7 of JOBS.md: Options, Change Password, Server Tasks, System Config and updates, the
-	/// update timer's messages, the Dashboard Manager and activity comments.
+	/// Options, Change Password, Server Tasks, System Config and updates, the update timer's messages, the Dashboard
+	/// Manager and activity comments.
 	/// </summary>
 	public class ToolsTests
 	{

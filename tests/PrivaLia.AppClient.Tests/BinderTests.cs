@@ -19,8 +19,8 @@ namespace PrivaLia.AppClient.Tests
 			object driver = typeof(Form).Assembly.GetType("System.Windows.Forms.XplatUI").GetField("driver", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 			object keyboard = driver.GetType().GetField("Keyboard", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 			byte[] state = (byte[])keyboard.GetType().GetField("key_state_table", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(keyboard);
-			state[0x10] = (byte)((keys & Keys.Shift) != 0 ? 0x80 : 0);
-			state[0x11] = (byte)((keys & Keys.Control) != 0 ? 0x80 : 0);
+			state[(int)Keys.ShiftKey] = (byte)((keys & Keys.Shift) != 0 ? 0x80 : 0);
+			state[(int)Keys.ControlKey] = (byte)((keys & Keys.Control) != 0 ? 0x80 : 0);
 		}
 
 		/// <summary>Selects the catalog node and opens it in a new window from the catalog menu, the keys held.</summary>

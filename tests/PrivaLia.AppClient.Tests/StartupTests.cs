@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using System.Windows.Forms;
 using PrivaLia.AppClient.Instrumentation;
 using PrivaLia.AppClient.Tests.Support;
@@ -287,8 +286,7 @@ namespace PrivaLia.AppClient.Tests
 			{
 				File.WriteAllText(serverXml, File.ReadAllText(serverXml).Replace(find, replace));
 			}
-			return (AppServerProcess)Activator.CreateInstance(typeof(AppServerProcess), BindingFlags.NonPublic | BindingFlags.Instance,
-				null, new object[] { port, folder }, null);
+			return AppServerProcess.Start(port, folder);
 		}
 
 		/// <summary>The server the desktop's login form is for; the desktop is then closed.</summary>

@@ -183,7 +183,7 @@ namespace Keyoti.RapidSpell
 			{
 				adapters.Add(new TextBoxBaseAdapter(TextBoxBaseToCheck));
 			}
-			components.AddRange(adapters.ConvertAll(a => (ISpellCheckableTextComponent)a));
+			components.AddRange(adapters);
 			if (components.Count == 0)
 			{
 				return;

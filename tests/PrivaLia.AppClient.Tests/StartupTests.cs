@@ -226,6 +226,8 @@ namespace PrivaLia.AppClient.Tests
 						Find.Form<MainForm>().BeginInvoke(new Action<string>(AppClientInstrumentor.AppClientMessages.Error), "Failure " + a);
 					}, action);
 					Assert.Contains("Failure " + action, CloseMessageBox(session.Desktop));
+					// An error raised while the last one is still being handled is dropped: the next one waits until it is done.
+					session.Desktop.WaitFor(a => !Find.Field<bool>(typeof(PrivaLiaAppClient), "handlingError"));
 				}
 				string notifications = Path.Combine(session.Server.StoreFolder, "Notifications.xml");
 				session.Desktop.WaitFor(a => File.Exists((string)a) && File.ReadAllText((string)a).Contains("Failure 2"), notifications);
